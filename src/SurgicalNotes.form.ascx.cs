@@ -20,7 +20,7 @@ using System.Web.UI.HtmlControls;
         /// parent is given. For example, column 2, field "Weight" and parent "Vitals" give
         /// "lblC_2Weight__Vitals". Fields whose label is not on the page are skipped.
         /// </summary>
-        private void PopulateSurfaceCompareView(oSurfaceItem _surfaceItem, int colNum, string parentSurfaceField = "")
+        protected override void PopulateSurfaceCompareView(oSurfaceItem _surfaceItem, int colNum, string parentSurfaceField = "")
         {
             try
             {

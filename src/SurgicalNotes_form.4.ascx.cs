@@ -11,7 +11,6 @@ using System.Collections;
 using System.Linq;
 
 using Telerik.Web.UI;
-using Telerik.Web.UI.Calendar;
 
 using framework_library;
 using framework_business;

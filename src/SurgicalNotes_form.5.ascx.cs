@@ -33,7 +33,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase {
             oSurgicalNotes.itemID = _surfaceItem.recId;
             oSurgicalNotes.surfaceId = _surfaceItem.surfaceId;
             oSurgicalNotes.isActive = true;
-            oSurgicalNotes.ParentSurfaceItemId = ParentSurfaceItemId;
+            oSurgicalNotes.ParentSurfaceItemId = base.ParentSurfaceItemId;
             // Primary ICD10 is parsed without an empty check, unlike the optional lists below; an
             // empty or non-numeric selection throws and sends the save to the error handler.
             oSurgicalNotes.ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10 = int.Parse(ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.SelectedValue);

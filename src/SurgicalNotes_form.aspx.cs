@@ -8,17 +8,12 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using framework_business;
-using framework_business.pNums;
+using FieldType = framework_business.pNums.FieldType;
 using framework_library;
-using framework_library.PDFlib.TET;
-using controls_module_forms;
-using controls_module_modal;
-using framework_library.exception;
+using UserType = framework_business.pNums.UserType;
 using System.Data.SqlClient;
-using framework_library.database;
 
 using Telerik.Web.UI;
-using Scalpel;
 
 public partial class controls_surface_custom_SurgicalNotes_form : framework_business.ISurfaceBase
 {

@@ -529,7 +529,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : framework_busi
 				{
 					DropDownList ddi = (DropDownList)pnlSurfaceCompare.FindControl(id);
 					int itemId = Convert.ToInt32(ddi.SelectedValue);
-					EditSurface(itemId);
+					EditSurface(itemId, null);
 				}
 			}
 		}

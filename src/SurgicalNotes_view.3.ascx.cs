@@ -358,7 +358,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
                     // LoadControl can find the file.
                     if (!File.Exists(Server.MapPath(surfacePath + surface.name + @".ascx")))
                     {
-                        this.BuildControl(surface);
+                        BuildControl(surface);
                     }
 
                     ISurfaceBase ctrlSurfaceBase = (ISurfaceBase)LoadControl(surfacePath + surface.name + @".ascx");
@@ -443,7 +443,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
                             {
                                 if (!File.Exists(Server.MapPath(surfacePath + surface.name + @".ascx")))
                                 {
-                                    this.BuildControl(surface);
+                                    BuildControl(surface);
                                 }
 
                                 ISurfaceBase ctrlSurfaceBase = (ISurfaceBase)LoadControl(surfacePath + surface.name + @".ascx");

@@ -16,10 +16,7 @@ using System.Data.SqlClient;
 using Telerik.Web.UI;
 using framework_business;
 using framework_library;
-using surface;
-using modules.clinic;
 using telerik = Telerik.Web.UI;
-using controls.surface;
 public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
 {
     #region Methods

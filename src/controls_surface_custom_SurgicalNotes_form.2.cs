@@ -9,8 +9,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using framework_library;
 using framework_business;
-using framework_administration;
-using framework_module;
 using System.Security.Cryptography;
 using System.Web.Script.Serialization;
 using Telerik.Web.UI;
@@ -350,9 +348,9 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                     // Nothing below runs unless PerformSave(false) reports success, so billing
                     // lines are always built from saved data. On failure the user stays on the
                     // form and sees the error panel.
-                    if (PerformSave(false))
+                    if (PerformSave(false, false, false))
                     {
-                        int accItemId = ParentSurfaceItemId;
+                        int accItemId = base.ParentSurfaceItemId;
                         oUser currentUser = handler.ReturnUser();
                         string noteSurfaceFieldType = "";
                         int noteSurfaceFieldId = 0;

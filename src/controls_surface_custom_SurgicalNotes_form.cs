@@ -1,4 +1,3 @@
-using framework_administration.Pages;
 using framework_business;
 using framework_library;
 using System;

@@ -11,7 +11,6 @@ using System.Data;
 using System.Data.SqlClient;
 
 
-using controls_admin_controls;
 
 using framework_business;
 

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls;
 using Telerik.Web.UI;
 using framework_business;
 using framework_library;
-using framework_business.pNums;
+using FieldType = framework_business.pNums.FieldType;
 
 public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 {

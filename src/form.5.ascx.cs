@@ -9,6 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Reflection;
+using framework_business;
 
 public partial class controls_surface_custom_SurgicalNotes_form : framework_business.ISurfaceBase {
 

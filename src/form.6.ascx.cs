@@ -500,7 +500,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                                      select ctrlFlds;
             foreach (DataRow item in query.ToList<DataRow>())
             {
-                SetSurfaceControlState(_item, item, null);
+                SetSurfaceControlState(_item, xData.GetTypedByCriteriaSpecificTable("recId", typeof(oSurfaceFieldData), "surfaceId,surfaceItemId", _item.surfaceId + "," + _item.recId, "recId", "pal_", false).AsEnumerable(), item, null);
             }
         }
         catch (Exception exc)

@@ -237,7 +237,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                         // inactive parent item saved first, so the child can point
                                         // at it. The flag tells the caller that a parent was
                                         // created during this save.
-                                        if (ParentSurfaceItemId == 0 && IsChildSurface)
+                                        if (base.ParentSurfaceItemId == 0 && IsChildSurface)
                                         {
                                             //create the parent surfaceItem for this child surface
                                             if (IsChildSurface && ParentSurfaceId == 0) throw new Exception("The parent surface Id for the child surface " + SurfaceApp.name + " is 0.");
@@ -254,12 +254,12 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                             // The new parent id is kept on the control as well, so
                                             // later saves in the same session reuse this parent
                                             // and do not create another one.
-                                            ParentSurfaceItemId = _parentSurfaceItemId;
+                                            base.ParentSurfaceItemId = _parentSurfaceItemId;
                                             createParentSurfaceItem = true;
                                         }
                                         else
                                         {
-                                            _parentSurfaceItemId = ParentSurfaceItemId;
+                                            _parentSurfaceItemId = base.ParentSurfaceItemId;
                                         }
                                         surfaceFieldData.surfaceFieldValueNum = _parentSurfaceItemId;
                                     }

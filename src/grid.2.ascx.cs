@@ -13,24 +13,6 @@ using Telerik.Web.UI;
 
 public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 {
-    protected LinkButton btnNew;
-    protected LinkButton lnkGridView;
-
-    protected DropDownList ddSurfaceEntries;
-    protected HtmlInputText txbPageNumber;
-    protected Label lblCount;
-    protected Panel pnlSurfaceGrid;
-    protected Panel pnlSurfaceCompare;
-    protected controls_module_userLink userLink;
-    protected Panel pnlBulkUpdate;
-
-    private const string surfacePath = "~/controls/surface/";
-    private const string controlPath = "~/controls/";
-
-    public Dictionary<string, decimal> SurfaceGridTotals { get; set; }
-    public Dictionary<string, decimal> SurfaceGridAverages { get; set; }
-    public oSurfaceGridOptions MainGridOptions { get; set; }
-
     private bool SaveBulkUpdate(oSurfaceItem _surfaceItem, ArrayList bulkFields, ref ArrayList surfaceData)
     {			
 			try

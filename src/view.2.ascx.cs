@@ -27,7 +27,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
   /// colNum + field name, plus "__" + parentSurfaceField when a parent is given; a field with no
   /// matching label is skipped.
   /// </summary>
-  private void PopulateSurfaceCompareView(oSurfaceItem _surfaceItem, int colNum, string parentSurfaceField = "")
+  protected override void PopulateSurfaceCompareView(oSurfaceItem _surfaceItem, int colNum, string parentSurfaceField = "")
   {
     try
     {

@@ -16,7 +16,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
     /// mode, the values typed into the row are copied into one oSurfaceFieldData per field and
     /// appended to surfaceData, which the caller then saves.
     /// </summary>
-    private void SetRowMode(RepeaterItem repeaterItem, oSurfaceItem surfaceItem, bool editMode, ref ArrayList surfaceData)
+    protected override void SetRowMode(RepeaterItem repeaterItem, oSurfaceItem surfaceItem, bool editMode, ref ArrayList surfaceData)
     {
         try
         {

@@ -115,7 +115,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
         catch (Exception exc) { exception.HandleException("Task:", MethodInfo.GetCurrentMethod().Name, exc, Session["user"], true); Response.Redirect("/error", false); }
     }
 
-    private void BindNotes(int itemId, HtmlGenericControl parentControl)
+    protected override void BindNotes(int itemId, HtmlGenericControl parentControl)
     {
         try
         {

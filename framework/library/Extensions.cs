@@ -1,0 +1,25 @@
+// Stand-in for the framework's control extensions: CSS classes on web controls and the selected items of a list.
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.UI.WebControls;
+
+namespace framework_library
+{
+    public static class Extensions
+    {
+        public static void AddCssClass(this WebControl control, string cssClass)
+        {
+            if (!control.CssClass.Split(' ').Contains(cssClass)) control.CssClass = (control.CssClass + " " + cssClass).Trim();
+        }
+
+        public static void RemoveCssClass(this WebControl control, string cssClass)
+        {
+            control.CssClass = string.Join(" ", control.CssClass.Split(' ').Where(c => c != "" && c != cssClass));
+        }
+
+        public static IEnumerable<ListItem> GetSelectedItems(this ListItemCollection items)
+        {
+            return items.Cast<ListItem>().Where(i => i.Selected);
+        }
+    }
+}

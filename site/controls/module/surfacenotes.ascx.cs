@@ -1,0 +1,90 @@
+using System;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using framework_business;
+using framework_library;
+
+// Notes of a surface item field (oNote rows of module SurfaceForm, entity = item, fieldName = the field's name); an entry box adds one on save.
+public partial class controls_module_surfacenotes : UserControl
+{
+    protected UpdatePanel upNotes;
+    protected Repeater rptNotes;
+    protected Label lblNoNotes;
+    protected Panel pnlNewNote;
+    protected TextBox txtNewNote;
+
+    /// <summary>When set, only the notes the current user wrote are listed.</summary>
+    public bool Confidential
+    {
+        get { return ViewState["confidential"] != null && (bool)ViewState["confidential"]; }
+        set { ViewState["confidential"] = value; }
+    }
+
+    public void ReloadControl(oSurfaceFieldData data)
+    {
+        ReloadControl(data, false, true);
+    }
+
+    /// <summary>The view's copies are named {field}View and show read-only.</summary>
+    public void ReloadControl(oSurfaceFieldData data, bool alternateView)
+    {
+        ReloadControl(data, alternateView, ID != null && ID.EndsWith("View"));
+    }
+
+    public void ReloadControl(oSurfaceFieldData data, bool alternateView, bool isView)
+    {
+        pnlNewNote.Visible = !isView;
+        BindNotes(data.surfaceItemId, FieldName(data.surfaceFieldID));
+        upNotes.Update();
+    }
+
+    public void SaveControlData(ref oSurfaceFieldData data)
+    {
+        string text = txtNewNote.Text.Trim();
+        string fieldName = FieldName(data.surfaceFieldID);
+        if (text != "" && data.surfaceItemId > 0)
+        {
+            oUser user = handler.ReturnUser();
+            oNote note = new oNote();
+            note.moduleId = (int)pNums.Module.SurfaceForm;
+            note.typeId = (int)pNums.NoteType.general;
+            note.entityId = data.surfaceItemId;
+            note.fieldName = fieldName;
+            note.title = user.name + " (" + utils.fixDate(DateTime.Now) + ")";
+            note.caption = HttpUtility.HtmlEncode(text).Replace("\n", "<br />");
+            note.dateSaved = DateTime.Now;
+            note.userIdSaved = user.recId;
+            note.isActive = true;
+            note.recId = xData.SaveTyped("recId", typeof(oNote), note, "pal_", false);
+            data.surfaceFieldValueChar = text;
+            txtNewNote.Text = "";
+        }
+        BindNotes(data.surfaceItemId, fieldName);
+    }
+
+    private static string FieldName(int fieldId)
+    {
+        foreach (oSurfaceField field in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "recId", fieldId.ToString(), "", "pal_", false))
+            return field.surfaceFieldName;
+        return "";
+    }
+
+    private void BindNotes(int itemId, string fieldName)
+    {
+        var notes = xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,entityId", ((int)pNums.Module.SurfaceForm) + "," + itemId, "", "pal_", false)
+            .OfType<oNote>()
+            .Where(n => n.isActive && (fieldName == "" || n.fieldName == fieldName))
+            .OrderByDescending(n => n.dateSaved)
+            .ToList();
+        if (Confidential)
+        {
+            int userId = handler.ReturnUser().recId;
+            notes = notes.Where(n => n.userIdSaved == userId).ToList();
+        }
+        rptNotes.DataSource = notes;
+        rptNotes.DataBind();
+        lblNoNotes.Visible = notes.Count == 0;
+    }
+}
