@@ -962,7 +962,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase {
             }
             else {
                 oSurgicalNotes.recId = xData.SaveTyped("recId", typeof(oSurgicalNotes), oSurgicalNotes, "publ_", false);
-                if (oSurgicalNotes.recId > 0) success = true;
+                if (oSurgicalNotes.recId > 0) { success = true; base.Entity = oSurgicalNotes; }
             }
 
 

@@ -421,7 +421,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             {
                 string fieldName = item["surfaceFieldName"].ToString();
                 Panel fielddisplay;
-                fielddisplay = (Panel)pnlSurfaceForm.FindControl(fieldName);
+                fielddisplay = pnlSurfaceForm.FindControl(fieldName) as Panel;
                 if (fielddisplay != null)
                 {
                     foreach (System.Web.UI.Control control in fielddisplay.Controls)

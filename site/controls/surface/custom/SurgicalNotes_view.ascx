@@ -364,7 +364,7 @@
                         </ContentTemplate></asp:UpdatePanel>
                     </div>
                 </div>
-                <asp:Button ID="btnCancelView" runat="server" CssClass="btn btn-default" Text="Back to list" />
+                <asp:Button ID="btnCancelView" runat="server" CssClass="btn btn-default" Text="Back to list" Visible="false" />
             </asp:Panel>
             </div>
         </ContentTemplate>
