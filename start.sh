@@ -14,9 +14,9 @@ if [ ! -d site/lib/jquery ]; then
   cp node_modules/jquery/dist/jquery.min.js site/lib/jquery/
   cp -r node_modules/bootstrap/dist/css node_modules/bootstrap/dist/js node_modules/bootstrap/dist/fonts site/lib/bootstrap/
 fi
-mkdir -p "$RUN" site/upload
+mkdir -p "$RUN/tmp" site/upload
 sed -e "s#@RUN@#$RUN#g; s#@PORT@#$PORT#g; s#@FCGI@#$FCGI#g; s#@SITE@#$ROOT/site#g" conf/nginx.conf > "$RUN/nginx.conf"
-export MONO_IOMAP=all
+export MONO_IOMAP=all TMPDIR="$RUN/tmp"
 fastcgi-mono-server4 --applications=/:"$ROOT/site" --socket=tcp:127.0.0.1:"$FCGI" --printlog=false > "$RUN/fastcgi.log" 2>&1 &
 MONO_PID=$!
 nginx -c "$RUN/nginx.conf" -p "$RUN" &

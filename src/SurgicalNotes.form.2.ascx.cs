@@ -106,7 +106,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
         try
         {
-            if (SurfaceApp != null)
+            if (SurfaceApp != null && Page.IsValid)
             {
                 surface = SurfaceApp;
 
@@ -388,15 +388,15 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
         switch (actionText)
         {
             case "VAT":
-                BindActionSource(framework_business.pNums.FieldType.Number.ToString());
+                BindActionSource(((int)framework_business.pNums.FieldType.Number).ToString());
                 break;
             case "Age":
                 // The source filter combines the field type and the date subtype with "|", as in
                 // "Date|<UserEntered value>".
-                BindActionSource(framework_business.pNums.FieldType.Date.ToString() + "|" + (int)framework_business.pNums.DateTypes.UserEntered);
+                BindActionSource(((int)framework_business.pNums.FieldType.Date).ToString() + "|" + (int)framework_business.pNums.DateTypes.UserEntered);
                 break;
             case "Gender":
-                BindActionSource(framework_business.pNums.FieldType.List.ToString());
+                BindActionSource(((int)framework_business.pNums.FieldType.List).ToString());
                 break;
         }
 

@@ -352,6 +352,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : framework_busi
 					{
 						KeepSelectedGridTab((Repeater)RI.Parent);
 					}
+
+					// Rebound so the row shows its stored values again, not the ones typed before the cancel.
+					BindSurfaceGrid(0, int.Parse(ddSurfaceEntries.SelectedValue));
 				}
 			}
 		}
@@ -594,7 +597,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : framework_busi
 
 			// When the button carries no item id, the currently open item is used; if there is
 			// none, nothing is reloaded.
-			if (itemRecid == 0) { if (SurfaceAppItemId > 0) itemRecid = SurfaceAppItemId; }
+			if (itemRecid == 0) { if (SurfaceAppItemId > 0) itemRecid = SurfaceAppItemId; } else SurfaceAppItemId = itemRecid;
 
 			//set fd settings if its new
 			if (fd.surfaceFieldID == 0) { fd.surfaceFieldID = fieldRecid; fd.surfaceItemId = itemRecid; fd.surfaceId = SurfaceApp.recId; }
@@ -628,7 +631,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : framework_busi
 				fieldName = ((LinkButton)sender).ID;
 			}
 
-			if (itemRecid == 0) { if (SurfaceAppItemId > 0) itemRecid = SurfaceAppItemId; }
+			if (itemRecid == 0) { if (SurfaceAppItemId > 0) itemRecid = SurfaceAppItemId; } else SurfaceAppItemId = itemRecid;
 
 			//reload control
 			if (itemRecid > 0)

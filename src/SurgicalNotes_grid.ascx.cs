@@ -165,7 +165,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : global::framew
                 if (pageCount.ToString().Contains("."))
                     lblPageCount.Text = (int.Parse(((surfaceDataCount / maxRecords) + 1).ToString().Substring(0, ((surfaceDataCount / maxRecords) + 1).ToString().IndexOf("."))) + 2).ToString();
                 else
-                    lblPageCount.Text = ((surfaceDataCount / maxRecords) + 1).ToString();
+                    lblPageCount.Text = (((surfaceDataCount - 1) / maxRecords) + 1).ToString();
 
                 if (lblPageCount.Text == "1")
                 {

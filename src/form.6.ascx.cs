@@ -26,7 +26,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             // When several notes match, the loop leaves the last one the query returns as the
             // selected note. When none match, selectedNote stays a new oNote, and the recId check
             // below skips binding.
-            foreach (oNote note in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,typeId,entityId,customValue", ((int)pNums.Module.Surface).ToString() + "," + ((int)pNums.NoteType.General).ToString() + "," + base.ParentSurfaceItemId.ToString() + "," + this.SurfaceAppItemId.ToString(), "", "pal_", false))
+            foreach (oNote note in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,typeId,entityId,customValue", ((int)pNums.Module.Note).ToString() + "," + ((int)pNums.NoteType.System).ToString() + "," + base.ParentSurfaceItemId.ToString() + "," + this.SurfaceAppItemId.ToString(), "", "pal_", false))
             {
                 selectedNote = note;
             }
@@ -36,7 +36,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             {
                 lblOpenSurgeryNote.InnerText = selectedNote.caption;
 
-                DataTable attachments = xData.GetDynamicByCriteriaSpecific("recId", typeof(oAttachment), "moduleId,entityId", ((int)pNums.Module.AttachmentNotes).ToString() + "," + selectedNote.recId.ToString(), "", "pal_");
+                DataTable attachments = xData.GetDynamicByCriteriaSpecific("recId", typeof(oAttachment), "moduleId,entityId", ((int)pNums.Module.File).ToString() + "," + selectedNote.recId.ToString(), "", "pal_");
 
                 // The columns are strings, and their names must match the repeater's bindings.
                 // FileSrc is derived from the built link, not from the disk path.
@@ -58,7 +58,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                             // The type id is compared as text against the enum's integer value,
                             // for example "1" against ((int)File).ToString(). Any other type,
                             // including an empty value, is treated as an image.
-                            if (itemRow["typeId"].ToString() == ((int)pNums.AttachmentType.File).ToString())
+                            if (itemRow["typeId"].ToString() == ((int)pNums.AttachmentType.Note).ToString())
                             {
                                 file = Server.MapPath("/upload/" + itemRow["folderName"].ToString() + "/file/" + itemRow["fileName"].ToString());
                                 // The link is built from sourcePath plus the same relative path
@@ -111,6 +111,11 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
     {
         try
         {
+            // The check boxes that Visible actions watch show or hide their divToggleView fields.
+            foreach (int sourceId in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,actionType", SurfaceApp.recId + ",3", "", "pal_", false).Cast<oSurfaceField>().Select(f => f.actionSource).Distinct())
+                foreach (oSurfaceField source in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "recId", sourceId.ToString(), "", "pal_", false))
+                    if (pnlSurfaceForm.FindControl(source.surfaceFieldName) is Panel)
+                        foreach (CheckBox chk in pnlSurfaceForm.FindControl(source.surfaceFieldName).Controls.OfType<CheckBox>()) SetToggleViewActionVisibilityCheckboxList(chk);
             oSetup setupItem = handler.ReturnSetup(false);
             // The button overrides below apply only for setup code "STUD-1". Names starting with
             // "Device" disable the dropdown only through an HTML attribute.
@@ -511,6 +516,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
     }
     protected void Page_Init(object sender, EventArgs e)
     {
+        BuildDesignerFields();
         // During Init, when there is no item yet, the form content types are prepared from a new
         // item bound to the surface.
         if (SurfaceApp != null)
@@ -601,6 +607,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                             this.lnkSave.Visible = false;
                             this.lnkRefresh.Visible = false;
                             this.lnkBack.Visible = false;
+                            if (!Page.IsPostBack) SetLastTabUsed(alTabs);
                         }
                         else if (setupItem.code == "SHOU-1" && currentUser.userType < 2)
                         {
@@ -727,8 +734,12 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
                     bool newItem = false;
 
-                    this.chkToggleLayout.Visible = false;
+                    this.chkToggleLayout.Visible = currentUser.userType == (int)pNums.UserType.Developer;
                     EnableInlineButtons(false);
+                    if (this.chkToggleLayout.Visible)
+                    {
+                        BindLookupCategories(); BindActionTypes(); BindSequence(); BindSurfaceApps(); BindContent(); BindComposite(); BindFieldTypes();
+                    }
 
 
                     this.pnlParentSurfaceOptions.Visible = false;

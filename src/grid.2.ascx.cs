@@ -834,6 +834,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                 BindSurfaceGridColumnFilters(true);
             }
 
+            BindSurfaceGrid(0, Int32.Parse(ddSurfaceEntries.SelectedValue));
         }
         catch (Exception ex)
         {

@@ -601,7 +601,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             attachment.typeId = e.File.ContentType.StartsWith("image") ? 1 : 2;
 
             string tpath = "surface/";
-            tpath += this.SurfaceAppItem.recId.ToString();
+            tpath += this.SurfaceAppItemId.ToString();
             attachment.folderName = tpath;
 
             int tUserId = user.recId;

@@ -104,7 +104,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text += (lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -114,7 +114,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text += lang.customCode;        
+            lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text += (lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -124,7 +124,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopySA_Bursa_BursaDiagnostic.Text += lang.customCode;        
+            lblvArthroscopySA_Bursa_BursaDiagnostic.Text += (lblvArthroscopySA_Bursa_BursaDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -134,7 +134,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopySA_Acromion_AcromionDiagnostic.Text += lang.customCode;        
+            lblvArthroscopySA_Acromion_AcromionDiagnostic.Text += (lblvArthroscopySA_Acromion_AcromionDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -144,7 +144,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopySATab_ACJ_ACJDiagnostic.Text += lang.customCode;        
+            lblvArthroscopySATab_ACJ_ACJDiagnostic.Text += (lblvArthroscopySATab_ACJ_ACJDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -154,7 +154,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text += lang.customCode;        
+            lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text += (lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -164,7 +164,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text += (lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -174,7 +174,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_RTC_RTCDiagnositc.Text += lang.customCode;        
+            lblvArthroscopyIATab_RTC_RTCDiagnositc.Text += (lblvArthroscopyIATab_RTC_RTCDiagnositc.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -184,7 +184,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text += (lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -194,7 +194,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text += (lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -204,7 +204,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text += (lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -214,7 +214,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text += lang.customCode;        
+            lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text += (lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -224,7 +224,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text += (lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -234,7 +234,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text += (lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -244,7 +244,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text += (lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -254,7 +254,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text += (lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -264,7 +264,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text += (lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -274,7 +274,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text += (lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -284,7 +284,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text += (lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -294,7 +294,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text += (lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -304,7 +304,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text += (lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -314,7 +314,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text += (lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             // Same single-select pattern. Only the first matching lookup's display text is used.
@@ -343,7 +343,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text += lang.customCode;        
+            lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text += (lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             // Free-text values are HTML-encoded before they go into label Text, because Label
@@ -357,7 +357,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_Assistant.ToString() != string.Empty)
@@ -387,7 +387,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text += (lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode != string.Empty) lblvModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode);
@@ -410,7 +410,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.SurgicalNotesHeaderGroup_FirstNames != string.Empty) lblvSurgicalNotesHeaderGroup_FirstNamesValue.Text = HttpUtility.HtmlEncode(entity.SurgicalNotesHeaderGroup_FirstNames.ToString());
@@ -424,7 +424,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
 
@@ -434,7 +434,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopyIATab_Biceps_Topographical.Text += lang.customCode;        
+            lblvArthroscopyIATab_Biceps_Topographical.Text += (lblvArthroscopyIATab_Biceps_Topographical.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.ToString() != string.Empty)
@@ -453,7 +453,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure != string.Empty) lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure.Text = HttpUtility.HtmlEncode(entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure);
@@ -464,7 +464,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text += lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.ToString() != string.Empty)
@@ -489,10 +489,11 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_Weightkg != string.Empty) lblvModifierandICD10Confirmation_ModifierConfirmation_Weightkg.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ModifierConfirmation_Weightkg);
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.ToString(), "", "pal_", false);
+         string[] anaes = entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Split(new[] { "~R~" }, StringSplitOptions.None);
+         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", anaes[0], "", "pal_", false);
          foreach (oSurfaceLookup lang in langs)
          {
-             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Text = lang.display;
+             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Text = lang.display + (anaes.Length > 1 && anaes[1] != "" ? ": " + HttpUtility.HtmlEncode(anaes[1]) : "");
              break;
          }
      }
@@ -503,18 +504,19 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes != string.Empty) lblvModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes);
 
             //Medication Administered / Medication Administered
-      foreach (string val in entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Split(','))
+      foreach (string val in entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Split(new[] { "~|~" }, StringSplitOptions.None))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        string[] med = val.Split(new[] { "~R~" }, StringSplitOptions.None);
+        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", med[0], "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text += lang.customCode;        
+            lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text += (lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text == "" ? "" : ", ") + lang.customCode + (med.Length > 1 && med[1] != "" ? ": " + HttpUtility.HtmlEncode(med[1]) : "");
         }
      }
 
@@ -524,7 +526,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber != string.Empty) lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber.Text = HttpUtility.HtmlEncode(entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber);
@@ -538,7 +540,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
         foreach (oSurfaceLookup lang in langsB)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text += lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text == "" ? "" : ", ") + lang.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.ToString() != string.Empty)

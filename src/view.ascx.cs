@@ -361,7 +361,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
     /// <summary>
     /// The image map control for the shoulder arthroscopy image is the one shown on the images tab.
     /// </summary>
-    protected global::controls_module_imageMap imageMapArthroscopicProcedures_ShoulderArthroscopyImage_ShoulderArthroscopyView;
+    protected global::controls_module_imageMap imageMapSurgicalImages_ShoulderArthroscopyImage_ShoulderArthroscopyView;
     
     protected global::System.Web.UI.HtmlControls.HtmlGenericControl divvSurgicalImages_ShoulderArthroscopyImage;
     
@@ -589,6 +589,9 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
                     this.PopulateSurfaceViewCustom(item, false);
                 else
                     PopulateSurfaceView(item, false);
+
+                if (SurfaceAppGridEditTypeId <= 0)
+                    SurfaceAppGridEditTypeId = MainGridOptions.surfaceGridEditTypeId;
 
                 // The panel switch happens only after the labels have been filled. That way
                 // "pnlSurfaceView" is never shown with the values of a previously loaded record.

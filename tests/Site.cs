@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class SiteFixture : IDisposable
 {
-    public readonly int Port = 18080;
+    public readonly int Port = int.Parse(Environment.GetEnvironmentVariable("SN_TEST_PORT") ?? "18080");
     public readonly string Db = Path.Combine(Path.GetTempPath(), "sn-jobs-" + Guid.NewGuid().ToString("N") + ".db");
     public readonly string Root;
     private readonly Process process;
@@ -25,6 +25,8 @@ public class SiteFixture : IDisposable
         info.EnvironmentVariables["PORT"] = Port.ToString();
         info.EnvironmentVariables["SKIP_BUILD"] = "1";
         info.EnvironmentVariables["SURGICALNOTES_DB"] = Db;
+        // Mono compiles the pages under $TMPDIR/<user>-temp-aspnet-0/<hash of the site path>: a site already served from this tree would share (and clean) it.
+        info.EnvironmentVariables["TMPDIR"] = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "sn-jobs-tmp-" + Port)).FullName;
         process = Process.Start(info);
         process.BeginOutputReadLine();
         process.BeginErrorReadLine();
@@ -71,25 +73,29 @@ public class Browser
         return Html = response.Content.ReadAsStringAsync().Result;
     }
 
-    /// <summary>Every named input, select and textarea of the page with its current value.</summary>
+    /// <summary>Every named input, select and textarea of the page with its current value, as a browser posts them (disabled and empty ones left out; a multiple select's values joined by commas).</summary>
     public Dictionary<string, string> Fields()
     {
         var fields = new Dictionary<string, string>();
         foreach (Match m in Regex.Matches(Html, "<input[^>]*>", RegexOptions.IgnoreCase))
         {
             string tag = m.Value, name = Attr(tag, "name"), type = (Attr(tag, "type") ?? "text").ToLower();
-            if (name == null || type == "submit" || type == "button" || type == "file" || type == "image") continue;
+            if (name == null || type == "submit" || type == "button" || type == "file" || type == "image" || Disabled(tag)) continue;
             if ((type == "checkbox" || type == "radio") && !Regex.IsMatch(tag, "checked", RegexOptions.IgnoreCase)) continue;
             fields[name] = WebUtility.HtmlDecode(Attr(tag, "value") ?? (type == "checkbox" ? "on" : ""));
         }
-        foreach (Match m in Regex.Matches(Html, "<select[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+        foreach (Match m in Regex.Matches(Html, "(<select[^>]*name=\"([^\"]+)\"[^>]*>)(.*?)</select>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
         {
-            Match selected = Regex.Match(m.Groups[2].Value, "<option[^>]*selected[^>]*value=\"([^\"]*)\"|<option[^>]*value=\"([^\"]*)\"[^>]*selected", RegexOptions.IgnoreCase);
-            Match first = Regex.Match(m.Groups[2].Value, "<option[^>]*value=\"([^\"]*)\"", RegexOptions.IgnoreCase);
-            fields[m.Groups[1].Value] = WebUtility.HtmlDecode(selected.Success ? selected.Groups[1].Value + selected.Groups[2].Value : first.Success ? first.Groups[1].Value : "");
+            var selected = new List<string>();
+            foreach (Match o in Regex.Matches(m.Groups[3].Value, "<option[^>]*>", RegexOptions.IgnoreCase))
+                if (Regex.IsMatch(o.Value, "\\sselected(?=[\\s=/>])", RegexOptions.IgnoreCase)) selected.Add(WebUtility.HtmlDecode(Attr(o.Value, "value") ?? ""));
+            Match first = Regex.Match(m.Groups[3].Value, "<option[^>]*value=\"([^\"]*)\"", RegexOptions.IgnoreCase);
+            bool multiple = Regex.IsMatch(m.Groups[1].Value, "\\smultiple", RegexOptions.IgnoreCase);
+            if (!first.Success || Disabled(m.Groups[1].Value) || (multiple && selected.Count == 0)) continue;
+            fields[m.Groups[2].Value] = selected.Count > 0 ? string.Join(",", selected) : WebUtility.HtmlDecode(first.Groups[1].Value);
         }
         foreach (Match m in Regex.Matches(Html, "<textarea[^>]*name=\"([^\"]+)\"[^>]*>(.*?)</textarea>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
-            fields[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
+            if (!Disabled(m.Value.Substring(0, m.Value.IndexOf('>')))) fields[m.Groups[1].Value] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
         return fields;
     }
 
@@ -97,6 +103,7 @@ public class Browser
     public string NameOf(string id)
     {
         Match m = Regex.Match(Html, "<(?:input|select|textarea|a)[^>]*id=\"(?:[^\"]*_)?" + Regex.Escape(id) + "\"[^>]*>", RegexOptions.IgnoreCase);
+        if (!m.Success) m = Regex.Match(Html, "<input[^>]*id=\"(?:[^\"]*_)?" + Regex.Escape(id) + "_\\d+\"[^>]*type=\"radio\"[^>]*>", RegexOptions.IgnoreCase);
         Assert.True(m.Success, "no control " + id);
         string name = Attr(m.Value, "name");
         if (name != null) return name;
@@ -112,10 +119,17 @@ public class Browser
         string target = NameOf(press);
         bool isButton = Regex.IsMatch(Html, "<input[^>]*type=\"submit\"[^>]*name=\"" + Regex.Escape(target) + "\"", RegexOptions.IgnoreCase);
         if (isButton) fields[target] = "x"; else { fields["__EVENTTARGET"] = target; fields["__EVENTARGUMENT"] = eventArgument; }
-        var response = http.PostAsync(baseUrl + Url, new FormUrlEncodedContent(fields)).Result;
+        // Encoded here: Mono's FormUrlEncodedContent fails on values over 64k (a big __VIEWSTATE).
+        var pairs = new List<string>();
+        foreach (var f in fields)
+            foreach (string v in Regex.IsMatch(Html, "<select[^>]*name=\"" + Regex.Escape(f.Key) + "\"[^>]*\\smultiple", RegexOptions.IgnoreCase) ? f.Value.Split(',') : new[] { f.Value })
+                pairs.Add(WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(v));
+        var response = http.PostAsync(baseUrl + Url, new StringContent(string.Join("&", pairs), System.Text.Encoding.UTF8, "application/x-www-form-urlencoded")).Result;
         Url = response.RequestMessage.RequestUri.PathAndQuery;
         return Html = response.Content.ReadAsStringAsync().Result;
     }
+
+    private static bool Disabled(string tag) { return Regex.IsMatch(tag, "\\sdisabled(?=[\\s=/>])", RegexOptions.IgnoreCase); }
 
     private static string Attr(string tag, string name)
     {

@@ -32,7 +32,8 @@ INSERT INTO pal_SurfaceFieldType (recId, surfaceFieldType, isActive) VALUES
   (29, 'Label', 1),
   (30, 'List Box', 1),
   (104, 'Button', 1),
-  (110, 'Delivery Type', 1);
+  (110, 'Delivery Type', 1),
+  (170, 'Relational Lookup', 1);
 INSERT INTO pal_SurfaceActionType (recId, actionType, isActive) VALUES
   (1, 'Calculation', 1),
   (3, 'Visibility', 1),
@@ -42,11 +43,12 @@ INSERT INTO pal_SurfaceAction (recId, actionType, action, isActive) VALUES
   (2, 1, 'Lookup', 1),
   (3, 1, 'Lookup Field', 1),
   (4, 6, 'Sum', 1),
-  (5, 3, 'Visible', 1);
+  (5, 3, 'Visible', 1),
+  (6, 1, 'VAT', 1);
 INSERT INTO pal_Module (recId, module, objectName, control, isActive, isPicklist) VALUES
   (10, 'Surface', '', 'surface/template/surface.ascx', 1, 0),
   (17, 'Notes', '', 'module/surfacenotes.ascx', 1, 0),
-  (38, 'BodyMap', '', 'module/surfaceDrawing.ascx', 1, 0),
+  (38, 'Surface Drawing', '', 'module/surfaceDrawing.ascx', 1, 0),
   (39, 'Image Map', 'imageMap', 'module/imageMap.ascx', 1, 0),
   (43, 'Surface Notes', '', 'module/surfacenotes.ascx', 1, 0);
 INSERT INTO pal_NoteType (recId, customItem) VALUES
@@ -119,8 +121,8 @@ INSERT INTO pal_SurfaceLookup (recId, categoryId, display, customCode, isActive)
   (1515, 5, 'Dr B Sleep', 'Dr B Sleep', 1),
   (1516, 5, 'Dr C Block', 'Dr C Block', 1),
   (1517, 5, 'Other', 'Other', 1),
-  (1370, 6, 'Cefazolin 2g IV', 'Cefazolin', 1),
-  (1371, 6, 'Tranexamic Acid 1g IV', 'TXA', 1),
+  (1370, 6, 'Antibiotics', 'Antibiotics', 1),
+  (1371, 6, 'Local anaesthetic', 'Local anaesthetic', 1),
   (1457, 6, 'Other', 'Other', 1),
   (1453, 7, 'Yes', 'Yes', 1),
   (1518, 8, 'Smith', 'MP0123456', 1),
@@ -300,7 +302,7 @@ INSERT INTO pal_SurfaceField (recId, surfaceId, parentId, sequence, surfaceField
   (327, 2, 204, 38, 3, 'ModifierandICD10Confirmation_ModifierConfirmation_Heightcm', 'Height (cm)', 0, '', '', 1, 0, 0, 0, 0, 0, 3, 5, 326, 'Yes'),
   (328, 2, 204, 39, 3, 'ModifierandICD10Confirmation_ModifierConfirmation_Weightkg', 'Weight (kg)', 0, '', '', 1, 0, 0, 0, 0, 0, 3, 5, 326, 'Yes'),
   (329, 2, 204, 40, 26, 'ModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure', '0011 Emergency Procedure', 7, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
-  (330, 2, 204, 41, 3, 'ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes', 'Time in Minutes', 0, '', '', 1, 0, 0, 0, 0, 0, 3, 5, 329, 'Yes'),
+  (330, 2, 204, 41, 4, 'ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes', 'Time in Minutes', 0, '', '', 1, 1, 0, 0, 0, 0, 3, 5, 329, 'Yes'),
   (331, 2, 204, 42, 26, 'ModifierandICD10Confirmation_ModifierConfirmation_0014Revision', '0014 Revision', 7, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
   (332, 2, 204, 43, 26, 'ModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant', '0008 Specialist Assistant', 7, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
   (333, 2, 204, 44, 6, 'ModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant', 'Specialist Assistant', 8, '', '', 1, 0, 0, 0, 0, 0, 3, 5, 332, 'Yes'),
@@ -373,6 +375,10 @@ INSERT INTO pal_SurfaceField (recId, surfaceId, parentId, sequence, surfaceField
   (370, 2, 233, 111, 14, 'SurgicalImages_SurgicalAttachments_SurgicalAttachments', 'Attachments', 0, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
   (234, 2, 931, 112, 2, 'BillingParameters_Billing', 'Billing', 0, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
   (371, 2, 234, 113, 104, 'BillingParameters_OtherIfApplicable_RedirecttoBillingModule', 'Redirect to Billing Module', 0, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, '');
+-- The grid's filter list (Procedure), its compare field (Date, also a filter) and its bulk-update field (Time in Minutes).
+UPDATE pal_SurfaceField SET isFilter = 1 WHERE recId IN (308, 311);
+UPDATE pal_SurfaceField SET isComparable = 1 WHERE recId = 308;
+UPDATE pal_SurfaceField SET enableBulkUpdate = 1 WHERE recId = 330;
 INSERT INTO pal_Template (recId, templateTypeId, templateName, templateContent) VALUES
   (1, 5, 'Patient Registration Notification', '<p>New patient registration</p><p>Name: {FirstName} {Surname}<br />Email: {Email}<br />Patient number: {PatientNumber}<br />Contact number: {ContactNumber}<br />Registered: {RegistrationDate}</p><p><a href="{WebAddress}">{WebAddress}</a></p>'),
   (2, 6, 'OS - Gerber Approach', 'Deltopectoral approach. Subscapularis tenotomy with Gerber lift-off assessment. Repair with transosseous sutures. Closure in layers.'),

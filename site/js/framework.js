@@ -29,18 +29,16 @@ function showSurfacePane(pane) {
     if (pane.length) $('a[href="#' + pane.attr('id') + '"]').closest('li').show().end().tab('show');
 }
 
-// Shows wizard step / tab number index (0-based) of the tab list ulId.
+// Shows wizard step / tab number index (0-based) of the tab list ulId (the server decides which steps are listed).
 function setCurrentTab(index, ulId) {
-    var a = $('#' + ulId + ' li:eq(' + index + ') a');
-    a.closest('li').show();
-    a.tab('show');
+    $('#' + ulId + ' li:eq(' + index + ') a').tab('show');
 }
 
-// Posts the page back once the open modal has closed (or at once when none is open).
+// Posts the page back once the open modal has closed (or, when none is open, once the page's own scripts have run).
 function forcePostBack(clientId) {
     var go = function () { __doPostBack(clientId, ''); };
     var open = $('.modal.in');
-    if (open.length) open.one('hidden.bs.modal', go); else go();
+    if (open.length) open.one('hidden.bs.modal', go); else $(go);
 }
 
 function CloseAllModals() {
@@ -172,6 +170,8 @@ function initSurfaceCanvases() {
 }
 
 $(function () {
+    var tab = $('#hfTabIndex').val();
+    if (tab) $('.nav-tabs:first li:eq(' + tab + ') a').tab('show');
     initSurfaceCanvases();
     if (window.Sys && Sys.WebForms && Sys.WebForms.PageRequestManager)
         Sys.WebForms.PageRequestManager.getInstance().add_endRequest(initSurfaceCanvases);

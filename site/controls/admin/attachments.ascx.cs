@@ -30,7 +30,7 @@ public partial class controls_admin_attachments : UserControl, IControlBase
         string values = ViewState["moduleId"] + "," + ViewState["entityId"] + (fieldName != "" ? "," + fieldName : "");
         var files = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment), criteria, values, "dateSaved DESC", "pal_", false)
             .OfType<oAttachment>()
-            .Select(a => new { a.recId, a.display, url = FileUrl(a), icon = IsImage(a.fileName) ? "glyphicon-picture" : "glyphicon-file", info = utils.fixDate(a.dateSaved) })
+            .Select(a => new { a.recId, a.display, url = FileUrl(this, a), icon = IsImage(a.fileName) ? "glyphicon-picture" : "glyphicon-file", info = utils.fixDate(a.dateSaved) })
             .ToList();
         rptFiles.DataSource = files;
         rptFiles.DataBind();
@@ -42,14 +42,14 @@ public partial class controls_admin_attachments : UserControl, IControlBase
         return new[] { ".jpg", ".jpeg", ".png", ".gif", ".bmp" }.Contains(Path.GetExtension(fileName).ToLowerInvariant());
     }
 
-    private string FileUrl(oAttachment a)
+    public static string FileUrl(Control control, oAttachment a)
     {
         foreach (string sub in new[] { "/image/", "/file/", "/" })
         {
             string url = "~/upload/" + a.folderName + sub + a.fileName;
-            if (File.Exists(Server.MapPath(url))) return ResolveUrl(url);
+            if (File.Exists(HttpContext.Current.Server.MapPath(url))) return control.ResolveUrl(url);
         }
-        return ResolveUrl("~/upload/" + a.folderName + "/file/" + a.fileName);
+        return control.ResolveUrl("~/upload/" + a.folderName + "/file/" + a.fileName);
     }
 
     protected void rptFiles_ItemCommand(object source, RepeaterCommandEventArgs e)

@@ -20,7 +20,7 @@ public partial class controls_module_imageMap : UserControl
 
     public void ReloadControl(oSurfaceFieldData data, bool alternateView, bool isView)
     {
-        string value = data.surfaceFieldValueChar ?? "";
+        string value = controls_module_surfaceDrawing.Stored(data).surfaceFieldValueChar ?? "";
         hfPoints.Value = value.StartsWith("data:") ? "" : value;
         divImageMap.Attributes["data-readonly"] = isView ? "1" : "0";
     }

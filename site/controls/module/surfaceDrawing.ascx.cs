@@ -19,6 +19,16 @@ public partial class controls_module_surfaceDrawing : UserControl
 
     public void ReloadControl(oSurfaceFieldData data, bool alternateView, bool isView)
     {
+        data = Stored(data);
+        // The view shows the image map instead when one is stored for the field and item, as the form does.
+        controls_module_imageMap map = NamingContainer.FindControl("imageMap" + ID) as controls_module_imageMap;
+        if (isView && map != null && data.surfaceItemId > 0 && xData.VerifyExists("recId", typeof(oImageMap), "surfaceFieldId,surfaceItemId", data.surfaceFieldID + "," + data.surfaceItemId, "", "", false))
+        {
+            Visible = false;
+            map.Visible = true;
+            map.ReloadControl(data, alternateView, true);
+            return;
+        }
         string value = data.surfaceFieldValueChar ?? "";
         hfDrawing.Value = value.StartsWith("data:image/") ? value : "";
         divDrawing.Attributes["data-readonly"] = isView ? "1" : "0";
@@ -35,6 +45,15 @@ public partial class controls_module_surfaceDrawing : UserControl
         }
         data.surfaceFieldValueChar = hfDrawing.Value.StartsWith("data:image/") ? hfDrawing.Value : "";
         StoreFieldData(ref data);
+    }
+
+    /// <summary>The view passes only the ids: the stored value is read then.</summary>
+    public static oSurfaceFieldData Stored(oSurfaceFieldData data)
+    {
+        if (!string.IsNullOrEmpty(data.surfaceFieldValueChar) || data.surfaceItemId <= 0) return data;
+        foreach (oSurfaceFieldData row in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceFieldData), "surfaceItemId,surfaceFieldID", data.surfaceItemId + "," + data.surfaceFieldID, "", "pal_", false))
+            data = row;
+        return data;
     }
 
     /// <summary>

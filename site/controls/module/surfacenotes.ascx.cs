@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using framework_business;
 using framework_library;
 
-// Notes of a surface item field (oNote rows of module SurfaceForm, entity = item, fieldName = the field's name); an entry box adds one on save.
+// Notes of a surface item (the item of the last ReloadControl; general oNote rows of module SurfaceForm, entity = item), newest first, each with its files (module SurfaceNoteAttachment); an entry box adds one on save, filed under the field's name.
 public partial class controls_module_surfacenotes : UserControl
 {
     protected UpdatePanel upNotes;
@@ -36,8 +36,11 @@ public partial class controls_module_surfacenotes : UserControl
     public void ReloadControl(oSurfaceFieldData data, bool alternateView, bool isView)
     {
         pnlNewNote.Visible = !isView;
-        BindNotes(data.surfaceItemId, FieldName(data.surfaceFieldID));
-        upNotes.Update();
+        ViewState["itemId"] = data.surfaceItemId;
+        // Mono's UpdatePanel throws when a nested panel is updated with its parent, so only a control outside other panels updates its own.
+        Control p = Parent;
+        while (p != null && !(p is UpdatePanel)) p = p.Parent;
+        if (p == null) upNotes.Update();
     }
 
     public void SaveControlData(ref oSurfaceFieldData data)
@@ -61,7 +64,14 @@ public partial class controls_module_surfacenotes : UserControl
             data.surfaceFieldValueChar = text;
             txtNewNote.Text = "";
         }
-        BindNotes(data.surfaceItemId, fieldName);
+        ViewState["itemId"] = data.surfaceItemId;
+    }
+
+    // Bound on every request, so a note saved by the page (the add-note modal) is listed at once.
+    protected override void OnPreRender(EventArgs e)
+    {
+        base.OnPreRender(e);
+        if (ViewState["itemId"] != null && (int)ViewState["itemId"] > 0) BindNotes((int)ViewState["itemId"]);
     }
 
     private static string FieldName(int fieldId)
@@ -71,12 +81,12 @@ public partial class controls_module_surfacenotes : UserControl
         return "";
     }
 
-    private void BindNotes(int itemId, string fieldName)
+    private void BindNotes(int itemId)
     {
-        var notes = xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,entityId", ((int)pNums.Module.SurfaceForm) + "," + itemId, "", "pal_", false)
+        var notes = xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,entityId,typeId", ((int)pNums.Module.SurfaceForm) + "," + itemId + "," + (int)pNums.NoteType.general, "", "pal_", false)
             .OfType<oNote>()
-            .Where(n => n.isActive && (fieldName == "" || n.fieldName == fieldName))
-            .OrderByDescending(n => n.dateSaved)
+            .Where(n => n.isActive)
+            .OrderByDescending(n => n.dateSaved).ThenByDescending(n => n.recId)
             .ToList();
         if (Confidential)
         {
@@ -86,5 +96,13 @@ public partial class controls_module_surfacenotes : UserControl
         rptNotes.DataSource = notes;
         rptNotes.DataBind();
         lblNoNotes.Visible = notes.Count == 0;
+    }
+
+    protected string NoteFiles(object noteId)
+    {
+        string links = "";
+        foreach (oAttachment a in xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment), "moduleId,entityId", (int)pNums.Module.SurfaceNoteAttachment + "," + noteId, "", "pal_", false))
+            links += "<a class=\"list-group-item\" target=\"_blank\" href=\"" + HttpUtility.HtmlAttributeEncode(controls_admin_attachments.FileUrl(this, a)) + "\">" + HttpUtility.HtmlEncode(a.display) + "</a>";
+        return links == "" ? "" : "<div class=\"list-group\">" + links + "</div>";
     }
 }

@@ -12,10 +12,10 @@
 <div class="panel panel-default">
 <asp:UpdatePanel ID="upHeading" runat="server" UpdateMode="Conditional"><ContentTemplate>
   <div class="panel-heading clearfix"><h3 class="panel-title pull-left"><asp:Label ID="lblSurfaceName" runat="server" Text="Surgical Notes" /> <small><asp:Label ID="lblPanelHeading" runat="server" Text="form" /></small></h3>
-  <div class="pull-right"><asp:LinkButton ID="btnNew" runat="server" Text="New" CssClass="btn btn-default btn-sm" OnClick="btnNew_Click" /> <asp:LinkButton ID="lnkGridView" runat="server" Text="List" CssClass="btn btn-default btn-sm" OnClick="lnkGridView_Click" /> <asp:LinkButton ID="lnkRefresh" runat="server" Text="Refresh" CssClass="btn btn-default btn-sm" OnClick="lnkRefresh_Click" /> <asp:LinkButton ID="lnkSave" runat="server" Text="Save" CssClass="btn btn-primary btn-sm" ValidationGroup="fGeneralSurgicalNotes" OnClick="lnkSave_Click" /> <asp:LinkButton ID="lnkBack" runat="server" Text="Back" CssClass="btn btn-default btn-sm" OnClick="lnkBack_Click" /></div></div>
+  <div class="pull-right"><asp:LinkButton ID="btnNew" runat="server" Text="New" CssClass="btn btn-default btn-sm" OnClick="btnNew_Click" /> <asp:LinkButton ID="lnkGridView" runat="server" Text="List" CssClass="btn btn-default btn-sm" OnClick="lnkGridView_Click" /> <asp:LinkButton ID="lnkCompareView" runat="server" Text="Compare view" CssClass="btn btn-default btn-sm" OnClick="lnkCompareView_Click" /> <asp:LinkButton ID="lnkRefresh" runat="server" Text="Refresh" CssClass="btn btn-default btn-sm" OnClick="lnkRefresh_Click" /> <asp:LinkButton ID="lnkSave" runat="server" Text="Save" CssClass="btn btn-primary btn-sm" ValidationGroup="fGeneralSurgicalNotes" OnClick="lnkSave_Click" /> <asp:LinkButton ID="lnkBack" runat="server" Text="Back" CssClass="btn btn-default btn-sm" OnClick="lnkBack_Click" /></div></div>
 </ContentTemplate></asp:UpdatePanel>
 <div class="panel-body">
-<div class="form-inline"><asp:CheckBox ID="chkToggleLayout" runat="server" Text="Layout mode" AutoPostBack="true" OnCheckedChanged="chkToggleLayout_CheckedChanged" /> <asp:Button ID="btnNewField" runat="server" Text="New field" CssClass="btn btn-link" Visible="false" OnClick="btnNewField_Click" /><asp:Label ID="lblPipe1" runat="server" Text="|" Visible="false" /><asp:Button ID="btnGrid" runat="server" Text="Grid options" CssClass="btn btn-link" Visible="false" OnClick="btnGrid_Click" /><asp:Label ID="lblPipe2" runat="server" Text="|" Visible="false" /><asp:Button ID="btnLookCat" runat="server" Text="Lookup categories" CssClass="btn btn-link" Visible="false" OnClick="btnLookCat_Click" /></div>
+<div class="form-inline"><asp:CheckBox ID="chkToggleLayout" runat="server" Text="Layout mode" AutoPostBack="true" OnCheckedChanged="chkToggleLayout_CheckedChanged" /> <asp:Button ID="btnNewField" runat="server" Text="New field" CssClass="btn btn-link" Visible="false" OnClick="btnNewField_Click" /><asp:Label ID="lblPipe1" runat="server" Text="|" Visible="false" /><asp:Button ID="btnGrid" runat="server" Text="Grid options" CssClass="btn btn-link" Visible="false" OnClick="btnGrid_Click" /><asp:Label ID="lblPipe2" runat="server" Text="|" Visible="false" /><asp:Button ID="btnLookCat" runat="server" Text="Lookup categories" CssClass="btn btn-link" Visible="false" OnClick="btnLookCat_Click" /> <asp:Button ID="btnSavePositions" runat="server" Text="Save layout" CssClass="btn btn-link" Visible="false" CausesValidation="false" OnClick="btnSavePositions_Click" /></div>
 <asp:Panel ID="pnlSurfaceCompare" runat="server" />
 <asp:ValidationSummary ID="valSumSurface" runat="server" ValidationGroup="fGeneralSurgicalNotes" CssClass="alert alert-danger" />
 <asp:Panel ID="pnlResult" runat="server" Visible="false" CssClass="alert alert-info"><asp:Label ID="lblResult" runat="server" /></asp:Panel>
@@ -175,7 +175,7 @@
     <asp:Panel ID="pnlInlineModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>0009 Assistant fee (20%)</label>
     <asp:Panel ID="ModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20" runat="server">
-    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20_1453" runat="server" Text="Yes" />
+    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20_1453" runat="server" Text="Yes" AutoPostBack="true" OnCheckedChanged="chkToggleView_CheckedChanged" />
   </asp:Panel>
   </div>
   <div id="divToggleViewModifierandICD10Confirmation_ModifierConfirmation_Assistant" runat="server">
@@ -203,7 +203,7 @@
     <asp:Panel ID="pnlInlineModifierandICD10Confirmation_ModifierConfirmation_0018BMI50" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdModifierandICD10Confirmation_ModifierConfirmation_0018BMI50" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelModifierandICD10Confirmation_ModifierConfirmation_0018BMI50" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>0018 BMI over 50</label>
     <asp:Panel ID="ModifierandICD10Confirmation_ModifierConfirmation_0018BMI50" runat="server">
-    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0018BMI50_1453" runat="server" Text="Yes" />
+    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0018BMI50_1453" runat="server" Text="Yes" AutoPostBack="true" OnCheckedChanged="chkToggleView_CheckedChanged" />
   </asp:Panel>
   </div>
   <div id="divToggleViewModifierandICD10Confirmation_ModifierConfirmation_Heightcm" runat="server">
@@ -226,7 +226,7 @@
     <asp:Panel ID="pnlInlineModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>0011 Emergency procedure</label>
     <asp:Panel ID="ModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure" runat="server">
-    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure_1453" runat="server" Text="Yes" />
+    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure_1453" runat="server" Text="Yes" AutoPostBack="true" OnCheckedChanged="chkToggleView_CheckedChanged" />
   </asp:Panel>
   </div>
   <div id="divToggleViewModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes" runat="server">
@@ -247,7 +247,7 @@
     <asp:Panel ID="pnlInlineModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>0008 Specialist assistant</label>
     <asp:Panel ID="ModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant" runat="server">
-    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant_1453" runat="server" Text="Yes" />
+    <asp:CheckBox ID="ModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant_1453" runat="server" Text="Yes" AutoPostBack="true" OnCheckedChanged="chkToggleView_CheckedChanged" />
   </asp:Panel>
   </div>
   <div id="divToggleViewModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant" runat="server">
@@ -664,6 +664,7 @@
     <asp:Panel ID="pnlInlineArthroscopicProcedures_NotesProceduresDone_Notes" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdArthroscopicProcedures_NotesProceduresDone_Notes" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelArthroscopicProcedures_NotesProceduresDone_Notes" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>Notes</label>
     <uc:surfacenotes ID="ArthroscopicProcedures_NotesProceduresDone_Notes" runat="server" />
+    <asp:LinkButton ID="lnkNote_367" runat="server" Text="All notes" CssClass="btn btn-default btn-sm" OnClick="btnNotes_Click" />
   </div>
   </div>
 </div>
@@ -681,15 +682,15 @@
     <asp:Panel ID="pnlInlineOpenSurgery_OpenSurgeryGroup_OpenSurgery" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdOpenSurgery_OpenSurgeryGroup_OpenSurgery" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelOpenSurgery_OpenSurgeryGroup_OpenSurgery" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
     <label>Open surgery write-ups</label>
     <asp:Panel ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery" runat="server">
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_GerberApproach" runat="server" Text="GerberApproach" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_GerberApproach" runat="server" Text="Gerber Approach" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
     <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_Latarjet" runat="server" Text="Latarjet" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenBicepsTenodesis" runat="server" Text="OpenBicepsTenodesis" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenMumford" runat="server" Text="OpenMumford" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenRotatorCuffRepairDeltoidSplit" runat="server" Text="OpenRotatorCuffRepairDeltoidSplit" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_QuadrilateralSpaceSyndrome" runat="server" Text="QuadrilateralSpaceSyndrome" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenBicepsTenodesis" runat="server" Text="Open Biceps Tenodesis" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenMumford" runat="server" Text="Open Mumford" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_OpenRotatorCuffRepairDeltoidSplit" runat="server" Text="Open Rotator Cuff Repair Deltoid Split" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_QuadrilateralSpaceSyndrome" runat="server" Text="Quadrilateral Space Syndrome" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
     <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_Reverse" runat="server" Text="Reverse" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_TotalShoulderReplacement" runat="server" Text="TotalShoulderReplacement" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
-    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_GeneralNotes" runat="server" Text="GeneralNotes" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_TotalShoulderReplacement" runat="server" Text="Total Shoulder Replacement" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
+    <asp:Button ID="OpenSurgery_OpenSurgeryGroup_OpenSurgery_GeneralNotes" runat="server" Text="General Notes" CssClass="btn btn-default" OnClick="writeUpButton_Click" />
   </asp:Panel>
     <p id="lblOpenSurgeryNote" runat="server" class="help-block"></p>
     <div id="divOpenSurgeryFiles" runat="server" class="list-group"><asp:Repeater ID="rptOpenSurgeryFiles" runat="server"><ItemTemplate>
@@ -747,7 +748,7 @@
   <div class="panel-body">
   <div id="srtBillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" class="form-group">
     <asp:Panel ID="pnlInlineBillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" Visible="false" CssClass="pull-right"><asp:LinkButton ID="lnkInEdBillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" Text="edit" OnClick="lnkEditField_Click" /> <asp:LinkButton ID="lnkInDelBillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" Text="remove" OnClick="lnkRemoveField_Click" /></asp:Panel>
-    <asp:Button ID="BillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" Text="Redirect to billing module" CssClass="btn btn-primary" OnClick="surfaceButton_Click" />
+    <asp:Button ID="BillingParameters_OtherIfApplicable_RedirecttoBillingModule" runat="server" Text="Redirect to billing module" CssClass="btn btn-primary" OnClick="surfaceButton_Click" /> <asp:Button ID="btnMediswitch" runat="server" Text="Mediswitch" CssClass="btn btn-default" OnClick="btnMediswitch_Click" />
   </div>
   </div>
 </div>
@@ -756,6 +757,11 @@
 <li class="next"><a id="btnBillingParametersRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fBillingParametersHidden931').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 </div>
+<div class="modal fade" id="modMediSwitchMSVSurgicalNotes" tabindex="-1" role="dialog"><div class="modal-dialog"><div class="modal-content">
+  <div class="modal-header"><button type="button" class="close" data-dismiss="modal">&times;</button><h4 class="modal-title">Mediswitch</h4></div>
+  <div class="modal-body"><p>Claims for this note go to Mediswitch from the billing module.</p></div>
+  <div class="modal-footer"><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
+</div></div></div>
 <div class="modal fade" id="modWriteUp" tabindex="-1" role="dialog"><div class="modal-dialog modal-lg"><div class="modal-content">
   <div class="modal-header"><button type="button" class="close" data-dismiss="modal">&times;</button><h4 class="modal-title">Write-up: <span id="lblWriteUpName" runat="server"></span></h4></div>
   <div class="modal-body">
@@ -765,7 +771,7 @@
 </div></div></div>
 <asp:Panel ID="pnlUserLink" runat="server" Visible="false" CssClass="form-group"><label>Linked user</label><asp:DropDownList ID="ddUserLink" runat="server" CssClass="form-control" /></asp:Panel>
 <asp:UpdatePanel ID="upButtons" runat="server" UpdateMode="Conditional"><ContentTemplate>
-  <asp:Panel ID="pnlWizzardButtons" runat="server" Visible="false"><asp:Button ID="btnPrevious" runat="server" Text="Previous" CssClass="btn btn-default" OnClick="btnPrevious_Click" /> <asp:Button ID="btnCancelWizzard" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancelWizzard_Click" /> <asp:Button ID="btnNext" runat="server" Text="Next" CssClass="btn btn-primary" OnClick="btnNext_Click" /> <asp:Button ID="btnFinish" runat="server" Text="Finish" CssClass="btn btn-success" OnClick="btnFinish_Click" /></asp:Panel>
+  <asp:Panel ID="pnlWizzardButtons" runat="server" Visible="false"><asp:Button ID="btnPrevious" runat="server" Text="Previous" CssClass="btn btn-default" OnClick="btnPrevious_Click" Visible="false" /> <asp:Button ID="btnCancelWizzard" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancelWizzard_Click" /> <asp:Button ID="btnNext" runat="server" Text="Next" CssClass="btn btn-primary" OnClick="btnNext_Click" /> <asp:Button ID="btnFinish" runat="server" Text="Finish" CssClass="btn btn-success" OnClick="btnFinish_Click" /></asp:Panel>
   <asp:Panel ID="pnlFormButtons" runat="server"><div class="btn-group"><asp:Button ID="btnSave" runat="server" Text="Save" CssClass="btn btn-primary" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSave_Click" /><button id="btnSaveDropdown" runat="server" type="button" class="btn btn-primary dropdown-toggle" data-toggle="dropdown" onserverclick="btnSaveDropdown_Click"><span class="caret"></span></button>
     <ul class="dropdown-menu"><li><asp:LinkButton ID="btnSaveBack" runat="server" Text="Save and back" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveBack_Click" /></li><li><asp:LinkButton ID="btnSaveAndNew" runat="server" Text="Save and new" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveAndNew_Click" /></li><li><asp:LinkButton ID="btnSaveDraft" runat="server" Text="Save draft" OnClick="btnSaveDraft_Click" /></li></ul></div> <asp:Button ID="btnCancel" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancel_Click" /></asp:Panel>
   <asp:Panel ID="pnlFormButtonsSingleItem" runat="server" Visible="false"><asp:Button ID="btnSaveSingle" runat="server" Text="Save" CssClass="btn btn-primary" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveSingle_Click" /></asp:Panel>
@@ -799,7 +805,7 @@
   <div class="modal-body">
     <uc:surfacenotes ID="notes" runat="server" />
   </div>
-  <div class="modal-footer"><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
+  <div class="modal-footer"><asp:LinkButton ID="lnkAddNote" runat="server" CssClass="btn btn-default" Text="Add note" OnClick="btnfAddNotes_Click" /> <button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
 </div></div></div>
 <div class="modal fade" id="modAddNoteSurgicalNotes" tabindex="-1" role="dialog"><div class="modal-dialog"><div class="modal-content">
   <div class="modal-header"><button type="button" class="close" data-dismiss="modal">&times;</button><h4 class="modal-title">Add note</h4></div>
@@ -879,7 +885,7 @@
     <asp:Button ID="btnSaveSurfaceField" runat="server" Text="Save field" CssClass="btn btn-primary" ValidationGroup="fieldEdit" OnClick="btnSaveSurfaceField_Click" />
     </ContentTemplate></asp:UpdatePanel></asp:Panel>
   </div>
-  <div class="modal-footer"><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
+  <div class="modal-footer"><asp:Button ID="btnCloseField" runat="server" Text="Close" CssClass="btn btn-default" CausesValidation="false" OnClick="btnCloseField_Click" /></div>
 </div></div></div>
 <div class="modal fade" id="modLoookupsSurgicalNotes" tabindex="-1" role="dialog"><div class="modal-dialog modal-lg"><div class="modal-content">
   <div class="modal-header"><button type="button" class="close" data-dismiss="modal">&times;</button><h4 class="modal-title">Pick lists</h4></div>
@@ -900,5 +906,5 @@
   <div class="modal-body">
     <uc:surfaceGrids ID="surfaceGrids1" runat="server" />
   </div>
-  <div class="modal-footer"><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
+  <div class="modal-footer"><asp:Button ID="btnCloseGridOptions" runat="server" Text="Done" CssClass="btn btn-primary" CausesValidation="false" OnClick="btnCloseGridOptions_Click" /><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>
 </div></div></div>

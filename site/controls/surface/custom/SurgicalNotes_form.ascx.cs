@@ -26,25 +26,21 @@ public partial class controls_surface_custom_SurgicalNotes_form
     {
         try
         {
-            if (!Page.IsValid) return;
-            if (!PerformSave(finish, draft, isClosing)) return;
+            if (!Page.IsValid || !PerformSave(finish, draft, isClosing)) return;
             pnlResult.Visible = go == null;
-            if (go != null)
+            if (go == "?mode=form")
             {
-                if (go != string.Empty)
-                {
-                    oSurfaceItem item = new oSurfaceItem();
-                    item.surfaceId = SurfaceApp.recId;
-                    oSurfaceControlParcel sp = new oSurfaceControlParcel();
-                    sp.SurfaceApp = SurfaceApp;
-                    sp.SurfaceAppItem = item;
-                    sp.ParentSurfaceId = ParentSurfaceId;
-                    sp.ParentSurfaceItemId = base.ParentSurfaceItemId;
-                    sp.IsChildSurface = IsChildSurface;
-                    Session["SurfaceControlParcel"] = sp;
-                }
-                GoTo(go);
+                oSurfaceItem item = new oSurfaceItem();
+                item.surfaceId = SurfaceApp.recId;
+                oSurfaceControlParcel sp = new oSurfaceControlParcel();
+                sp.SurfaceApp = SurfaceApp;
+                sp.SurfaceAppItem = item;
+                sp.ParentSurfaceId = ParentSurfaceId;
+                sp.ParentSurfaceItemId = base.ParentSurfaceItemId;
+                sp.IsChildSurface = IsChildSurface;
+                Session["SurfaceControlParcel"] = sp;
             }
+            if (go != null) GoTo(go);
         }
         catch (Exception ex)
         {
@@ -53,13 +49,7 @@ public partial class controls_surface_custom_SurgicalNotes_form
         }
     }
 
-    private void GoTo(string query)
-    {
-        SurfaceAppItem = null;
-        SurfaceAppItemId = 0;
-        ActiveTabPanel = string.Empty;
-        Response.Redirect(Request.Url.AbsoluteUri.Split('?')[0] + query, false);
-    }
+    private void GoTo(string query) { Response.Redirect(Request.Url.AbsoluteUri.Split('?')[0] + query, false); }
 
     // Unpublished surfaces: each field from its field-data row (lookup id, with the reason after "~R~"), the module controls through SetSurfaceControlState.
     private void PopulateSurfaceForm(oSurfaceItem _surfaceItem, bool isNew)

@@ -3,6 +3,7 @@
 <%@ Register Src="~/controls/module/userLink.ascx" TagPrefix="uc" TagName="userLink" %>
 <%@ Register Src="~/controls/module/surfacenotes.ascx" TagPrefix="uc" TagName="surfacenotes" %>
 <%@ Register Src="~/controls/module/imageMap.ascx" TagPrefix="uc" TagName="imageMap" %>
+<%@ Register Src="~/controls/module/surfaceDrawing.ascx" TagPrefix="uc" TagName="surfaceDrawing" %>
 <%@ Register Src="~/controls/admin/attachments.ascx" TagPrefix="uc" TagName="attachments" %>
 <%@ Register Src="~/controls/admin/imageUpload.ascx" TagPrefix="uc" TagName="imageUpload" %>
 <div class="panel panel-default">
@@ -306,7 +307,8 @@
                             <div id="divvSurgicalImages_ShoulderArthroscopyImage" runat="server" class="panel panel-default">
                                 <div class="panel-heading"><a data-toggle="collapse" href="#togSurgicalImages_ShoulderArthroscopyImage">Shoulder arthroscopy image</a></div>
                                 <div id="togSurgicalImages_ShoulderArthroscopyImage" class="panel-collapse collapse in"><div class="panel-body">
-                                    <uc:imageMap ID="imageMapArthroscopicProcedures_ShoulderArthroscopyImage_ShoulderArthroscopyView" runat="server" />
+                                    <uc:surfaceDrawing ID="SurgicalImages_ShoulderArthroscopyImage_ShoulderArthroscopyView" runat="server" />
+                                    <uc:imageMap ID="imageMapSurgicalImages_ShoulderArthroscopyImage_ShoulderArthroscopyView" runat="server" Visible="false" />
                                 </div></div>
                             </div>
                         </ContentTemplate></asp:UpdatePanel>
