@@ -218,7 +218,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
         {
             // Completion is only recorded after the save succeeds. A failed save leaves the item
             // unfinished and the user on the page.
-            if (PerformSave(true ,false ,true))
+            if (Page.IsValid && PerformSave(true ,false ,true))
             {
                 SurfaceAppItem.isWizardCompleted = true;
                 // Resets the tab position so a reopened item starts from the first tab.
@@ -394,7 +394,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
             // Next only walks active, editable top-level tabs in sequence order.
             ArrayList surfaceFields = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,isActive,isReadonly,parentId,surfaceFieldTypeId", SurfaceApp.recId.ToString() + ",1,0,0," + ((int)FieldType.Tab).ToString(), "sequence", "pal_", false);
 
-            if (this.PerformSave(false, false, false))
+            if (Page.IsValid && this.PerformSave(false, false, false))
             {
                 SetNextTab(surfaceFields);
                 SetCustomVisible();

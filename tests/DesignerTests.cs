@@ -91,6 +91,7 @@ public class DesignerTests
         b.Post("btnSaveSurfaceField", new Dictionary<string, string> { ["txtDisplay"] = "Lot no " + tag, ["ddActionSource"] = "330", ["chkRequired"] = "on", ["chkFilter"] = "on", ["chkGridActive"] = "on" });
         Assert.Equal(name + "|Lot no " + tag + "|1|1|1|1|6|330", Scalar("SELECT surfaceFieldName || '|' || surfaceFieldDisplay || '|' || required || '|' || isFilter || '|' || isGrid || '|' || actionType || '|' || action || '|' || actionSource FROM pal_SurfaceField WHERE surfaceFieldName = '" + name + "'"));
         Assert.Matches("<label[^>]*>Lot no " + tag + "</label>", Layout().Html);
+        Scalar("UPDATE pal_SurfaceField SET isGrid = 0, isFilter = 0 WHERE surfaceFieldName = '" + name + "'");
     }
 
     [Fact]

@@ -172,14 +172,14 @@ public class GridTests
         {
             b = List();
             string list = "colFilter_" + P;
-            Assert.Equal(2, Regex.Matches(b.Html, "<option value=\"" + tag).Count);
+            Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
             b.Post("lnkFilterSurfaceGrid", new Dictionary<string, string> { [list] = tag + " O'Brien repair" });
             Assert.Equal(new[] { tag + " O&#39;Brien repair" }, Column(b, P));
             b.Post("lnkRefreshFilterSurfaceGrid");
-            Assert.Equal(1, Regex.Matches(b.Html, "<option value=\"" + tag).Count);
+            Assert.Equal(1, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
             Assert.Contains("<option selected=\"selected\" value=\"" + tag + " O&#39;Brien repair\">", b.Html);
             b.Post("lnkRemoveFilterSurfaceGrid");
-            Assert.Equal(2, Regex.Matches(b.Html, "<option value=\"" + tag).Count);
+            Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
             Assert.Equal(2, Column(b, P).Count);
         });
     }
@@ -254,7 +254,7 @@ public class GridTests
             string row = Row(b, tag + " inline");
             b.Post(row + "_lnkEdit");
             Assert.Matches(row + "_dvdt" + D + "\" class=\"input-group date \"", b.Html);
-            Assert.Matches(row + "_lnkSaveRow\" class=\"\"", b.Html);
+            Assert.Matches(row + "_lnkSaveRow\" href=", b.Html);
             Assert.Equal("09/02/2026", b.Fields()[b.NameOf(row + "_" + D)]);
             b.Post(row + "_lnkSaveRow", new Dictionary<string, string> { [row + "_" + D] = "10/02/2026", [row + "_" + T] = "16" });
             Assert.Equal(new[] { "10/02/2026" }, Column(b, D));
@@ -318,11 +318,12 @@ public class GridTests
         {
             Browser b = List();
             string row = Row(b, tag + " linked");
-            Assert.Matches(row + "_lnkUserLink\" title=\"no link found\"", b.Html);
+            Assert.Matches(row + "_lnkUserLink\" class=\"fa fa-users palette-remove\" title=\"no link found\"", b.Html);
             b.Post(row + "_lnkUserLink");
             Assert.Contains("$('#modUserLinksSurgicalNotes').modal();", b.Html);
             b.Post("btnSaveUserLink", new Dictionary<string, string> { ["ddUsers"] = "1" });
-            Assert.Matches(Row(List(), tag + " linked") + "_lnkUserLink\" title=\"surgeon@clinic.local\"", List().Html);
+            b = List();
+            Assert.Matches(Row(b, tag + " linked") + "_lnkUserLink\" class=\"fa fa-users\" title=\"surgeon@clinic.local\"", b.Html);
         });
     }
 }

@@ -817,7 +817,7 @@
         <telerik:RadAsyncUpload ID="radUploadNotes" runat="server" OnFileUploaded="radUploadNotes_FileUploaded" /><telerik:RadProgressManager ID="radProgressNotes" runat="server" />
       </asp:Panel>
       <asp:HiddenField ID="hfFieldNameNote" runat="server" />
-      <asp:Button ID="btnCancelNote" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancelNote_Click" /> <asp:Button ID="btnSaveNote" runat="server" Text="Save note" CssClass="btn btn-primary" OnClick="btnSaveNote_Click" />
+      <asp:Button ID="btnCancelNote" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancelNote_Click" OnClientClick="$('#modAddNoteSurgicalNotes').modal('hide');" /> <asp:Button ID="btnSaveNote" runat="server" Text="Save note" CssClass="btn btn-primary" OnClick="btnSaveNote_Click" />
     </ContentTemplate></asp:UpdatePanel>
   </div>
   <div class="modal-footer"><button type="button" class="btn btn-default" data-dismiss="modal">Close</button></div>

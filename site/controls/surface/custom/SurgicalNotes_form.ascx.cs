@@ -89,8 +89,8 @@ public partial class controls_surface_custom_SurgicalNotes_form
                     oSurgicalNotes = note;
                     break;
                 }
-            // The save starts from Entity, so an edit rewrites this row instead of adding one.
-            base.Entity = oSurgicalNotes;
+            // The save starts from Entity, so an edit rewrites this row instead of adding one; a clone adds one.
+            base.Entity = IsClone ? null : oSurgicalNotes;
             oSurgicalNotes entity = oSurgicalNotes ?? new oSurgicalNotes();
             foreach (DataRow row in MainFieldTable.Rows)
             {
