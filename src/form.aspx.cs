@@ -45,7 +45,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                     input.ID = f.surfaceFieldName;
                     if (list != null)
                     {
-                        list.Items.Add(new ListItem("select...", "0"));
+                        if (list is DropDownList) list.Items.Add(new ListItem("select...", "0"));
                         foreach (oSurfaceLookup l in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "categoryId,isActive", f.lookupCategory + ",1", "display", "pal_", false))
                             list.Items.Add(new ListItem(l.display, l.recId.ToString()));
                     }
