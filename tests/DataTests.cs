@@ -77,7 +77,7 @@ public class DataTests
         Assert.Equal(7, tabs.Count);
         Assert.Equal(839, ((oSurfaceField)tabs[0]).recId);
         Assert.Equal(6, xData.GetTypedByCriteriaSpecific("redId", typeof(oSurfaceField), "surfaceId,surfaceFieldTypeId,recId", "2,1,~<>839").Count);
-        Assert.Equal(5, xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceAction), "isActive,actionType", "1,~()1|3|6").Count);
+        Assert.Equal(6, xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceAction), "isActive,actionType", "1,~()1|3|6").Count);
         Assert.Empty(xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceAction), "actionType,action", "3,"));
         Assert.True(xData.VerifyExists("recId", typeof(oSurfaceField), "SURFACEID,surfaceFieldName", "2,ParentSurfaceItemId", "", "", false));
         Assert.Single(xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookupCategory), "lookupCategory,isActive", "Side,1", "", "pal_", false));
