@@ -91,6 +91,15 @@ $(document).on('click', '[data-bodypart]:not(.readonly)', function () {
 });
 
 // Attachment image links (.palette-preview, data-image/-title/-caption) open in #image-preview.
+// A radio list's "reason" box (id "reason" + the list's server ID) is for its "Other" answer.
+$(document).on('change', 'span[id] > input[type=radio]', function () {
+    var list = $(this).parent('span'), id = list.attr('id'), reason = $();
+    for (var cut = id.indexOf('_') + 1; cut > 0 && !reason.length; cut = id.indexOf('_', cut) + 1)
+        reason = $('#' + id.substring(0, cut) + 'reason' + id.substring(cut));
+    var other = $.trim(list.find('label[for="' + this.id + '"]').text()) === 'Other';
+    reason.prop('disabled', !other);
+    if (!other) reason.val('');
+});
 $(document).on('click', '.palette-preview', function (e) {
     e.preventDefault();
     var m = $('#image-preview');
