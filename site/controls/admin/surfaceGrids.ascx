@@ -3,7 +3,9 @@
     <ContentTemplate>
         <div class="form-group">
             <label>Rows per page</label>
-            <asp:TextBox ID="txtPagingCount" runat="server" CssClass="form-control" />
+            <asp:DropDownList ID="ddPagingCount" runat="server" CssClass="form-control">
+                <asp:ListItem Value="10" /><asp:ListItem Value="25" /><asp:ListItem Value="50" /><asp:ListItem Value="100" />
+            </asp:DropDownList>
         </div>
         <div class="form-group">
             <label>Edit type</label>

@@ -8,8 +8,7 @@ using framework_library;
 // The designer's grid-options screen: paging count, edit type, allowed actions and aggregate fields of the current surface.
 public partial class controls_admin_surfaceGrids : UserControl
 {
-    protected TextBox txtPagingCount;
-    protected DropDownList ddGridEditType;
+    protected DropDownList ddPagingCount, ddGridEditType;
     protected CheckBox chkAllowEdit, chkAllowView, chkAllowRemove, chkAllowClone, chkAllowFilter, chkShowAggregate;
     protected CheckBoxList cblAggregates;
     protected Label lblGridResult;
@@ -43,7 +42,8 @@ public partial class controls_admin_surfaceGrids : UserControl
         foreach (var type in Enum.GetNames(typeof(pNums.SurfaceGridEditType)).GroupBy(n => (int)Enum.Parse(typeof(pNums.SurfaceGridEditType), n)))
             ddGridEditType.Items.Add(new ListItem(type.First().Replace("_", " "), type.Key.ToString()));
         if (ddGridEditType.Items.FindByValue(options.surfaceGridEditTypeId.ToString()) != null) ddGridEditType.SelectedValue = options.surfaceGridEditTypeId.ToString();
-        txtPagingCount.Text = (options.pagingCount > 0 ? options.pagingCount : 10).ToString();
+        // The grid pages by its own entry counts (10, 25, 50, 100); another stored count shows as 50, the grid's default.
+        ddPagingCount.SelectedValue = ddPagingCount.Items.FindByValue(options.pagingCount.ToString()) != null ? options.pagingCount.ToString() : "50";
         chkAllowEdit.Checked = options.allowEdit;
         chkAllowView.Checked = options.allowView;
         chkAllowRemove.Checked = options.allowRemove;
@@ -64,9 +64,8 @@ public partial class controls_admin_surfaceGrids : UserControl
             oSurface surface = CurrentSurface();
             if (surface == null) return;
             oSurfaceGridOptions options = Options(surface.recId);
-            int paging;
             options.surfaceId = surface.recId;
-            options.pagingCount = int.TryParse(txtPagingCount.Text, out paging) && paging > 0 ? paging : 10;
+            options.pagingCount = int.Parse(ddPagingCount.SelectedValue);
             options.surfaceGridEditTypeId = int.Parse(ddGridEditType.SelectedValue);
             options.allowEdit = chkAllowEdit.Checked;
             options.allowView = chkAllowView.Checked;

@@ -1,6 +1,8 @@
 // Piece of the grid's code-behind that no src/ file held: its heading Edit and file-modal close handlers (written for issue 6) and the markup's display helpers.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -52,10 +54,19 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
         return date.Year > 1900 ? date.ToString(format, CultureInfo.InvariantCulture) : "";
     }
 
-    // The published table keeps a lookup's recId (0 = none), the query table its text.
+    // A field's column shows while the field is active and marked for the grid (the designer's "In grid"); the flags are read once per request.
+    private HashSet<string> gridFields;
+    protected bool InGrid(string field)
+    {
+        if (gridFields == null)
+            gridFields = new HashSet<string>(xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,isActive,isGrid", SurfaceApp.recId + ",1,1", "", "pal_", false).Cast<oSurfaceField>().Select(f => f.surfaceFieldName));
+        return gridFields.Contains(field);
+    }
+
+    // The published table keeps a lookup's recId (0 = none; a list with a reason keeps "recId~R~reason"), the query table its text.
     protected string LookupText(object value)
     {
-        string id = Convert.ToString(value);
+        string id = Convert.ToString(value).Split('~')[0];
         foreach (oSurfaceLookup lookup in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", id, "", "pal_", false))
             return Server.HtmlEncode(lookup.display);
         return id == "0" ? "" : Server.HtmlEncode(id);
