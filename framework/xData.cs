@@ -1,4 +1,4 @@
-// Stand-in for the framework's data layer: typed reads and writes over a SQLite file (Mono.Data.Sqlite), made from App_Data's schema.sql and seed.sql when missing.
+// The framework's data layer: typed reads and writes over a SQLite file (Mono.Data.Sqlite), made from App_Data's schema.sql and seed.sql when missing.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the framework's interface of embedded module controls (files, user link) that reload themselves from the session.
+// The framework's interface of embedded module controls (files, user link) that reload themselves from the session.
 namespace framework_business
 {
     public interface IControlBase

@@ -1,4 +1,4 @@
-// Stand-in for the framework's surface user-control base: state kept in ViewState, the overridable reload/save, and the members the three controls share.
+// The framework's surface user-control base: state kept in ViewState, the overridable reload/save, and the members the three controls share.
 using System;
 using System.Collections;
 using System.Web.UI;

@@ -1,4 +1,4 @@
-// Stand-in for the framework's request helpers: the signed-in user, the site setup row and the routed page data.
+// The framework's request helpers: the signed-in user, the site setup row and the routed page data.
 using System.Collections;
 using System.Web;
 

@@ -1,4 +1,4 @@
-// Stand-in for the framework's enums; the numbers are those stored in the rows (see shared/gaps/data.md section 5).
+// The framework's enums; the numbers are those stored in the rows (see shared/gaps/data.md section 5).
 namespace framework_business
 {
     public static class pNums

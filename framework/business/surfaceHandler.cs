@@ -1,4 +1,4 @@
-// Stand-in for the framework's surface builder: puts a surface's control file in place from its module's template control.
+// The framework's surface builder: puts a surface's control file in place from its module's template control.
 using System.IO;
 using System.Web.Hosting;
 

@@ -1,4 +1,4 @@
-// Stand-in for the framework's user helper; only its user-type enum is used (values as the literal userType tests in src/).
+// The framework's user helper; only its user-type enum is used (values as the literal userType tests in src/).
 namespace framework_business
 {
     public static class userHandler

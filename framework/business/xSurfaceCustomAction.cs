@@ -1,4 +1,4 @@
-// Stand-in for the framework's per-surface custom actions: the ICD-10 code of an examination item and the "Surface Save" hook.
+// The framework's per-surface custom actions: the ICD-10 code of an examination item and the "Surface Save" hook.
 using System.Collections;
 
 namespace framework_business

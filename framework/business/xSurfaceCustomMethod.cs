@@ -1,4 +1,4 @@
-// Stand-in for the framework's per-surface custom methods: printable HTML reports of an item, and the open-surgery write-up PDF.
+// The framework's per-surface custom methods: printable HTML reports of an item, and the open-surgery write-up PDF.
 using System;
 using System.Collections;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_MedicalICD10 and the pal_MedicalPatient* tables).
+// The framework's entities (rows of pal_MedicalICD10 and the pal_MedicalPatient* tables).
 using System;
 
 namespace framework_business

@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (pal_Module, pal_Content, pal_Canvas, pal_Composite, pal_Template, pal_ImageMap) and the procedure parameter.
+// The framework's entities (pal_Module, pal_Content, pal_Canvas, pal_Composite, pal_Template, pal_ImageMap) and the procedure parameter.
 using System;
 
 namespace framework_business

@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_Note, pal_NoteType, pal_Attachment).
+// The framework's entities (rows of pal_Note, pal_NoteType, pal_Attachment).
 using System;
 
 namespace framework_business

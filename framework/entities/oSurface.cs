@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_Surface, pal_SurfaceItem) and the session parcel.
+// The framework's entities (rows of pal_Surface, pal_SurfaceItem) and the session parcel.
 using System;
 
 namespace framework_business

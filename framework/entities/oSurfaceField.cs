@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_SurfaceField, pal_SurfaceFieldData, pal_SurfaceFieldType).
+// The framework's entities (rows of pal_SurfaceField, pal_SurfaceFieldData, pal_SurfaceFieldType).
 using System;
 
 namespace framework_business

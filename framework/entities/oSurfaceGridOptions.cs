@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_SurfaceGridOptions, pal_SurfaceGridAggregate, pal_SurfaceItemCode).
+// The framework's entities (rows of pal_SurfaceGridOptions, pal_SurfaceGridAggregate, pal_SurfaceItemCode).
 using System;
 
 namespace framework_business

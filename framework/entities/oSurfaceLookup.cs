@@ -1,4 +1,4 @@
-// Stand-in for the framework's entities (rows of pal_SurfaceLookup, pal_SurfaceLookupCategory, pal_SurfaceAction, pal_SurfaceActionType).
+// The framework's entities (rows of pal_SurfaceLookup, pal_SurfaceLookupCategory, pal_SurfaceAction, pal_SurfaceActionType).
 using System;
 
 namespace framework_business

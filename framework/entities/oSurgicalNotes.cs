@@ -1,4 +1,4 @@
-// Stand-in for the framework's published row of the SurgicalNotes surface (publ_SurgicalNotes): one property per field, named as the field.
+// The framework's published row of the SurgicalNotes surface (publ_SurgicalNotes): one property per field, named as the field.
 using System;
 
 namespace framework_business

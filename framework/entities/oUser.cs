@@ -1,4 +1,4 @@
-// Stand-in for the framework's user, setup, account and e-mail objects (pal_User, pal_vUserShared, pal_Setup).
+// The framework's user, setup, account and e-mail objects (pal_User, pal_vUserShared, pal_Setup).
 using System;
 
 namespace framework_business

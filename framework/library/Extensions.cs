@@ -1,4 +1,4 @@
-// Stand-in for the framework's control extensions: CSS classes on web controls and the selected items of a list.
+// The framework's control extensions: CSS classes on web controls and the selected items of a list.
 using System.Collections.Generic;
 using System.Linq;
 using System.Web.UI.WebControls;

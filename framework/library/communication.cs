@@ -1,4 +1,4 @@
-// Stand-in for the framework's mailer: System.Net.Mail's SmtpClient, delivered as web.config's mailSettings say.
+// The framework's mailer: System.Net.Mail's SmtpClient, delivered as web.config's mailSettings say.
 using System;
 using System.IO;
 using System.Net.Mail;

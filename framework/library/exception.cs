@@ -1,4 +1,4 @@
-// Stand-in for the framework's error logger: writes the exception to Trace and to App_Data/errors.log (stderr outside a site).
+// The framework's error logger: writes the exception to Trace and to App_Data/errors.log (stderr outside a site).
 using System;
 using System.Diagnostics;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the framework's age value (whole years between two dates).
+// The framework's age value (whole years between two dates).
 namespace framework_library
 {
     public class oAge

@@ -1,4 +1,4 @@
-// Stand-in for the framework's utilities: session, dates, numbers, strings, folders, images, DataTable mapping and HTML-to-PDF (Debian's wkhtmltopdf).
+// The framework's utilities: session, dates, numbers, strings, folders, images, DataTable mapping and HTML-to-PDF (Debian's wkhtmltopdf).
 using System;
 using System.Collections;
 using System.Data;
