@@ -174,17 +174,18 @@ public class DesignerTests
     [Fact]
     public void PagingCountPagesTheList()
     {
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < 11; i++)
             Scalar("INSERT INTO pal_SurfaceItem (surfaceId, isActive) VALUES (2, 1); INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + G + "_Procedure) VALUES (last_insert_rowid(), 2, 1, 'Paged " + tag + "')");
         try
         {
             Browser b = Layout();
             b.Post("btnGrid");
-            b.Post("btnSaveGridOptions", new Dictionary<string, string> { ["txtPagingCount"] = "1" });
-            Assert.Equal("1|1", Scalar("SELECT pagingCount || '|' || surfaceGridEditTypeId FROM pal_SurfaceGridOptions WHERE surfaceId = 2"));
+            b.Post("btnSaveGridOptions", new Dictionary<string, string> { ["ddPagingCount"] = "10" });
+            Assert.Equal("10|1", Scalar("SELECT pagingCount || '|' || surfaceGridEditTypeId FROM pal_SurfaceGridOptions WHERE surfaceId = 2"));
             b.Get("/");
-            Assert.Single(Regex.Matches(b.Html, "_lnkEdit\""));
-            Assert.Equal(Regex.Match(b.Html, "lblCount\">(\\d+)<").Groups[1].Value, Regex.Match(b.Html, "lblPageCount\">(\\d+)<").Groups[1].Value);
+            Assert.Equal(10, Regex.Matches(b.Html, "_lnkEdit\"").Count);
+            int count = int.Parse(Regex.Match(b.Html, "lblCount\">(\\d+)<").Groups[1].Value);
+            Assert.Equal(((count + 9) / 10).ToString(), Regex.Match(b.Html, "lblPageCount\">(\\d+)<").Groups[1].Value);
         }
         finally { Scalar("UPDATE pal_SurfaceGridOptions SET pagingCount = 50 WHERE surfaceId = 2"); }
     }
