@@ -14,12 +14,6 @@ public partial class _Default : Page
     protected PlaceHolder phSurface;
     private ISurfaceBase surfaceControl;
 
-    // Mono's writer indents inside multi-line text boxes, which would add tabs to their text on every save.
-    protected override HtmlTextWriter CreateHtmlTextWriter(System.IO.TextWriter tw)
-    {
-        return new HtmlTextWriter(tw, string.Empty);
-    }
-
     protected override void OnInit(EventArgs e)
     {
         base.OnInit(e);

@@ -18,8 +18,8 @@
 <div class="form-inline"><asp:CheckBox ID="chkToggleLayout" runat="server" Text="Layout mode" AutoPostBack="true" OnCheckedChanged="chkToggleLayout_CheckedChanged" /> <asp:Button ID="btnNewField" runat="server" Text="New field" CssClass="btn btn-link" Visible="false" OnClick="btnNewField_Click" /><asp:Label ID="lblPipe1" runat="server" Text="|" Visible="false" /><asp:Button ID="btnGrid" runat="server" Text="Grid options" CssClass="btn btn-link" Visible="false" OnClick="btnGrid_Click" /><asp:Label ID="lblPipe2" runat="server" Text="|" Visible="false" /><asp:Button ID="btnLookCat" runat="server" Text="Lookup categories" CssClass="btn btn-link" Visible="false" OnClick="btnLookCat_Click" /> <asp:Button ID="btnSavePositions" runat="server" Text="Save layout" CssClass="btn btn-link" Visible="false" CausesValidation="false" OnClick="btnSavePositions_Click" /></div>
 <asp:Panel ID="pnlSurfaceCompare" runat="server" />
 <asp:ValidationSummary ID="valSumSurface" runat="server" ValidationGroup="fGeneralSurgicalNotes" CssClass="alert alert-danger" />
-<asp:Panel ID="pnlResult" runat="server" Visible="false" CssClass="alert alert-info"><asp:Label ID="lblResult" runat="server" /></asp:Panel>
 <asp:UpdatePanel ID="upSurface" runat="server" UpdateMode="Conditional"><ContentTemplate>
+<asp:Panel ID="pnlResult" runat="server" Visible="false" CssClass="alert alert-info"><asp:Label ID="lblResult" runat="server" /></asp:Panel>
 <asp:Panel ID="pnlSurfaceForm" runat="server">
 <asp:UpdatePanel ID="upNone_SurgicalNotesHeaderGroup" runat="server" UpdateMode="Conditional"><ContentTemplate>
 <div id="divfNone_SurgicalNotesHeaderGroup" runat="server" class="panel panel-default">
@@ -290,8 +290,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnGeneralSurgicalNotesLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fGeneralSurgicalNotesHidden839').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnGeneralSurgicalNotesRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fGeneralSurgicalNotesHidden839').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnGeneralSurgicalNotesLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fGeneralSurgicalNotesHidden839').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnGeneralSurgicalNotesRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fGeneralSurgicalNotesHidden839').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fArthroscopyIATab">
 <div id="fArthroscopyIATabHidden841" runat="server" class="fArthroscopyIATabHidden841 hidden">1</div>
@@ -392,8 +392,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnArthroscopyIATabLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopyIATabHidden841').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnArthroscopyIATabRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopyIATabHidden841').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnArthroscopyIATabLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopyIATabHidden841').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnArthroscopyIATabRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopyIATabHidden841').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fArthroscopySATab">
 <div id="fArthroscopySATabHidden876" runat="server" class="fArthroscopySATabHidden876 hidden">2</div>
@@ -479,8 +479,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnArthroscopySATabLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopySATabHidden876').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnArthroscopySATabRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopySATabHidden876').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnArthroscopySATabLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopySATabHidden876').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnArthroscopySATabRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopySATabHidden876').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fArthroscopicProcedures">
 <div id="fArthroscopicProceduresHidden887" runat="server" class="fArthroscopicProceduresHidden887 hidden">3</div>
@@ -669,8 +669,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnArthroscopicProceduresLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopicProceduresHidden887').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnArthroscopicProceduresRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopicProceduresHidden887').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnArthroscopicProceduresLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopicProceduresHidden887').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnArthroscopicProceduresRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fArthroscopicProceduresHidden887').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fOpenSurgery">
 <div id="fOpenSurgeryHidden918" runat="server" class="fOpenSurgeryHidden918 hidden">4</div>
@@ -701,8 +701,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnOpenSurgeryLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fOpenSurgeryHidden918').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnOpenSurgeryRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fOpenSurgeryHidden918').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnOpenSurgeryLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fOpenSurgeryHidden918').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnOpenSurgeryRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fOpenSurgeryHidden918').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fSurgicalImages">
 <div id="fSurgicalImagesHidden1010" runat="server" class="fSurgicalImagesHidden1010 hidden">5</div>
@@ -737,8 +737,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnSurgicalImagesLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fSurgicalImagesHidden1010').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnSurgicalImagesRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fSurgicalImagesHidden1010').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnSurgicalImagesLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fSurgicalImagesHidden1010').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnSurgicalImagesRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fSurgicalImagesHidden1010').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 <div class="tab-pane" id="pane_fBillingParameters">
 <div id="fBillingParametersHidden931" runat="server" class="fBillingParametersHidden931 hidden">6</div>
@@ -753,8 +753,8 @@
   </div>
 </div>
 </ContentTemplate></asp:UpdatePanel>
-<ul class="pager"><li class="previous"><a id="btnBillingParametersLeft" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fBillingParametersHidden931').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
-<li class="next"><a id="btnBillingParametersRight" runat="server" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fBillingParametersHidden931').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
+<ul class="pager"><li class="previous"><a id="btnBillingParametersLeft" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fBillingParametersHidden931').text()-1)+') a').tab('show');return false;">&larr; Previous</a></li>
+<li class="next"><a id="btnBillingParametersRight" runat="server" visible="false" href="javascript:void(0)" onclick="$('#fsurfaceTabsSurgicalNotes li:eq('+(+$('.fBillingParametersHidden931').text()+1)+') a').tab('show');return false;">Next &rarr;</a></li></ul>
 </div>
 </div>
 <div class="modal fade" id="modMediSwitchMSVSurgicalNotes" tabindex="-1" role="dialog"><div class="modal-dialog"><div class="modal-content">
@@ -772,7 +772,7 @@
 <asp:Panel ID="pnlUserLink" runat="server" Visible="false" CssClass="form-group"><label>Linked user</label><asp:DropDownList ID="ddUserLink" runat="server" CssClass="form-control" /></asp:Panel>
 <asp:UpdatePanel ID="upButtons" runat="server" UpdateMode="Conditional"><ContentTemplate>
   <asp:Panel ID="pnlWizzardButtons" runat="server" Visible="false"><asp:Button ID="btnPrevious" runat="server" Text="Previous" CssClass="btn btn-default" OnClick="btnPrevious_Click" Visible="false" /> <asp:Button ID="btnCancelWizzard" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancelWizzard_Click" /> <asp:Button ID="btnNext" runat="server" Text="Next" CssClass="btn btn-primary" OnClick="btnNext_Click" /> <asp:Button ID="btnFinish" runat="server" Text="Finish" CssClass="btn btn-success" OnClick="btnFinish_Click" /></asp:Panel>
-  <asp:Panel ID="pnlFormButtons" runat="server"><div class="btn-group"><asp:Button ID="btnSave" runat="server" Text="Save" CssClass="btn btn-primary" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSave_Click" /><button id="btnSaveDropdown" runat="server" type="button" class="btn btn-primary dropdown-toggle" data-toggle="dropdown" onserverclick="btnSaveDropdown_Click"><span class="caret"></span></button>
+  <asp:Panel ID="pnlFormButtons" runat="server"><div class="btn-group"><asp:Button ID="btnSave" runat="server" Text="Save" CssClass="btn btn-primary" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSave_Click" /><button id="btnSaveDropdown" runat="server" type="button" class="btn btn-primary dropdown-toggle" data-toggle="dropdown"><span class="caret"></span></button>
     <ul class="dropdown-menu"><li><asp:LinkButton ID="btnSaveBack" runat="server" Text="Save and back" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveBack_Click" /></li><li><asp:LinkButton ID="btnSaveAndNew" runat="server" Text="Save and new" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveAndNew_Click" /></li><li><asp:LinkButton ID="btnSaveDraft" runat="server" Text="Save draft" OnClick="btnSaveDraft_Click" /></li></ul></div> <asp:Button ID="btnCancel" runat="server" Text="Cancel" CssClass="btn btn-default" OnClick="btnCancel_Click" /></asp:Panel>
   <asp:Panel ID="pnlFormButtonsSingleItem" runat="server" Visible="false"><asp:Button ID="btnSaveSingle" runat="server" Text="Save" CssClass="btn btn-primary" ValidationGroup="fGeneralSurgicalNotes" OnClick="btnSaveSingle_Click" /></asp:Panel>
 </ContentTemplate></asp:UpdatePanel>

@@ -17,7 +17,6 @@ public partial class controls_surface_custom_SurgicalNotes_form
     protected void btnSave_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
     protected void btnSaveSingle_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
     protected void lnkSave_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
-    protected void btnSaveDropdown_Click(object sender, EventArgs e) { Page.Validate(btnSave.ValidationGroup); SaveAndGo(true, false, false, null); }
     protected void btnSaveDraft_Click(object sender, EventArgs e) { SaveAndGo(false, true, false, null); }
     protected void btnSaveBack_Click(object sender, EventArgs e) { SaveAndGo(true, false, true, ""); }
     protected void btnSaveAndNew_Click(object sender, EventArgs e) { SaveAndGo(true, false, true, "?mode=form"); }
@@ -150,7 +149,7 @@ public partial class controls_surface_custom_SurgicalNotes_form
             ListControl list = (ListControl)control;
             int reasonAt = value.IndexOf("~R~");
             TextBox reason = pnlSurfaceForm.FindControl("reason" + name) as TextBox;
-            if (reason != null) reason.Text = reasonAt < 0 ? "" : value.Substring(reasonAt + 3);
+            if (reason != null) { reason.Text = reasonAt < 0 ? "" : value.Substring(reasonAt + 3); reason.Enabled = reason.Text != ""; }
             if (reasonAt >= 0) value = value.Substring(0, reasonAt);
             list.ClearSelection();
             foreach (string v in value.Split(','))
