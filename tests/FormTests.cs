@@ -117,4 +117,15 @@ public class FormTests
         Assert.Matches("<span[^>]*reqGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date\"[^>]*>Date is required", b.Html);
         Assert.Equal("0", Scalar("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Note without date"));
     }
+
+    [Fact]
+    public void MultiLineTextStaysAsTypedOverSaves()
+    {
+        Browser b = NewNote();
+        Dictionary<string, string> values = General("Note with drawing notes");
+        values["SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes"] = "line one\nline two";
+        b.Post("btnSave", values);
+        b.Post("btnSave");
+        Assert.Equal("line one\nline two", Scalar("SELECT SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Note with drawing notes"));
+    }
 }
