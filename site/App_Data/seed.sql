@@ -376,7 +376,7 @@ INSERT INTO pal_SurfaceField (recId, surfaceId, parentId, sequence, surfaceField
   (234, 2, 931, 112, 2, 'BillingParameters_Billing', 'Billing', 0, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, ''),
   (371, 2, 234, 113, 104, 'BillingParameters_OtherIfApplicable_RedirecttoBillingModule', 'Redirect to Billing Module', 0, '', '', 1, 0, 0, 0, 0, 0, 0, 0, 0, '');
 -- The grid's filter list (Procedure), its compare field (Date, also a filter) and its bulk-update field (Time in Minutes).
-UPDATE pal_SurfaceField SET isFilter = 1 WHERE recId = 311;
+UPDATE pal_SurfaceField SET isFilter = 1 WHERE recId IN (308, 311);
 UPDATE pal_SurfaceField SET isComparable = 1 WHERE recId = 308;
 UPDATE pal_SurfaceField SET enableBulkUpdate = 1 WHERE recId = 330;
 INSERT INTO pal_Template (recId, templateTypeId, templateName, templateContent) VALUES
