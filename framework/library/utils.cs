@@ -49,7 +49,7 @@ namespace framework_library
         public static string fixDate(string value)
         {
             DateTime d;
-            if (DateTime.TryParseExact((value ?? "").Trim(), DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) || DateTime.TryParse(value, out d)) return fixDate(d);
+            if (DateTime.TryParse(value, out d) || DateTime.TryParseExact((value ?? "").Trim(), DateFormats, CultureInfo.InvariantCulture, DateTimeStyles.None, out d)) return fixDate(d);
             return value;
         }
 
