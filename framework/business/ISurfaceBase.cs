@@ -42,7 +42,7 @@ namespace framework_business
 
         private void Fail(Exception ex) { exception.HandleException("surface:", new System.Diagnostics.StackFrame(1).GetMethod().Name, ex, Session["user"], true); Response.Redirect("/error", false); }
 
-        private oSurfaceControlParcel Parcel(oSurface surface, oSurfaceItem item)
+        protected oSurfaceControlParcel Parcel(oSurface surface, oSurfaceItem item)
         {
             oSurfaceControlParcel parcel = new oSurfaceControlParcel();
             parcel.SurfaceApp = surface;
@@ -54,7 +54,7 @@ namespace framework_business
             return parcel;
         }
 
-        private void OpenForm(oSurfaceControlParcel parcel)
+        protected void OpenForm(oSurfaceControlParcel parcel)
         {
             Session["SurfaceControlParcel"] = parcel;
             Response.Redirect(Request.Url.AbsoluteUri.Split('?')[0] + "?mode=form", false);

@@ -32,17 +32,11 @@ public partial class controls_surface_custom_SurgicalNotes_form
             pnlResult.Visible = go == null;
             if (go == "?mode=form")
             {
-                oSurfaceItem item = new oSurfaceItem();
-                item.surfaceId = SurfaceApp.recId;
-                oSurfaceControlParcel sp = new oSurfaceControlParcel();
-                sp.SurfaceApp = SurfaceApp;
-                sp.SurfaceAppItem = item;
-                sp.ParentSurfaceId = ParentSurfaceId;
-                sp.ParentSurfaceItemId = base.ParentSurfaceItemId;
-                sp.IsChildSurface = IsChildSurface;
-                Session["SurfaceControlParcel"] = sp;
+                oSurfaceControlParcel sp = Parcel(SurfaceApp, new oSurfaceItem { surfaceId = SurfaceApp.recId });
+                sp.IsClone = false;
+                OpenForm(sp);
             }
-            if (go != null) GoTo(go);
+            else if (go != null) GoTo(go);
         }
         catch (Exception ex)
         {

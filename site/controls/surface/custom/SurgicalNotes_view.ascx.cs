@@ -12,15 +12,9 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
         {
             if (SurfaceApp != null && SurfaceAppItem != null)
             {
-                oSurfaceControlParcel sp = new oSurfaceControlParcel();
-                sp.SurfaceApp = SurfaceApp;
-                sp.SurfaceAppItem = SurfaceAppItem;
-                sp.ParentSurfaceId = ParentSurfaceId;
-                sp.ParentSurfaceItemId = ParentSurfaceItemId;
-                sp.IsChildSurface = IsChildSurface;
+                oSurfaceControlParcel sp = Parcel(SurfaceApp, SurfaceAppItem);
                 sp.IsClone = false;
-                Session["SurfaceControlParcel"] = sp;
-                Response.Redirect(Request.Url.AbsoluteUri.Split('?')[0] + "?mode=form", false);
+                OpenForm(sp);
             }
         }
         catch (Exception ex)
