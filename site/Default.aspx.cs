@@ -20,15 +20,6 @@ public partial class _Default : Page
         if (Session["user"] == null)
             Session["user"] = xData.GetTypedByCriteriaSpecific("recId", typeof(oUser), "recId", "1", "", "pal_", false)[0];
 
-        // The designer leaves the record it was editing in Session["Inline"]: the form opens on it again.
-        if (!IsPostBack && Session["Inline"] is int && (int)Session["Inline"] > 0)
-        {
-            oSurfaceItem inline = (oSurfaceItem)xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceItem), "recId", Session["Inline"].ToString(), "", "pal_", false)[0];
-            Session.Remove("Inline");
-            Session["SurfaceControlParcel"] = new oSurfaceControlParcel { SurfaceApp = (oSurface)xData.GetTypedByCriteriaSpecific("recId", typeof(oSurface), "recId", inline.surfaceId.ToString(), "", "pal_", false)[0], SurfaceAppItem = inline };
-            Response.Redirect("/Default.aspx?mode=form", true);
-        }
-
         string mode = Request.QueryString["mode"] ?? "";
         string name = mode == "form" ? "form" : mode == "view" ? "view" : "grid";
         surfaceControl = (ISurfaceBase)LoadControl("~/controls/surface/custom/SurgicalNotes_" + name + ".ascx");

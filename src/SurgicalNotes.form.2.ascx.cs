@@ -106,7 +106,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
         try
         {
-            if (SurfaceApp != null && Page.IsValid)
+            if (SurfaceApp != null)
             {
                 surface = SurfaceApp;
 
@@ -388,15 +388,15 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
         switch (actionText)
         {
             case "VAT":
-                BindActionSource(((int)framework_business.pNums.FieldType.Number).ToString());
+                BindActionSource(framework_business.pNums.FieldType.Number.ToString());
                 break;
             case "Age":
                 // The source filter combines the field type and the date subtype with "|", as in
                 // "Date|<UserEntered value>".
-                BindActionSource(((int)framework_business.pNums.FieldType.Date).ToString() + "|" + (int)framework_business.pNums.DateTypes.UserEntered);
+                BindActionSource(framework_business.pNums.FieldType.Date.ToString() + "|" + (int)framework_business.pNums.DateTypes.UserEntered);
                 break;
             case "Gender":
-                BindActionSource(((int)framework_business.pNums.FieldType.List).ToString());
+                BindActionSource(framework_business.pNums.FieldType.List.ToString());
                 break;
         }
 

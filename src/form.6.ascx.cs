@@ -516,7 +516,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
     }
     protected void Page_Init(object sender, EventArgs e)
     {
-        BuildDesignerFields();
         // During Init, when there is no item yet, the form content types are prepared from a new
         // item bound to the surface.
         if (SurfaceApp != null)
@@ -734,12 +733,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
                     bool newItem = false;
 
-                    this.chkToggleLayout.Visible = currentUser.userType == (int)pNums.UserType.Developer;
+                    this.chkToggleLayout.Visible = false;
                     EnableInlineButtons(false);
-                    if (this.chkToggleLayout.Visible)
-                    {
-                        BindLookupCategories(); BindActionTypes(); BindSequence(); BindSurfaceApps(); BindContent(); BindComposite(); BindFieldTypes();
-                    }
 
 
                     this.pnlParentSurfaceOptions.Visible = false;

@@ -732,7 +732,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 btnNewField.Visible = show;
                 btnManagePicklists.Visible = show;
                 btnGrid.Visible = show;
-                btnSavePositions.Visible = show;
                 lblPipe1.Visible = show;
                 lblPipe2.Visible = show;
                 btnLookCat.Visible = show;

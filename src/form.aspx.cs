@@ -187,7 +187,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
 
             DataTable dtPicklists = xData.GetTypedByCriteriaSpecificTable("recId",typeof(oModule),"isActive,isPicklist","1,1","module");
-            ddModuleLookup.Items.Clear();
 
             foreach (DataRow dr in dtPicklists.Rows)
             {
@@ -455,8 +454,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
             int.TryParse(ddFieldTypes.SelectedValue, out fieldTypeId);
             _SurfaceField.surfaceFieldTypeId = fieldTypeId;
-            // An existing field keeps its name: its controls in the markup, its published column and its grid cells are keyed by it.
-            string storedName = _SurfaceField.surfaceFieldName;
             // add the name
             if (ddFieldTypes.SelectedValue != ((int)pNums.FieldType.sectionHeader).ToString() && ddFieldTypes.SelectedValue != ((int)pNums.FieldType.toggle).ToString())
             {
@@ -495,8 +492,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             {
                 _SurfaceField.surfaceFieldName = utils.stripCharacters(txtDisplay.Value).Replace(" ", "");
             }
-            if (_SurfaceField.recId > 0)
-                _SurfaceField.surfaceFieldName = storedName;
 
 
             // lookup

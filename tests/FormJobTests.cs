@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Job tests of the note form: the wizard, the billing parameters and the billing redirect, the surface actions
-/// (visibility rules, lookup fields), the validators, the layout toggle, the compare view and the Mediswitch modal.
+/// (visibility rules, lookup fields), the validators, the hidden layout toggle, the compare view and the Mediswitch modal.
 /// </summary>
 [Collection("site")]
 public class FormJobTests
@@ -186,13 +186,10 @@ public class FormJobTests
     }
 
     [Fact]
-    public void LayoutToggleCompareViewAndMediswitch()
+    public void NoLayoutToggleCompareViewAndMediswitch()
     {
         Browser b = NewNote();
-        b.Post("chkToggleLayout", new Dictionary<string, string> { ["chkToggleLayout"] = "on" });
-        Assert.Contains("_lnkInEd" + G + "Date\"", b.Html);
-        b.Post("chkToggleLayout", new Dictionary<string, string> { ["chkToggleLayout"] = "" });
-        Assert.DoesNotContain("_lnkInEd" + G + "Date\"", b.Html);
+        Assert.DoesNotContain("_chkToggleLayout\"", b.Html);
         b.Post("btnMediswitch");
         Assert.Contains("$('#modMediSwitchMSVSurgicalNotes').modal();", b.Html);
         Assert.Contains("id=\"modMediSwitchMSVSurgicalNotes\"", b.Html);

@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// Job tests of the list of notes on notes made through the form, and tests of the rules its paging, filters, sort and totals rest on.
-/// Grid options and surface flags are set in the database as the designer would, and put back afterwards.
+/// Grid options and surface flags are set in the database for a test, and put back afterwards.
 /// </summary>
 [Collection("site")]
 public class GridTests
@@ -105,25 +105,6 @@ public class GridTests
             Assert.DoesNotContain("_lnkClone\"", b.Html);
             Assert.Contains("_lnkView\"", b.Html);
         });
-    }
-
-    // The designer's "In grid" is pal_SurfaceField.isGrid; Position keeps a lookup's recId (1512 = Beach Chair).
-    [Fact]
-    public void ColumnsFollowTheFieldsMarkedForTheGrid()
-    {
-        string item = Sql("INSERT INTO pal_SurfaceItem (surfaceId, isActive, isDeleted) VALUES (2, 1, 0); SELECT last_insert_rowid();");
-        Sql("INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + P + ", " + G + "Position) VALUES (@p0, 2, 1, @p1, 1512)", item, tag);
-        string flag = "UPDATE pal_SurfaceField SET isGrid = @p0 WHERE surfaceId = 2 AND surfaceFieldName = '" + G + "Position'";
-        Sql(flag, 1);
-        try
-        {
-            Browser b = List();
-            Assert.Contains("_th" + G + "Position\" data-sort=\"1\">Position</th>", b.Html);
-            Assert.Equal(new[] { "Beach Chair" }, Column(b, G + "Position"));
-        }
-        finally { Sql(flag, 0); }
-        Assert.Empty(Column(List(), G + "Position"));
-        Assert.DoesNotContain("_th" + G + "Position\"", List().Html);
     }
 
     [Fact]

@@ -5,15 +5,12 @@ using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Web.UI;
-using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using framework_business;
 using framework_library;
 
 public partial class controls_surface_custom_SurgicalNotes_form
 {
-    protected Button btnSavePositions;
-
     protected void btnSave_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
     protected void btnSaveSingle_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
     protected void lnkSave_Click(object sender, EventArgs e) { SaveAndGo(true, false, false, null); }
@@ -216,49 +213,5 @@ public partial class controls_surface_custom_SurgicalNotes_form
             exception.HandleException("surface:", MethodBase.GetCurrentMethod().Name, ex, Session["user"], true);
             Response.Redirect("/error", false);
         }
-    }
-
-    // A field or group the designer adds has no control in this markup: it is built here on every load from its row, in the markup's pattern, inside its group or after its tab's marker.
-    private void BuildDesignerFields()
-    {
-        if (SurfaceApp == null) return;
-        ArrayList fields = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,isActive", SurfaceApp.recId + ",1", "sequence", "pal_", false);
-        foreach (bool groups in new[] { true, false })
-            foreach (oSurfaceField f in fields)
-            {
-                oSurfaceField parent = null;
-                foreach (oSurfaceField p in fields) if (p.recId == f.parentId) parent = p;
-                if (parent == null || (f.surfaceFieldTypeId == 2) != groups || f.surfaceFieldTypeId == 1 || pnlSurfaceForm.FindControl(f.surfaceFieldName) != null || pnlSurfaceForm.FindControl("srt" + f.surfaceFieldName) != null || pnlSurfaceForm.FindControl("divf" + f.surfaceFieldName) != null)
-                    continue;
-                Control at = groups ? pnlSurfaceForm.FindControl("f" + parent.surfaceFieldName + "Hidden" + parent.recId) : pnlSurfaceForm.FindControl("divf" + parent.surfaceFieldName);
-                if (at == null) continue;
-                HtmlGenericControl div = new HtmlGenericControl("div");
-                div.ID = (groups ? "divf" : "srt") + f.surfaceFieldName;
-                div.Attributes["class"] = groups ? "panel panel-default" : "form-group panel-body";
-                Panel inline = new Panel { ID = "pnlInline" + f.surfaceFieldName, Visible = false, CssClass = "pull-right" };
-                foreach (string kind in groups ? new[] { "lnkInAd", "lnkInEd", "lnkInDel" } : new[] { "lnkInEd", "lnkInDel" })
-                {
-                    LinkButton lnk = new LinkButton { ID = kind + f.surfaceFieldName, Text = kind == "lnkInAd" ? "add field " : kind == "lnkInEd" ? "edit " : "remove" };
-                    lnk.Click += kind == "lnkInAd" ? (EventHandler)btnNewGroupField_Click : kind == "lnkInEd" ? (EventHandler)lnkEditField_Click : lnkRemoveField_Click;
-                    inline.Controls.Add(lnk);
-                }
-                div.Controls.Add(inline);
-                div.Controls.Add(new Label { ID = "lbl" + f.surfaceFieldName + "Label", Text = Server.HtmlEncode(f.surfaceFieldDisplay), CssClass = groups ? "panel-heading show" : "control-label", AssociatedControlID = groups ? "" : f.surfaceFieldName });
-                if (!groups)
-                {
-                    ListControl list = f.surfaceFieldTypeId == 6 ? new DropDownList { CssClass = "form-control" } : f.surfaceFieldTypeId == 9 ? (ListControl)new RadioButtonList { RepeatLayout = RepeatLayout.Flow, RepeatDirection = RepeatDirection.Horizontal } : null;
-                    Control input = list ?? (f.surfaceFieldTypeId == 8 ? (Control)new CheckBox() : new TextBox { CssClass = "form-control" });
-                    input.ID = f.surfaceFieldName;
-                    if (list != null)
-                    {
-                        if (list is DropDownList) list.Items.Add(new ListItem("select...", "0"));
-                        foreach (oSurfaceLookup l in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "categoryId,isActive", f.lookupCategory + ",1", "display", "pal_", false))
-                            list.Items.Add(new ListItem(l.display, l.recId.ToString()));
-                    }
-                    div.Controls.Add(input);
-                }
-                if (groups) at.Parent.Controls.AddAt(at.Parent.Controls.IndexOf(at) + 1, div);
-                else at.Controls.Add(div);
-            }
     }
 }

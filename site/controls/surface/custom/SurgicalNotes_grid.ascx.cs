@@ -1,8 +1,6 @@
 // Piece of the grid's code-behind that no src/ file held: its heading Edit and file-modal close handlers (written for issue 6) and the markup's display helpers.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -52,15 +50,6 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
         DateTime date = value is DateTime ? (DateTime)value : DateTime.MinValue;
         if (!(value is DateTime)) DateTime.TryParse(Convert.ToString(value), CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
         return date.Year > 1900 ? date.ToString(format, CultureInfo.InvariantCulture) : "";
-    }
-
-    // A field's column shows while the field is active and marked for the grid (the designer's "In grid"); the flags are read once per request.
-    private HashSet<string> gridFields;
-    protected bool InGrid(string field)
-    {
-        if (gridFields == null)
-            gridFields = new HashSet<string>(xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,isActive,isGrid", SurfaceApp.recId + ",1,1", "", "pal_", false).Cast<oSurfaceField>().Select(f => f.surfaceFieldName));
-        return gridFields.Contains(field);
     }
 
     // The published table keeps a lookup's recId (0 = none; a list with a reason keeps "recId~R~reason"), the query table its text.
