@@ -302,7 +302,19 @@ namespace framework_business
 
         public static void SaveTypedCollection(string key, Type type, ArrayList list, string prefix = "pal_", bool flag = false) { Upsert(type, list, prefix); }
 
-        public static bool UpdateTypedCollection(string key, Type type, ArrayList list, string prefix = "pal_", bool flag = false) { return Upsert(type, list, prefix); }
+        // Field data updated on a published surface (the grid's bulk update) also goes to the item's column of publ_<surface>, which the list reads.
+        public static bool UpdateTypedCollection(string key, Type type, ArrayList list, string prefix = "pal_", bool flag = false)
+        {
+            bool done = Upsert(type, list, prefix);
+            Type entity;
+            using (SqliteConnection c = Open())
+                foreach (oSurfaceFieldData d in list.OfType<oSurfaceFieldData>().Where(x => Surface(x.surfaceId).isPublished))
+                    foreach (oSurfaceField f in ToList(Select(typeof(oSurfaceField), "pal_", "recId", d.surfaceFieldID.ToString(), ""), typeof(oSurfaceField)))
+                        Execute(c, null, "UPDATE " + PublTable(d.surfaceId, out entity) + " SET " + Quote(f.surfaceFieldName) + "=@p0 WHERE itemID=@p1", ToDb(f.surfaceFieldTypeId == 4 ? d.surfaceFieldValueNum
+                            : f.surfaceFieldTypeId == 5 ? d.surfaceFieldValueDecimal : f.surfaceFieldTypeId == 7 ? d.surfaceFieldValueDate : f.surfaceFieldTypeId == 8 ? d.surfaceFieldValueBool
+                            : d.surfaceFieldLookupID > 0 ? d.surfaceFieldLookupID : (object)d.surfaceFieldValueChar), d.surfaceItemId);
+            return done;
+        }
 
         // Procedures are SQL texts in App_Data/procedures/<name>.sql; each oDynamicParam binds as @paramDisplayName, unnamed ones are NULL.
         // {QTable} stands for the query table of the surface given as @SurfaceID.
@@ -336,7 +348,8 @@ namespace framework_business
         static oSurface Surface(int surfaceId)
         {
             ArrayList list = ToList(Select(typeof(oSurface), "pal_", "recId", surfaceId.ToString(), ""), typeof(oSurface));
-            return list.Count > 0 ? (oSurface)list[0] : new oSurface { recId = surfaceId, name = "Surface" + surfaceId };
+            if (list.Count == 0) throw new ArgumentException("No surface " + surfaceId + ".");
+            return (oSurface)list[0];
         }
 
         static List<oSurfaceField> QFields(int surfaceId)

@@ -6,8 +6,8 @@ using framework_business;
 
 /// <summary>
 /// The host page of the SurgicalNotes surface: shows the grid, the form (?mode=form) or the view
-/// (?mode=view) on one URL. Sign-in is not rebuilt here: a plain stand-in puts the seeded user
-/// (recId 1) into Session["user"].
+/// (?mode=view) on one URL. Sign-in is not rebuilt here: a plain stand-in puts the seeded user whose
+/// e-mail the signInUser appSetting (web.config) names into Session["user"].
 /// </summary>
 public partial class _Default : Page
 {
@@ -18,7 +18,7 @@ public partial class _Default : Page
     {
         base.OnInit(e);
         if (Session["user"] == null)
-            Session["user"] = xData.GetTypedByCriteriaSpecific("recId", typeof(oUser), "recId", "1", "", "pal_", false)[0];
+            Session["user"] = xData.GetTypedByCriteriaSpecific("recId", typeof(oUser), "email", System.Configuration.ConfigurationManager.AppSettings["signInUser"], "", "pal_", false)[0];
 
         string mode = Request.QueryString["mode"] ?? "";
         string name = mode == "form" ? "form" : mode == "view" ? "view" : "grid";

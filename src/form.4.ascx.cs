@@ -536,11 +536,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
     /// item's text and shows or hides their divToggleView container. Unticking also clears the
     /// values in those fields.
     /// </summary>
-    protected void chkToggleView_CheckedChanged(object sender, EventArgs e)
-    {
-        SetToggleViewActionVisibilityCheckboxList((CheckBox)sender);
-    }
-
     private void SetToggleViewActionVisibilityCheckboxList(CheckBox chkBox)
     {
         string surfaceFieldWithActionName = String.Empty;

@@ -56,7 +56,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                             string fileLocation = "";
 
                             // The type id is compared as text against the enum's integer value,
-                            // for example "1" against ((int)File).ToString(). Any other type,
+                            // for example "3" against ((int)Note).ToString(). Any other type,
                             // including an empty value, is treated as an image.
                             if (itemRow["typeId"].ToString() == ((int)pNums.AttachmentType.Note).ToString())
                             {
@@ -111,11 +111,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
     {
         try
         {
-            // The check boxes that Visible actions watch show or hide their divToggleView fields.
-            foreach (int sourceId in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,actionType", SurfaceApp.recId + ",3", "", "pal_", false).Cast<oSurfaceField>().Select(f => f.actionSource).Distinct())
-                foreach (oSurfaceField source in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "recId", sourceId.ToString(), "", "pal_", false))
-                    if (pnlSurfaceForm.FindControl(source.surfaceFieldName) is Panel)
-                        foreach (CheckBox chk in pnlSurfaceForm.FindControl(source.surfaceFieldName).Controls.OfType<CheckBox>()) SetToggleViewActionVisibilityCheckboxList(chk);
             oSetup setupItem = handler.ReturnSetup(false);
             // The button overrides below apply only for setup code "STUD-1". Names starting with
             // "Device" disable the dropdown only through an HTML attribute.

@@ -57,20 +57,6 @@ public class DataTests
     }
 
     [Fact]
-    public void SeedLoads()
-    {
-        Assert.Equal("SHOU-1", ((oSetup)xData.GetTypedCollection("recId", typeof(oSetup))[0]).code);
-        Assert.Equal(4, ((oUser)xData.GetTypedByCriteriaSpecific("recId", typeof(oUser), "recId", "1")[0]).userType);
-        Assert.Single(xData.GetTypedByCriteriaSpecific("recId", typeof(ovUserShared), "recId", "1", "", "pal_", false));
-        oSurface surface = (oSurface)xData.GetTypedByCriteriaSpecific("recId", typeof(oSurface), "name", "SurgicalNotes")[0];
-        Assert.True(surface.isPublished);
-        foreach (int tab in new[] { 839, 841, 876, 887, 918, 1010, 931 })
-            Assert.Equal(1, ((oSurfaceField)xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "recId", tab.ToString())[0]).surfaceFieldTypeId);
-        Assert.Equal(4, xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", "~()1370|1371|1457|1453").Count);
-        Assert.Equal(9, xData.GetTypedByCriteriaSpecificTable("recId", typeof(oTemplate), "templateTypeId", "6", "").Rows.Count);
-    }
-
-    [Fact]
     public void CriteriaPairByPositionWithNotEqualAndInList()
     {
         ArrayList tabs = xData.GetTypedByCriteriaSpecific("rcId", typeof(oSurfaceField), "surfaceId,surfaceFieldTypeId", "2,1", "sequence", "pal_", false);

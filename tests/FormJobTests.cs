@@ -23,13 +23,14 @@ public class FormJobTests
         return new Dictionary<string, string> { [G + "Date"] = "05/03/2026", [G + "PlaceofService"] = "1508", [G + "Procedure"] = procedure, [I + "PrimaryICD10"] = "2001" };
     }
 
-    string Sql(string sql)
+    string Sql(string sql, params object[] values)
     {
         using (var connection = new SqliteConnection("Data Source=" + site.Db))
         {
             connection.Open();
             var command = connection.CreateCommand();
             command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
             return Convert.ToString(command.ExecuteScalar());
         }
     }
@@ -56,7 +57,8 @@ public class FormJobTests
     public void WizardStepsThroughTheTabsInOrderFinishesAndCancels()
     {
         string procedure = "Wizard " + tag;
-        Sql("UPDATE pal_Surface SET isWizzard = 1 WHERE recId = 2; UPDATE pal_User SET userType = 3 WHERE recId = 1");
+        // The seeded surface is a wizard; it steps for a Researcher (the signed-in user made one for this test).
+        Sql("UPDATE pal_User SET userType = 3 WHERE recId = 1");
         try
         {
             Browser b = NewNote();
@@ -78,43 +80,61 @@ public class FormJobTests
             b.Post("btnNext");
             b.Post("btnFinish");
             Assert.Contains("$('#modCompleteReg').modal();", b.Html);
-            Assert.Equal("1|0", Sql("SELECT i.isWizardCompleted || '|' || i.lastTabCompleted FROM pal_SurfaceItem i JOIN publ_SurgicalNotes n ON n.itemID = i.recId WHERE n." + G + "Procedure = '" + procedure + "'"));
+            Assert.Equal("1|0", Sql("SELECT i.isWizardCompleted || '|' || i.lastTabCompleted FROM pal_SurfaceItem i JOIN publ_SurgicalNotes n ON n.itemID = i.recId WHERE n." + G + "Procedure = @p0", procedure));
             b = NewNote();
             b.Post("btnCancelWizzard");
             Assert.DoesNotContain("mode=", b.Url);
             Assert.Contains("rptSurgicalNotes", b.Html);
         }
-        finally { Sql("UPDATE pal_Surface SET isWizzard = 0 WHERE recId = 2; UPDATE pal_User SET userType = 4 WHERE recId = 1"); }
+        finally { Sql("UPDATE pal_User SET userType = 4 WHERE recId = 1"); }
+    }
+
+    // Without the wizard the Save validates on the server; on the seeded wizard surface it checks every tab in the browser first (ValidateSurfaceWizardTabs).
+    void PlainForm(Action test)
+    {
+        Sql("UPDATE pal_Surface SET isWizzard = 0 WHERE recId = 2");
+        try { test(); }
+        finally { Sql("UPDATE pal_Surface SET isWizzard = 1 WHERE recId = 2"); }
     }
 
     [Fact]
     public void ExternalPrimaryIcd10OpensTheCauseCodeAndRequiresIt()
     {
-        Browser b = NewNote();
-        Assert.True(Disabled(b, I + "ExternalCauseCode"));
-        b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2006" });
-        Assert.False(Disabled(b, I + "ExternalCauseCode"));
-        Dictionary<string, string> values = General("External " + tag);
-        values[I + "PrimaryICD10"] = "2006";
-        b.Post("btnSave", values);
-        Assert.True(Shown(b, "req" + I + "ExternalCauseCode"));
-        b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2001" });
-        Assert.True(Disabled(b, I + "ExternalCauseCode"));
-        b.Post("btnSave");
-        Assert.Equal("1", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = 'External " + tag + "'"));
+        PlainForm(() =>
+        {
+            Browser b = NewNote();
+            Assert.True(Disabled(b, I + "ExternalCauseCode"));
+            b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2006" });
+            Assert.False(Disabled(b, I + "ExternalCauseCode"));
+            Dictionary<string, string> values = General("External " + tag);
+            values[I + "PrimaryICD10"] = "2006";
+            b.Post("btnSave", values);
+            Assert.True(Shown(b, "req" + I + "ExternalCauseCode"));
+            b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2001" });
+            Assert.True(Disabled(b, I + "ExternalCauseCode"));
+            b.Post("btnSave");
+            Assert.Equal("1", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "External " + tag));
+        });
     }
 
     [Fact]
-    public void MalformedDateOrNoPlaceOfServiceStopsTheSave()
+    public void EmptyOrMalformedDateOrNoPlaceOfServiceStopsTheSave()
     {
-        Browser b = NewNote();
-        Dictionary<string, string> values = General("Invalid " + tag);
-        values[G + "Date"] = "2026-03-05";
-        values[G + "PlaceofService"] = "0";
-        b.Post("btnSave", values);
-        Assert.True(Shown(b, "reg" + G + "Date"));
-        Assert.True(Shown(b, "req" + G + "PlaceofService"));
-        Assert.Equal("0", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = 'Invalid " + tag + "'"));
+        PlainForm(() =>
+        {
+            foreach (string date in new[] { "", "2026-03-05" })
+            {
+                Browser b = NewNote();
+                Dictionary<string, string> values = General("Invalid " + tag);
+                values[G + "Date"] = date;
+                values[G + "PlaceofService"] = "0";
+                b.Post("btnSave", values);
+                Assert.Contains("mode=form", b.Url);
+                Assert.True(Shown(b, (date == "" ? "req" : "reg") + G + "Date"));
+                Assert.True(Shown(b, "req" + G + "PlaceofService"));
+            }
+            Assert.Equal("0", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "Invalid " + tag));
+        });
     }
 
     [Fact]
@@ -150,7 +170,7 @@ public class FormJobTests
         values[G + "ReferringDoctor"] = "Dr R Ref";
         values[G + "ReferringDrPracticeNumber"] = "PR7";
         b.Post("btnSave", values);
-        Sql("UPDATE publ_SurgicalNotes SET " + I + "ExternalCauseCode = 'W01~|~501,0~|~502,0~|~' WHERE " + G + "Procedure = '" + procedure + "'");
+        Sql("UPDATE publ_SurgicalNotes SET " + I + "ExternalCauseCode = 'W01~|~501,0~|~502,0~|~' WHERE " + G + "Procedure = @p0", procedure);
         b.Get("/");
         Match row = Regex.Match(b.Html, "_(rptSurgicalNotes\\d*_ctl\\d+)_lbl" + G + "Procedure\">" + procedure + "<");
         b.Post(row.Groups[1].Value + "_lnkEdit");
@@ -162,7 +182,7 @@ public class FormJobTests
         string line = "0;2026-03-05;W19.9;W01;;AUTH-9;Dr R Ref;PR7;1508;501,REMOVE~|~502,Infraspinatus~|~;";
         Assert.Contains("<td id=\"session_billingLinesSurgicalNotes\">" + line + "0009;MP0456789;Naidoo<br />" + line + "0014<br />" + line + "0005</td>", b.Html);
         Assert.Contains("<td id=\"session_loadType\">Redirected</td>", b.Html);
-        Assert.Contains("W01~|~501,REMOVE~|~502,Infraspinatus~|~", Sql("SELECT " + I + "ExternalCauseCode FROM publ_SurgicalNotes WHERE " + G + "Procedure = '" + procedure + "'"));
+        Assert.Contains("W01~|~501,REMOVE~|~502,Infraspinatus~|~", Sql("SELECT " + I + "ExternalCauseCode FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", procedure));
     }
 
     [Fact]

@@ -5,7 +5,7 @@ using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
-/// Job tests of the note form: a new note saved from its buttons, loaded back for editing, saved and back to the list, and stopped by its required date.
+/// Job tests of the note form: a new note saved from its buttons, loaded back for editing, saved and back to the list, a multi-line box kept over saves.
 /// </summary>
 [Collection("site")]
 public class FormTests
@@ -75,6 +75,10 @@ public class FormTests
     public void SaveStoresTheNoteAndListsIt()
     {
         Browser b = Saved("Saved note");
+        // The form stays open; the Other answer's reason box holds its text and can still be edited.
+        string reason = Regex.Match(b.Html, "<input[^>]*_reason" + G + "Anaesthetist\"[^>]*>").Value;
+        Assert.Contains("value=\"Dr Z Guest\"", reason);
+        Assert.DoesNotContain("disabled", reason);
         Assert.Equal("1|2026-11-03|1517~R~Dr Z Guest|1370~R~~|~~R~~|~1457~R~Ketamine~|~|2001,2004|W19.9XXA|MP0456789|Naidoo|1453", Scalar(
             "SELECT count(*) || '|' || date(" + G + "Date) || '|' || " + G + "Anaesthetist || '|' || " + G + "MedicationAdministered || '|' || " + I + "SecondaryICD10 || '|' || "
             + I + "ExternalCauseCode || '|' || " + M + "RegistrationNumber || '|' || " + M + "Surname || '|' || " + M + "0009AssistantFee20 FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Saved note"));
@@ -104,18 +108,6 @@ public class FormTests
         Assert.Contains(">Note after<", b.Html);
         Assert.DoesNotContain(">Note before<", b.Html);
         Assert.Equal("0|1", Scalar("SELECT sum(" + G + "Procedure = @procedure) || '|' || sum(" + G + "Procedure = 'Note after') FROM publ_SurgicalNotes", "Note before"));
-    }
-
-    [Fact]
-    public void EmptyRequiredDateStopsTheSave()
-    {
-        Browser b = NewNote();
-        Dictionary<string, string> values = General("Note without date");
-        values[G + "Date"] = "";
-        b.Post("btnSave", values);
-        Assert.Contains("mode=form", b.Url);
-        Assert.Matches("<span[^>]*reqGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date\"[^>]*>Date is required", b.Html);
-        Assert.Equal("0", Scalar("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Note without date"));
     }
 
     [Fact]

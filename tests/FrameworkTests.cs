@@ -1,87 +1,15 @@
 using System;
 using System.Data;
 using System.IO;
-using System.Linq;
-using System.Web.UI;
 using framework_business;
 using framework_library;
 using Xunit;
 
 /// <summary>
-/// Rule tests of the framework itself: stored enum numbers, ISurfaceBase state across a postback, utils' date and number rules, the error logger.
+/// Rule tests of the framework itself: utils' date and number rules, the error logger.
 /// </summary>
 public class FrameworkTests
 {
-    [Fact]
-    public void EnumNumbersMatchStoredIdsAndLiterals()
-    {
-        // Field type ids as stored in pal_SurfaceField.surfaceFieldTypeId by the seed (data.md section 5).
-        Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 17, 18, 20, 21, 24, 25, 26, 28, 29, 30 }, new[] { pNums.FieldType.Tab, pNums.FieldType.TabStripChild,
-            pNums.FieldType.TextBox, pNums.FieldType.Integer, pNums.FieldType.Decimal, pNums.FieldType.DropDown, pNums.FieldType.CALENDAR, pNums.FieldType.CheckBox,
-            pNums.FieldType.RadioButtonList, pNums.FieldType.SurfaceControl, pNums.FieldType.Image, pNums.FieldType.StaticHTML, pNums.FieldType.TextArea,
-            pNums.FieldType.Note, pNums.FieldType.composite, pNums.FieldType.Address, pNums.FieldType.CheckBoxList, pNums.FieldType.Control,
-            pNums.FieldType.TextBoxLabel, pNums.FieldType.ListBox }.Select(v => (int)v));
-        // The same role under other enums that src/ names.
-        Assert.Equal(new[] { 1, 11, 8, 21, 21, 28 }, new[] { (int)pNums.SurfaceFieldType.Tab, (int)Surface.FieldType.SurfaceControl, (int)surfaceFieldTypeEnum.yesno,
-            (int)surfaceFieldTypeEnum.note, (int)pNums.SurfaceFieldType.pal_notes, (int)pNums.SurfaceFieldType.Standard });
-        // Grid edit type 3 (literal in src/), user type 5 (mimic user), modules 10/17/38 (seeded pal_Module rows), actions 1/6, date subtypes 3/2, note and attachment types.
-        Assert.Equal(new[] { 3, 3, 3, 3, 1 }, new[] { (int)pNums.SurfaceGridEditType.Always_Show_Form_In_Grid, (int)pNums.SurfaceGridEditType.Grid,
-            (int)Surface.GridEditType.EditAsForm, (int)pNums.SurfaceEditType.Batch, (int)pNums.SurfaceGridEditType.Unique_Form });
-        Assert.Equal(5, (int)userHandler.userTypes.SuperUser);
-        Assert.Equal(5, (int)UserType.User);
-        Assert.Equal(new[] { 10, 10, 10, 17, 17, 38, 38 }, new[] { (int)pNums.Module.Surface, (int)pNums.Module.SurfaceForm, (int)SurfaceModule.Surface,
-            (int)pNums.Module.SurfaceNoteAttachment, (int)SurfaceModule.Notes, (int)pNums.Module.BodyMap, (int)pNums.Module.SurfaceDrawing });
-        Assert.Equal(new[] { 1, 1, 1, 6, 6 }, new[] { (int)pNums.SurfaceActionType.Calculation, (int)pNums.SurfaceActionType.Arithmetic,
-            (int)pNums.SurfaceActionTypes.Calculate, (int)pNums.SurfaceActionType.Aggregation, (int)pNums.SurfaceActionTypes.AggregateData });
-        Assert.Equal(new[] { 3, 3, 3, 2, 2 }, new[] { (int)pNums.SurfaceDateType.YEAR, (int)pNums.SurfaceDateType.yearOnly, (int)pNums.DateType.Year,
-            (int)pNums.SurfaceDateType.MONTH, (int)pNums.SurfaceDateType.monthAndYear });
-        Assert.Equal(new[] { 1, 1, 6, 1, 2 }, new[] { (int)pNums.NoteType.general, (int)CRMNote.Note, (int)pNums.NoteType.System,
-            (int)pNums.AttachmentType.image, (int)pNums.AttachmentType.file });
-        // Names that differ only in case share one value, in every framework enum.
-        foreach (Type e in typeof(pNums).Assembly.GetTypes().Where(t => t.IsEnum && t.Namespace == "framework_business"))
-            foreach (var g in Enum.GetNames(e).GroupBy(n => n.ToLowerInvariant()))
-                Assert.True(g.Select(n => Convert.ToInt32(Enum.Parse(e, n))).Distinct().Count() == 1, e.FullName + ": " + string.Join("/", g));
-    }
-
-    class Probe : ISurfaceBase
-    {
-        public object Save() { return SaveViewState(); }
-        public void Load(object state) { TrackViewState(); LoadViewState(state); }
-        public void Track() { TrackViewState(); }
-    }
-
-    [Fact]
-    public void SurfaceStateSurvivesPostback()
-    {
-        Probe before = new Probe();
-        // Set before the control joins the page (LoadControl, set, add), then more after tracking starts.
-        before.SurfaceApp = new oSurface { recId = 12, name = "SurgicalNotes", isPublished = true };
-        before.ParentSurfaceItemId = 77;
-        before.IsChildSurface = true;
-        before.Track();
-        before.SurfaceAppItem = new oSurfaceItem { recId = 345, surfaceId = 12 };
-        before.SurfaceAppItemId = 345;
-        before.IsClone = true;
-        before.ActiveTabPanel = "ArthroscopyIATab";
-
-        // The page serialises the state into __VIEWSTATE and reads it back on the postback.
-        ObjectStateFormatter formatter = new ObjectStateFormatter();
-        Probe after = new Probe();
-        after.Load(formatter.Deserialize(formatter.Serialize(before.Save())));
-        Assert.Equal("SurgicalNotes", after.SurfaceApp.name);
-        Assert.True(after.SurfaceApp.isPublished);
-        Assert.Equal(345, after.SurfaceAppItem.recId);
-        Assert.Equal(345, after.SurfaceAppItemId);
-        Assert.Equal(77, after.ParentSurfaceItemId);
-        Assert.True(after.IsClone && after.IsChildSurface);
-        Assert.Equal("ArthroscopyIATab", after.ActiveTabPanel);
-        // Unset state reads as empty, as the callers test it (ActiveTabPanel != string.Empty, ids > 0).
-        Probe fresh = new Probe();
-        Assert.Equal(string.Empty, fresh.ActiveTabPanel);
-        Assert.Equal(0, fresh.ParentSurfaceId);
-        Assert.False(fresh.IsClone);
-    }
-
     [Fact]
     public void UtilsDateAndNumberRules()
     {

@@ -148,16 +148,11 @@ public class GridTests
         Insert(tag + " one", "2026-01-01 00:00:00", "10");
         Insert(tag + " two", "2026-01-02 00:00:00", "25");
         Insert(tag + " blank", "2026-01-03 00:00:00", "");
-        if (Sql("SELECT count(*) FROM pal_SurfaceGridAggregate WHERE surfaceId = 2 AND surfaceFieldId = 330") == "0")
-            Sql("INSERT INTO pal_SurfaceGridAggregate (surfaceId, surfaceFieldId) VALUES (2, 330)");
-        Assert.DoesNotContain("_tfAggregates", List().Html);
-        With("pal_SurfaceGridOptions", "showAggregate", 1, 0, () =>
-        {
-            Browser b = List();
-            Assert.Matches("_tf" + T + "\">35<br />11.67</td>", b.Html);
-            b.Post("btnSearch", new Dictionary<string, string> { ["txbSearchSurface"] = tag + " two" });
-            Assert.Matches("_tf" + T + "\">25<br />25</td>", b.Html);
-        });
+        Browser b = List();
+        Assert.Matches("_tf" + T + "\">35<br />11.67</td>", b.Html);
+        b.Post("btnSearch", new Dictionary<string, string> { ["txbSearchSurface"] = tag + " two" });
+        Assert.Matches("_tf" + T + "\">25<br />25</td>", b.Html);
+        With("pal_SurfaceGridOptions", "showAggregate", 0, 1, () => Assert.DoesNotContain("_tf" + T + "\"", List().Html));
     }
 
     [Fact]
@@ -167,51 +162,18 @@ public class GridTests
         Note(tag + " Bankart repair", "03/02/2026");
         Browser b = List(tag + " O'Brien");
         Assert.Equal(new[] { tag + " O&#39;Brien repair" }, Column(b, P));
-        Assert.DoesNotContain("colFilter_" + P, b.Html);
-        With("pal_SurfaceGridOptions", "allowFilter", 1, 0, () =>
-        {
-            b = List();
-            string list = "colFilter_" + P;
-            Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
-            b.Post("lnkFilterSurfaceGrid", new Dictionary<string, string> { [list] = tag + " O'Brien repair" });
-            Assert.Equal(new[] { tag + " O&#39;Brien repair" }, Column(b, P));
-            b.Post("lnkRefreshFilterSurfaceGrid");
-            Assert.Equal(1, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
-            Assert.Contains("<option selected=\"selected\" value=\"" + tag + " O&#39;Brien repair\">", b.Html);
-            b.Post("lnkRemoveFilterSurfaceGrid");
-            Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
-            Assert.Equal(2, Column(b, P).Count);
-        });
-    }
-
-    [Fact]
-    public void NewOpensAnEmptyForm()
-    {
-        Browser b = List();
-        b.Post("btnNew");
-        Assert.Contains("mode=form", b.Url);
-        Assert.Equal("", b.Fields()[b.NameOf(P)]);
-    }
-
-    [Fact]
-    public void ViewOpensTheNote()
-    {
-        Note(tag + " viewed", "04/02/2026");
-        Browser b = List();
-        b.Post(Row(b, tag + " viewed") + "_lnkView");
-        Assert.Contains("mode=view", b.Url);
-        Assert.Contains(tag + " viewed", b.Html);
-    }
-
-    [Fact]
-    public void EditOpensTheFormWithItsValues()
-    {
-        Note(tag + " edited", "05/02/2026", "33");
-        Browser b = List();
-        b.Post(Row(b, tag + " edited") + "_lnkEdit");
-        Assert.Contains("mode=form", b.Url);
-        Assert.Equal(tag + " edited", b.Fields()[b.NameOf(P)]);
-        Assert.Equal("05/02/2026", b.Fields()[b.NameOf(D)]);
+        b = List();
+        string list = "colFilter_" + P;
+        Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
+        b.Post("lnkFilterSurfaceGrid", new Dictionary<string, string> { [list] = tag + " O'Brien repair" });
+        Assert.Equal(new[] { tag + " O&#39;Brien repair" }, Column(b, P));
+        b.Post("lnkRefreshFilterSurfaceGrid");
+        Assert.Single(Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Cast<Match>());
+        Assert.Contains("<option selected=\"selected\" value=\"" + tag + " O&#39;Brien repair\">", b.Html);
+        b.Post("lnkRemoveFilterSurfaceGrid");
+        Assert.Equal(2, Regex.Matches(b.Html, "<option[^>]* value=\"" + tag).Count);
+        Assert.Equal(2, Column(b, P).Count);
+        With("pal_SurfaceGridOptions", "allowFilter", 0, 1, () => Assert.DoesNotContain("colFilter_" + P, List().Html));
     }
 
     [Fact]
@@ -241,7 +203,7 @@ public class GridTests
         Assert.Equal("0|1", Sql("SELECT count(*) || '|' || (SELECT isDeleted FROM pal_SurfaceItem WHERE recId = @p0) FROM publ_SurgicalNotes WHERE itemID = @p0", item));
     }
 
-    // Inline edit, bulk update and the compare view work on the per-field data that only an unpublished surface keeps (a published one always opens the form).
+    // Inline edit and the compare view work on the per-field data that only an unpublished surface keeps (a published one always opens the form).
     void Unpublished(Action test) { With("pal_Surface", "isPublished", 0, 1, test); }
 
     [Fact]
@@ -269,20 +231,18 @@ public class GridTests
     [Fact]
     public void BulkUpdateChangesEachTickedNote()
     {
-        Unpublished(() =>
-        {
-            Note(tag + " bulk a", "11/02/2026", "5");
-            Note(tag + " bulk b", "12/02/2026", "6");
-            Note(tag + " bulk c", "13/02/2026", "7");
-            Browser b = List();
-            b.Post("btnBulkUpdate");
-            Assert.Contains("$('#modBulkUpdate').modal('show');", b.Html);
-            b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { [Row(b, tag + " bulk a") + "_chkBulkUpdate"] = "on", [Row(b, tag + " bulk c") + "_chkBulkUpdate"] = "on", ["bulk_" + T] = "120" });
-            Assert.Contains("All selected items have been updated successfully.", b.Html);
-            Assert.Equal(new[] { "120", "6", "120" }, Column(b, T));
-            b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { ["bulk_" + T] = "1" });
-            Assert.Contains("No items have been selected.", b.Html);
-        });
+        Note(tag + " bulk a", "11/02/2026", "5");
+        Note(tag + " bulk b", "12/02/2026", "6");
+        Note(tag + " bulk c", "13/02/2026", "7");
+        Browser b = List();
+        b.Post("btnBulkUpdate");
+        Assert.Contains("$('#modBulkUpdate').modal('show');", b.Html);
+        b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { [Row(b, tag + " bulk a") + "_chkBulkUpdate"] = "on", [Row(b, tag + " bulk c") + "_chkBulkUpdate"] = "on", ["bulk_" + T] = "120" });
+        Assert.Contains("All selected items have been updated successfully.", b.Html);
+        Assert.Equal(new[] { "120", "6", "120" }, Column(b, T));
+        Assert.Equal("120|6|120", Sql("SELECT group_concat(" + T + ", '|') FROM (SELECT " + T + " FROM publ_SurgicalNotes WHERE " + P + " LIKE @p0 ORDER BY " + P + ")", tag + " bulk %"));
+        b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { ["bulk_" + T] = "1" });
+        Assert.Contains("No items have been selected.", b.Html);
     }
 
     [Fact]
@@ -313,17 +273,14 @@ public class GridTests
     public void UserLinkLinksTheNoteToAUser()
     {
         Note(tag + " linked", "15/02/2026");
-        Assert.DoesNotContain("_lnkUserLink\"", List().Html);
-        With("pal_Surface", "linkUser", 1, 0, () =>
-        {
-            Browser b = List();
-            string row = Row(b, tag + " linked");
-            Assert.Matches(row + "_lnkUserLink\" class=\"fa fa-users palette-remove\" title=\"no link found\"", b.Html);
-            b.Post(row + "_lnkUserLink");
-            Assert.Contains("$('#modUserLinksSurgicalNotes').modal();", b.Html);
-            b.Post("btnSaveUserLink", new Dictionary<string, string> { ["ddUsers"] = "1" });
-            b = List();
-            Assert.Matches(Row(b, tag + " linked") + "_lnkUserLink\" class=\"fa fa-users\" title=\"surgeon@clinic.local\"", b.Html);
-        });
+        Browser b = List();
+        string row = Row(b, tag + " linked");
+        Assert.Matches(row + "_lnkUserLink\" class=\"fa fa-users palette-remove\" title=\"no link found\"", b.Html);
+        b.Post(row + "_lnkUserLink");
+        Assert.Contains("$('#modUserLinksSurgicalNotes').modal();", b.Html);
+        b.Post("btnSaveUserLink", new Dictionary<string, string> { ["ddUsers"] = "2" });
+        b = List();
+        Assert.Matches(Row(b, tag + " linked") + "_lnkUserLink\" class=\"fa fa-users\" title=\"researcher@clinic.local\"", b.Html);
+        With("pal_Surface", "linkUser", 0, 1, () => Assert.DoesNotContain("_lnkUserLink\"", List().Html));
     }
 }

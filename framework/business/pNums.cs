@@ -1,4 +1,4 @@
-// The framework's enums; the numbers are those stored in the rows (see shared/gaps/data.md section 5).
+// The framework's enums; the numbers are those stored in the rows (field types, modules, note types, actions ...).
 namespace framework_business
 {
     public static class pNums
@@ -46,7 +46,7 @@ namespace framework_business
         public enum Module { Surface = 10, SurfaceForm = 10, SurfaceNoteAttachment = 17, BodyMap = 38, SurfaceDrawing = 38, Note = 40, File = 41, AttachmentNotes = 42 }
         public enum NoteType { General = 1, general = 1, SurfaceItemEdit = 5, System = 6 }
         public enum PatientType { OPD = 1, IPD = 2 }
-        public enum SurfaceActionType { Calculation = 1, Arithmetic = 1, Code = 4, StoreValueInCookie = 4, Procedure = 4, Aggregation = 6 }
+        public enum SurfaceActionType { Calculation = 1, Arithmetic = 1, Visibility = 3, Code = 4, StoreValueInCookie = 4, Procedure = 4, Aggregation = 6 }
         public enum SurfaceActionTypes { Calculate = 1, AggregateData = 6 }
         public enum SurfaceDateType { DateYear = 3, YEAR = 3, yearOnly = 3, MONTH = 2, monthAndYear = 2 }
         public enum SurfaceEditType { Batch = 3 }

@@ -1,4 +1,4 @@
-// Enums that some src/ files name bare (reached through `using framework_business;`); numbers as pNums / data.md section 5.
+// Enums that some src/ files name bare (reached through `using framework_business;`); numbers as the rows store them, as in pNums.
 namespace framework_business
 {
     public enum SurfaceModule { Surface = 10, Notes = 17 }

@@ -4,7 +4,8 @@
 INSERT INTO pal_Setup (recId, code) VALUES
   (1, 'SHOU-1');
 INSERT INTO pal_User (recId, name, email, userType, mimicUserType) VALUES
-  (1, 'Dr A Surgeon', 'surgeon@clinic.local', 4, 0);
+  (1, 'Dr A Surgeon', 'surgeon@clinic.local', 4, 0),
+  (2, 'Dr B Researcher', 'researcher@clinic.local', 3, 0);
 INSERT INTO pal_SurfaceFieldType (recId, surfaceFieldType, isActive) VALUES
   (1, 'Tab', 1),
   (2, 'Group', 1),
@@ -58,10 +59,12 @@ INSERT INTO pal_NoteType (recId, customItem) VALUES
   (5, 'Item Edited');
 INSERT INTO pal_Surface (recId, name, surface, isActive, isPublished, isWizzard, isModal, linkUser, isComparable, isDefaultToForm, isDisableRequired, columnCount, surfaceActionId) VALUES
   (1, 'Patients', 'Patients', 1, 0, 0, 0, 0, 0, 0, 0, 3, 0),
-  (2, 'SurgicalNotes', 'Surgical Notes', 1, 1, 0, 0, 0, 0, 0, 0, 3, 0);
+  (2, 'SurgicalNotes', 'Surgical Notes', 1, 1, 1, 0, 1, 0, 0, 0, 3, 0);
 INSERT INTO pal_SurfaceGridOptions (recId, surfaceId, surfaceGridEditTypeId, pagingCount, addAccessType, editAccessType, viewAccessType, removeAccessType, cloneAccessType, allowEdit, allowView, allowRemove, allowClone, allowFilter, showAggregate, showWizardStatus, isTabbed, defaultSort) VALUES
   (1, 1, 1, 50, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, 0, 0, ''),
-  (2, 2, 1, 50, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, 0, 0, 'GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date DESC');
+  (2, 2, 1, 50, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 0, 0, 'GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date DESC');
+INSERT INTO pal_SurfaceGridAggregate (recId, surfaceId, surfaceFieldId) VALUES
+  (1, 2, 330);
 INSERT INTO pal_SurfaceLookupCategory (recId, lookupCategory, isActive) VALUES
   (1, 'Title', 1),
   (2, 'PlaceOfService', 1),

@@ -1,4 +1,4 @@
-// Stand-in for the framework's client script: the functions the surface controls emit (jQuery + Bootstrap 3).
+// The framework's client script: the functions the surface controls emit (jQuery + Bootstrap 3).
 
 // Wizard save buttons: validates every tab's validation group and shows the first tab that fails.
 function ValidateSurfaceWizardTabs() {

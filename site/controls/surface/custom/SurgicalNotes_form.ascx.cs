@@ -1,4 +1,4 @@
-// Piece of the form's code-behind that no src/ file held: its save, cancel and back handlers and its population methods (written for issue 6).
+// Piece of the form's code-behind that no src/ file held: its save, cancel and back handlers and its population methods.
 using System;
 using System.Collections;
 using System.Data;
@@ -18,6 +18,7 @@ public partial class controls_surface_custom_SurgicalNotes_form
     protected void btnSaveBack_Click(object sender, EventArgs e) { SaveAndGo(true, false, true, ""); }
     protected void btnSaveAndNew_Click(object sender, EventArgs e) { SaveAndGo(true, false, true, "?mode=form"); }
     protected void btnCancel_Click(object sender, EventArgs e) { GoTo(""); }
+    protected void chkToggleView_CheckedChanged(object sender, EventArgs e) { SetToggleViewActionVisibilityCheckboxList((CheckBox)sender); }
     protected void lnkBack_Click(object sender, EventArgs e) { GoTo(""); }
 
     // Saves when the page is valid, then stays (go null), opens a new form ("?mode=form") or goes back to the list ("").
@@ -27,6 +28,13 @@ public partial class controls_surface_custom_SurgicalNotes_form
         {
             if (!Page.IsValid || !PerformSave(finish, draft, isClosing)) return;
             pnlResult.Visible = go == null;
+            // Staying on the form, a reason box is open while it holds text, as when the note is loaded.
+            if (go == null)
+                foreach (DataRow row in MainFieldTable.Rows)
+                {
+                    TextBox reason = pnlSurfaceForm.FindControl("reason" + row["surfaceFieldName"]) as TextBox;
+                    if (reason != null) reason.Enabled = reason.Text != "";
+                }
             if (go == "?mode=form")
             {
                 oSurfaceControlParcel sp = Parcel(SurfaceApp, new oSurfaceItem { surfaceId = SurfaceApp.recId });
@@ -111,6 +119,11 @@ public partial class controls_surface_custom_SurgicalNotes_form
         BindSurfaceNotes(_surfaceItem.recId, false);
         if (_surfaceItem.recId > 0) BindOpenSurgeryNote();
         ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10_SelectedIndexChanged(this, EventArgs.Empty);
+        // The check boxes that Visibility actions watch show or hide their divToggleView fields.
+        foreach (int sourceId in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "surfaceId,actionType", SurfaceApp.recId + "," + (int)pNums.SurfaceActionType.Visibility, "", "pal_", false).Cast<oSurfaceField>().Select(f => f.actionSource).Distinct())
+            foreach (oSurfaceField source in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceField), "recId", sourceId.ToString(), "", "pal_", false))
+                if (pnlSurfaceForm.FindControl(source.surfaceFieldName) is Panel)
+                    foreach (CheckBox chk in pnlSurfaceForm.FindControl(source.surfaceFieldName).Controls.OfType<CheckBox>()) SetToggleViewActionVisibilityCheckboxList(chk);
         PerformCustomPopulateAddOn();
         SetCustomVisible();
         upSurface.Update();

@@ -1,4 +1,4 @@
-// Piece of the grid's code-behind that no src/ file held: its heading Edit and file-modal close handlers (written for issue 6) and the markup's display helpers.
+// Piece of the grid's code-behind that no src/ file held: its heading Edit and file-modal close handlers and the markup's display helpers.
 using System;
 using System.Globalization;
 using System.Reflection;
@@ -64,7 +64,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
 namespace SurgicalNotes
 {
-    // Stand-in for System.Web's ListBox in the grid's filter lists: Mono's GetSelectedIndices throws on an empty list.
+    // The grid's filter lists: a ListBox whose GetSelectedIndices answers an empty list, where Mono's throws (a Mono workaround).
     public class FilterListBox : ListBox
     {
         public override int[] GetSelectedIndices() { return Items.Count == 0 ? new int[0] : base.GetSelectedIndices(); }

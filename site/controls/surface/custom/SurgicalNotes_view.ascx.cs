@@ -1,4 +1,4 @@
-// Piece of the view's code-behind that no src/ file held: its Edit and back handlers (written for issue 6).
+// Piece of the view's code-behind that no src/ file held: its Edit and back handlers.
 using System;
 using System.Reflection;
 using framework_business;
