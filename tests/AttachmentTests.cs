@@ -6,7 +6,6 @@ using System.Net.Http.Headers;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -36,7 +35,7 @@ public class AttachmentTests
         if (more != null) foreach (var v in more) values[v.Key] = v.Value;
         b.Post("btnSave", values);
         Assert.Contains("your item was created successfully.", b.Html);
-        return int.Parse(Sql("SELECT itemID FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", procedure));
+        return int.Parse(site.Sql("SELECT itemID FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", procedure));
     }
 
     // The list row of the procedure ("..._ctl01"), to press its links.
@@ -46,18 +45,6 @@ public class AttachmentTests
         Match row = Regex.Match(b.Html, "_(rptSurgicalNotes\\d*_ctl\\d+)_lbl" + G + "Procedure\">" + Regex.Escape(procedure) + "<");
         Assert.True(row.Success, procedure + " is not listed");
         return row.Groups[1].Value;
-    }
-
-    string Sql(string sql, params object[] values)
-    {
-        using (var connection = new SqliteConnection("Data Source=" + site.Db))
-        {
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = sql;
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-            return Convert.ToString(command.ExecuteScalar());
-        }
     }
 
     // Presses a button with files in its file inputs (server ID → name and bytes), posted as multipart like a browser does.
@@ -100,7 +87,7 @@ public class AttachmentTests
         b.Post("SurgicalNotes_grid_" + N);
         Upload(b, "btnSaveNote", new Dictionary<string, string> { ["radNewNote"] = "second " + tag }, ("radUploadNotes", "scan.png", Png));
 
-        Assert.Equal("1|1", Sql("SELECT count(*) || '|' || sum(n.entityId = @p1) FROM pal_Note n JOIN pal_Attachment a ON a.moduleId = 17 AND a.entityId = n.recId WHERE n.caption = @p0", "second " + tag, item));
+        Assert.Equal("1|1", site.Sql("SELECT count(*) || '|' || sum(n.entityId = @p1) FROM pal_Note n JOIN pal_Attachment a ON a.moduleId = 17 AND a.entityId = n.recId WHERE n.caption = @p0", "second " + tag, item));
         b.Post(Row(b, procedure) + "_lnkNote_367");
         string list = Between(b.Html, "id=\"modNotesSurgicalNotes\"", "id=\"modAddNoteSurgicalNotes\"");
         Assert.True(list.IndexOf("second " + tag) < list.IndexOf("first " + procedure) && list.IndexOf("second " + tag) > 0, list);
@@ -118,8 +105,8 @@ public class AttachmentTests
         Upload(b, "btnCloseFileModal", null, ("radUpload", "shoulder.png", Png), ("radUpload", "report.txt", Txt));
 
         string upload = Path.Combine(site.Root, "site", "upload", "surface", item.ToString());
-        string png = Sql("SELECT fileName FROM pal_Attachment WHERE moduleId = 10 AND typeId = 1 AND folderName = @p1 AND fieldName = @p0", A, "surface/" + item);
-        string txt = Sql("SELECT fileName FROM pal_Attachment WHERE moduleId = 10 AND typeId = 2 AND folderName = @p1 AND fieldName = @p0", A, "surface/" + item);
+        string png = site.Sql("SELECT fileName FROM pal_Attachment WHERE moduleId = 10 AND typeId = 1 AND folderName = @p1 AND fieldName = @p0", A, "surface/" + item);
+        string txt = site.Sql("SELECT fileName FROM pal_Attachment WHERE moduleId = 10 AND typeId = 2 AND folderName = @p1 AND fieldName = @p0", A, "surface/" + item);
         Assert.True(File.Exists(Path.Combine(upload, "image", png)) && File.Exists(Path.Combine(upload, "thumb", png)), png);
         Assert.Equal(Txt, File.ReadAllBytes(Path.Combine(upload, "file", txt)));
 
@@ -128,7 +115,7 @@ public class AttachmentTests
         Assert.Matches("glyphicon-picture\"></span>\\s*<a href=\"/upload/surface/" + item + "/image/" + png + "\"", list);
         Assert.Matches("glyphicon-file\"></span>\\s*<a href=\"/upload/surface/" + item + "/file/" + txt + "\"", list);
         b.Post(Regex.Match(list, "id=\"[^\"]*_(files_rptFiles_ctl\\d+_lnkRemoveFile)\"").Groups[1].Value);
-        Assert.Equal("1", Sql("SELECT count(*) FROM pal_Attachment WHERE moduleId = 10 AND entityId = @p0", item));
+        Assert.Equal("1", site.Sql("SELECT count(*) FROM pal_Attachment WHERE moduleId = 10 AND entityId = @p0", item));
         Assert.Single(Regex.Matches(Between(b.Html, "id=\"modFilesSurgicalNotes\"", "id=\"modAddFileSurgicalNotes\""), "class=\"list-group-item\""));
     }
 
@@ -152,7 +139,7 @@ public class AttachmentTests
         string notes = Between(b.Html, "srt" + N, "lnkNote_367");
         Assert.Matches("form note " + tag + "<div class=\"list-group\"><a [^>]*href=\"/upload/surface/" + item + "/file/\\d+_\\w+\\.txt\">report</a>", notes);
         Assert.True(notes.IndexOf("form note " + tag) < notes.IndexOf("first " + procedure), notes);
-        Assert.Equal("0", Sql("SELECT count(*) FROM pal_Note WHERE caption = @p0", "dropped " + tag));
+        Assert.Equal("0", site.Sql("SELECT count(*) FROM pal_Note WHERE caption = @p0", "dropped " + tag));
     }
 
     [Fact]
@@ -179,7 +166,7 @@ public class AttachmentTests
         var b = new Browser(site);
         string procedure = "Drawing " + tag, drawing = "data:image/png;base64," + Convert.ToBase64String(Png);
         int item = Saved(b, procedure, new Dictionary<string, string> { [Drawing + "_hfDrawing"] = drawing });
-        Assert.Equal(drawing, Sql("SELECT surfaceFieldValueChar FROM pal_SurfaceFieldData WHERE surfaceFieldID = 943 AND surfaceItemId = @p0", item));
+        Assert.Equal(drawing, site.Sql("SELECT surfaceFieldValueChar FROM pal_SurfaceFieldData WHERE surfaceFieldID = 943 AND surfaceItemId = @p0", item));
         b.Post(Row(b, procedure) + "_lnkEdit");
         Assert.Matches("data-readonly=\"0\">\\s*<canvas[^>]*></canvas>\\s*<input[^>]*_" + Drawing + "_hfDrawing\"[^>]*value=\"" + Regex.Escape(drawing) + "\"", b.Html);
         b.Post(Row(b, procedure) + "_lnkView");
@@ -192,12 +179,12 @@ public class AttachmentTests
         var b = new Browser(site);
         string procedure = "Image map " + tag;
         int item = Saved(b, procedure);
-        Sql("INSERT INTO pal_ImageMap (surfaceFieldId, surfaceItemId, isActive) VALUES (943, @p0, 1)", item);
+        site.Sql("INSERT INTO pal_ImageMap (surfaceFieldId, surfaceItemId, isActive) VALUES (943, @p0, 1)", item);
         b.Post(Row(b, procedure) + "_lnkEdit");
         Assert.DoesNotContain("_" + Drawing + "_hfDrawing", b.Html);
         Assert.DoesNotContain("_SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes\"", b.Html);
         b.Post("btnSave", new Dictionary<string, string> { ["imageMap" + Drawing + "_hfPoints"] = "120,80;300,210" });
-        Assert.Equal("120,80;300,210", Sql("SELECT surfaceFieldValueChar FROM pal_SurfaceFieldData WHERE surfaceFieldID = 943 AND surfaceItemId = @p0", item));
+        Assert.Equal("120,80;300,210", site.Sql("SELECT surfaceFieldValueChar FROM pal_SurfaceFieldData WHERE surfaceFieldID = 943 AND surfaceItemId = @p0", item));
         b.Post(Row(b, procedure) + "_lnkView");
         Assert.DoesNotContain(Drawing + "View_hfDrawing", b.Html);
         Assert.Matches("class=\"surface-imagemap\" data-readonly=\"1\">\\s*<canvas[^>]*></canvas>\\s*<input[^>]*_imageMap" + Drawing + "View_hfPoints\"[^>]*value=\"120,80;300,210\"", b.Html);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -21,18 +20,6 @@ public class FormJobTests
     static Dictionary<string, string> General(string procedure)
     {
         return new Dictionary<string, string> { [G + "Date"] = "05/03/2026", [G + "PlaceofService"] = "1508", [G + "Procedure"] = procedure, [I + "PrimaryICD10"] = "2001" };
-    }
-
-    string Sql(string sql, params object[] values)
-    {
-        using (var connection = new SqliteConnection("Data Source=" + site.Db))
-        {
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = sql;
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-            return Convert.ToString(command.ExecuteScalar());
-        }
     }
 
     Browser NewNote()
@@ -58,7 +45,7 @@ public class FormJobTests
     {
         string procedure = "Wizard " + tag;
         // The seeded surface is a wizard; it steps for a Researcher (the signed-in user made one for this test).
-        Sql("UPDATE pal_User SET userType = 3 WHERE recId = 1");
+        site.Sql("UPDATE pal_User SET userType = 3 WHERE recId = 1");
         try
         {
             Browser b = NewNote();
@@ -80,21 +67,21 @@ public class FormJobTests
             b.Post("btnNext");
             b.Post("btnFinish");
             Assert.Contains("$('#modCompleteReg').modal();", b.Html);
-            Assert.Equal("1|0", Sql("SELECT i.isWizardCompleted || '|' || i.lastTabCompleted FROM pal_SurfaceItem i JOIN publ_SurgicalNotes n ON n.itemID = i.recId WHERE n." + G + "Procedure = @p0", procedure));
+            Assert.Equal("1|0", site.Sql("SELECT i.isWizardCompleted || '|' || i.lastTabCompleted FROM pal_SurfaceItem i JOIN publ_SurgicalNotes n ON n.itemID = i.recId WHERE n." + G + "Procedure = @p0", procedure));
             b = NewNote();
             b.Post("btnCancelWizzard");
             Assert.DoesNotContain("mode=", b.Url);
             Assert.Contains("rptSurgicalNotes", b.Html);
         }
-        finally { Sql("UPDATE pal_User SET userType = 4 WHERE recId = 1"); }
+        finally { site.Sql("UPDATE pal_User SET userType = 4 WHERE recId = 1"); }
     }
 
     // Without the wizard the Save validates on the server; on the seeded wizard surface it checks every tab in the browser first (ValidateSurfaceWizardTabs).
     void PlainForm(Action test)
     {
-        Sql("UPDATE pal_Surface SET isWizzard = 0 WHERE recId = 2");
+        site.Sql("UPDATE pal_Surface SET isWizzard = 0 WHERE recId = 2");
         try { test(); }
-        finally { Sql("UPDATE pal_Surface SET isWizzard = 1 WHERE recId = 2"); }
+        finally { site.Sql("UPDATE pal_Surface SET isWizzard = 1 WHERE recId = 2"); }
     }
 
     [Fact]
@@ -113,7 +100,7 @@ public class FormJobTests
             b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2001" });
             Assert.True(Disabled(b, I + "ExternalCauseCode"));
             b.Post("btnSave");
-            Assert.Equal("1", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "External " + tag));
+            Assert.Equal("1", site.Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "External " + tag));
         });
     }
 
@@ -133,7 +120,7 @@ public class FormJobTests
                 Assert.True(Shown(b, (date == "" ? "req" : "reg") + G + "Date"));
                 Assert.True(Shown(b, "req" + G + "PlaceofService"));
             }
-            Assert.Equal("0", Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "Invalid " + tag));
+            Assert.Equal("0", site.Sql("SELECT count(*) FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "Invalid " + tag));
         });
     }
 
@@ -170,7 +157,7 @@ public class FormJobTests
         values[G + "ReferringDoctor"] = "Dr R Ref";
         values[G + "ReferringDrPracticeNumber"] = "PR7";
         b.Post("btnSave", values);
-        Sql("UPDATE publ_SurgicalNotes SET " + I + "ExternalCauseCode = 'W01~|~501,0~|~502,0~|~' WHERE " + G + "Procedure = @p0", procedure);
+        site.Sql("UPDATE publ_SurgicalNotes SET " + I + "ExternalCauseCode = @p1 WHERE " + G + "Procedure = @p0", procedure, "W01~|~501,0~|~502,0~|~");
         b.Get("/");
         Match row = Regex.Match(b.Html, "_(rptSurgicalNotes\\d*_ctl\\d+)_lbl" + G + "Procedure\">" + procedure + "<");
         b.Post(row.Groups[1].Value + "_lnkEdit");
@@ -182,13 +169,13 @@ public class FormJobTests
         string line = "0;2026-03-05;W19.9;W01;;AUTH-9;Dr R Ref;PR7;1508;501,REMOVE~|~502,Infraspinatus~|~;";
         Assert.Contains("<td id=\"session_billingLinesSurgicalNotes\">" + line + "0009;MP0456789;Naidoo<br />" + line + "0014<br />" + line + "0005</td>", b.Html);
         Assert.Contains("<td id=\"session_loadType\">Redirected</td>", b.Html);
-        Assert.Contains("W01~|~501,REMOVE~|~502,Infraspinatus~|~", Sql("SELECT " + I + "ExternalCauseCode FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", procedure));
+        Assert.Contains("W01~|~501,REMOVE~|~502,Infraspinatus~|~", site.Sql("SELECT " + I + "ExternalCauseCode FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", procedure));
     }
 
     [Fact]
     public void LookupFieldTakesTheValueOfTheNoteWithTheSameSource()
     {
-        Sql("UPDATE pal_Surface SET isPublished = 0 WHERE recId = 2");
+        site.Sql("UPDATE pal_Surface SET isPublished = 0 WHERE recId = 2");
         try
         {
             Browser b = NewNote();
@@ -196,13 +183,13 @@ public class FormJobTests
             values[G + "ReferringDrPracticeNumber"] = "PR-" + tag;
             values[G + "ReferringDoctor"] = "Dr L " + tag;
             b.Post("btnSave", values);
-            Sql("UPDATE pal_SurfaceField SET actionType = 1, action = 3, actionSource = 318 WHERE recId = 317");
+            site.Sql("UPDATE pal_SurfaceField SET actionType = 1, action = 3, actionSource = 318 WHERE recId = 317");
             b = NewNote();
             values[G + "ReferringDoctor"] = "typed";
             b.Post("btnSave", values);
             Assert.Equal("Dr L " + tag, b.Fields()[b.NameOf(G + "ReferringDoctor")]);
         }
-        finally { Sql("UPDATE pal_Surface SET isPublished = 1 WHERE recId = 2; UPDATE pal_SurfaceField SET actionType = 0, action = 0, actionSource = 0 WHERE recId = 317"); }
+        finally { site.Sql("UPDATE pal_Surface SET isPublished = 1 WHERE recId = 2; UPDATE pal_SurfaceField SET actionType = 0, action = 0, actionSource = 0 WHERE recId = 317"); }
     }
 
     [Fact]

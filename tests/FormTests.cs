@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -59,18 +58,6 @@ public class FormTests
         Assert.Contains("mode=form", b.Url);
     }
 
-    string Scalar(string sql, string procedure)
-    {
-        using (var connection = new SqliteConnection("Data Source=" + site.Db))
-        {
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = sql;
-            command.Parameters.AddWithValue("@procedure", procedure);
-            return Convert.ToString(command.ExecuteScalar());
-        }
-    }
-
     [Fact]
     public void SaveStoresTheNoteAndListsIt()
     {
@@ -79,9 +66,9 @@ public class FormTests
         string reason = Regex.Match(b.Html, "<input[^>]*_reason" + G + "Anaesthetist\"[^>]*>").Value;
         Assert.Contains("value=\"Dr Z Guest\"", reason);
         Assert.DoesNotContain("disabled", reason);
-        Assert.Equal("1|2026-11-03|1517~R~Dr Z Guest|1370~R~~|~~R~~|~1457~R~Ketamine~|~|2001,2004|W19.9XXA|MP0456789|Naidoo|1453", Scalar(
+        Assert.Equal("1|2026-11-03|1517~R~Dr Z Guest|1370~R~~|~~R~~|~1457~R~Ketamine~|~|2001,2004|W19.9XXA|MP0456789|Naidoo|1453", site.Sql(
             "SELECT count(*) || '|' || date(" + G + "Date) || '|' || " + G + "Anaesthetist || '|' || " + G + "MedicationAdministered || '|' || " + I + "SecondaryICD10 || '|' || "
-            + I + "ExternalCauseCode || '|' || " + M + "RegistrationNumber || '|' || " + M + "Surname || '|' || " + M + "0009AssistantFee20 FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Saved note"));
+            + I + "ExternalCauseCode || '|' || " + M + "RegistrationNumber || '|' || " + M + "Surname || '|' || " + M + "0009AssistantFee20 FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "Saved note"));
         b.Post("lnkBack");
         Assert.DoesNotContain("mode=", b.Url);
         Assert.Contains(">Saved note<", b.Html);
@@ -107,7 +94,7 @@ public class FormTests
         Assert.DoesNotContain("mode=", b.Url);
         Assert.Contains(">Note after<", b.Html);
         Assert.DoesNotContain(">Note before<", b.Html);
-        Assert.Equal("0|1", Scalar("SELECT sum(" + G + "Procedure = @procedure) || '|' || sum(" + G + "Procedure = 'Note after') FROM publ_SurgicalNotes", "Note before"));
+        Assert.Equal("0|1", site.Sql("SELECT sum(" + G + "Procedure = @p0) || '|' || sum(" + G + "Procedure = @p1) FROM publ_SurgicalNotes", "Note before", "Note after"));
     }
 
     [Fact]
@@ -118,6 +105,6 @@ public class FormTests
         values["SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes"] = "line one\nline two";
         b.Post("btnSave", values);
         b.Post("btnSave");
-        Assert.Equal("line one\nline two", Scalar("SELECT SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes FROM publ_SurgicalNotes WHERE " + G + "Procedure = @procedure", "Note with drawing notes"));
+        Assert.Equal("line one\nline two", site.Sql("SELECT SurgicalImages_ShoulderArthroscopyImage_SurfaceDrawingNotes FROM publ_SurgicalNotes WHERE " + G + "Procedure = @p0", "Note with drawing notes"));
     }
 }

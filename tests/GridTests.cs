@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -58,32 +57,20 @@ public class GridTests
         return row.Groups[1].Value;
     }
 
-    string Sql(string sql, params object[] values)
-    {
-        using (var connection = new SqliteConnection("Data Source=" + site.Db))
-        {
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = sql;
-            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
-            return Convert.ToString(command.ExecuteScalar());
-        }
-    }
-
     // Runs the test with the grid options / surface flags set, then puts the seed's values back.
     void With(string table, string column, object value, object seedValue, Action test)
     {
         string where = table == "pal_Surface" ? " WHERE recId = 2" : " WHERE surfaceId = 2";
-        Sql("UPDATE " + table + " SET " + column + " = @p0" + where, value);
+        site.Sql("UPDATE " + table + " SET " + column + " = @p0" + where, value);
         try { test(); }
-        finally { Sql("UPDATE " + table + " SET " + column + " = @p0" + where, seedValue); }
+        finally { site.Sql("UPDATE " + table + " SET " + column + " = @p0" + where, seedValue); }
     }
 
     // Notes put straight into the published table, for the rules that need many rows.
     void Insert(string procedure, string date, string minutes)
     {
-        string item = Sql("INSERT INTO pal_SurfaceItem (surfaceId, isActive, isDeleted) VALUES (2, 1, 0); SELECT last_insert_rowid();");
-        Sql("INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + P + ", " + D + ", " + T + ") VALUES (@p0, 2, 1, @p1, @p2, @p3)", item, procedure, date, minutes);
+        string item = site.Sql("INSERT INTO pal_SurfaceItem (surfaceId, isActive, isDeleted) VALUES (2, 1, 0); SELECT last_insert_rowid();");
+        site.Sql("INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + P + ", " + D + ", " + T + ") VALUES (@p0, 2, 1, @p1, @p2, @p3)", item, procedure, date, minutes);
     }
 
     [Fact]
@@ -125,7 +112,7 @@ public class GridTests
         Assert.Equal(tag + " page 11", Column(b, P)[0]);
         b.Post("btnSearch", new Dictionary<string, string> { ["txbPageNumber"] = "9" });
         Assert.Matches("_txbPageNumber\" type=\"text\" value=\"3\"", b.Html);
-        Sql("UPDATE pal_SurfaceItem SET isDeleted = 1 WHERE recId = (SELECT itemID FROM publ_SurgicalNotes WHERE " + P + " = @p0)", tag + " page 01");
+        site.Sql("UPDATE pal_SurfaceItem SET isDeleted = 1 WHERE recId = (SELECT itemID FROM publ_SurgicalNotes WHERE " + P + " = @p0)", tag + " page 01");
         b.Post("btnSearch");
         Assert.Contains("_lblPageCount\">2<", b.Html);
         Assert.Contains("_lblCount\">20<", b.Html);
@@ -196,11 +183,11 @@ public class GridTests
     {
         Note(tag + " kept", "07/02/2026");
         Note(tag + " removed", "08/02/2026");
-        string item = Sql("SELECT itemID FROM publ_SurgicalNotes WHERE " + P + " = @p0", tag + " removed");
+        string item = site.Sql("SELECT itemID FROM publ_SurgicalNotes WHERE " + P + " = @p0", tag + " removed");
         Browser b = List();
         b.Post(Row(b, tag + " removed") + "_lnkRemove");
         Assert.Equal(new[] { tag + " kept" }, Column(b, P));
-        Assert.Equal("0|1", Sql("SELECT count(*) || '|' || (SELECT isDeleted FROM pal_SurfaceItem WHERE recId = @p0) FROM publ_SurgicalNotes WHERE itemID = @p0", item));
+        Assert.Equal("0|1", site.Sql("SELECT count(*) || '|' || (SELECT isDeleted FROM pal_SurfaceItem WHERE recId = @p0) FROM publ_SurgicalNotes WHERE itemID = @p0", item));
     }
 
     // Inline edit and the compare view work on the per-field data that only an unpublished surface keeps (a published one always opens the form).
@@ -224,7 +211,7 @@ public class GridTests
             b.Post(row + "_lnkEdit");
             b.Post(row + "_lnkCancel", new Dictionary<string, string> { [row + "_" + T] = "99" });
             Assert.Equal(new[] { "16" }, Column(b, T));
-            Assert.Equal("2026-02-10|16", Sql("SELECT " + D + " || '|' || " + T + " FROM q_SurgicalNotes WHERE " + P + " = @p0", tag + " inline"));
+            Assert.Equal("2026-02-10|16", site.Sql("SELECT " + D + " || '|' || " + T + " FROM q_SurgicalNotes WHERE " + P + " = @p0", tag + " inline"));
         }));
     }
 
@@ -240,7 +227,7 @@ public class GridTests
         b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { [Row(b, tag + " bulk a") + "_chkBulkUpdate"] = "on", [Row(b, tag + " bulk c") + "_chkBulkUpdate"] = "on", ["bulk_" + T] = "120" });
         Assert.Contains("All selected items have been updated successfully.", b.Html);
         Assert.Equal(new[] { "120", "6", "120" }, Column(b, T));
-        Assert.Equal("120|6|120", Sql("SELECT group_concat(" + T + ", '|') FROM (SELECT " + T + " FROM publ_SurgicalNotes WHERE " + P + " LIKE @p0 ORDER BY " + P + ")", tag + " bulk %"));
+        Assert.Equal("120|6|120", site.Sql("SELECT group_concat(" + T + ", '|') FROM (SELECT " + T + " FROM publ_SurgicalNotes WHERE " + P + " LIKE @p0 ORDER BY " + P + ")", tag + " bulk %"));
         b.Post("btnSaveBulkUpdate", new Dictionary<string, string> { ["bulk_" + T] = "1" });
         Assert.Contains("No items have been selected.", b.Html);
     }
@@ -251,7 +238,7 @@ public class GridTests
         Unpublished(() => With("pal_Surface", "isComparable", 1, 0, () =>
         {
             Note(tag + " compared", "14/02/2026");
-            string item = Sql("SELECT itemId FROM q_SurgicalNotes WHERE " + P + " = @p0", tag + " compared");
+            string item = site.Sql("SELECT itemId FROM q_SurgicalNotes WHERE " + P + " = @p0", tag + " compared");
             var b = new Browser(site);
             b.Get("/");
             Assert.Contains("<option value=\"" + item + "\">14/02/2026</option>", b.Html);

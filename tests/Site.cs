@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -37,6 +38,19 @@ public class SiteFixture : IDisposable
             Thread.Sleep(1000);
         }
         throw new Exception("the site did not start");
+    }
+
+    /// <summary>Runs SQL on the site's database with the values bound as @p0, @p1 ...; returns the first column of the first row as text.</summary>
+    public string Sql(string sql, params object[] values)
+    {
+        using (var connection = new SqliteConnection("Data Source=" + Db))
+        {
+            connection.Open();
+            var command = connection.CreateCommand();
+            command.CommandText = sql;
+            for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+            return Convert.ToString(command.ExecuteScalar());
+        }
     }
 
     public void Dispose()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Text.RegularExpressions;
-using Mono.Data.Sqlite;
 using Xunit;
 
 /// <summary>
@@ -64,15 +63,8 @@ public class ViewTests
     public void NoteWithEmptyFieldsShowsThemEmpty()
     {
         string procedure = "Empty " + Guid.NewGuid().ToString("N").Substring(0, 6);
-        using (var connection = new SqliteConnection("Data Source=" + site.Db))
-        {
-            connection.Open();
-            var command = connection.CreateCommand();
-            command.CommandText = "INSERT INTO pal_SurfaceItem (surfaceId, createdBy, dateCreated, isActive) VALUES (2, 1, '2026-11-03 10:00:00', 1);"
-                + "INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + G + "Procedure) VALUES (last_insert_rowid(), 2, 1, @procedure);";
-            command.Parameters.AddWithValue("@procedure", procedure);
-            command.ExecuteNonQuery();
-        }
+        site.Sql("INSERT INTO pal_SurfaceItem (surfaceId, createdBy, dateCreated, isActive) VALUES (2, 1, '2026-11-03 10:00:00', 1);"
+            + "INSERT INTO publ_SurgicalNotes (itemID, surfaceId, isActive, " + G + "Procedure) VALUES (last_insert_rowid(), 2, 1, @p0);", procedure);
         var b = View(new Browser(site), procedure);
         Assert.Equal(procedure + "||||||", string.Join("|", Shown(b, G + "Procedure"), Shown(b, G + "Date"), Shown(b, G + "Side"), Shown(b, G + "Anaesthetist"),
             Shown(b, G + "MedicationAdministered"), Shown(b, I + "SecondaryICD10"), Shown(b, "ArthroscopyIATab_Biceps_BicepsDiagnostic")));
