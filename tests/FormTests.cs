@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// Job tests of the note form: a new note saved from its buttons, loaded back for editing, saved and back to the list, a multi-line box kept over saves.
+/// Job tests of the note form: a new note saved from its buttons, an Other answer's reason box over postbacks, loaded back for editing, saved and back to the list, a multi-line box kept over saves.
 /// </summary>
 [Collection("site")]
 public class FormTests
@@ -72,6 +72,21 @@ public class FormTests
         b.Post("lnkBack");
         Assert.DoesNotContain("mode=", b.Url);
         Assert.Contains(">Saved note<", b.Html);
+    }
+
+    [Fact]
+    public void ReasonBoxStaysOpenWhileOtherIsPickedAcrossPostbacks()
+    {
+        var b = new Browser(site);
+        b.Get("/");
+        b.Post("btnNew");
+        Func<string> reason = () => Regex.Match(b.Html, "<input[^>]*_reason" + G + "Anaesthetist\"[^>]*>").Value;
+        // Other was picked in the browser (its script opened the box); another field posts back.
+        b.Post(I + "PrimaryICD10", new Dictionary<string, string> { [I + "PrimaryICD10"] = "2006", [G + "Anaesthetist"] = "1517", ["reason" + G + "Anaesthetist"] = "Dr Z Guest" });
+        Assert.Contains("value=\"Dr Z Guest\"", reason());
+        Assert.DoesNotContain("disabled", reason());
+        b.Post(M + "0011EmergencyProcedure_1453", new Dictionary<string, string> { [M + "0011EmergencyProcedure_1453"] = "on", [G + "Anaesthetist"] = "1515" });
+        Assert.Contains("disabled", reason());
     }
 
     [Fact]

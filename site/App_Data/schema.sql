@@ -1,4 +1,4 @@
--- Stand-in schema of the framework's tables: pal_<entity without its leading o>, publ_<published surface>; no NULLs (strings '', dates 1900-01-01).
+-- The schema of the framework's tables: pal_<entity without its leading o>, publ_<published surface>; no NULLs (strings '', dates 1900-01-01).
 
 CREATE TABLE pal_Setup (
   recId INTEGER PRIMARY KEY,

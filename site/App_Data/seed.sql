@@ -1,4 +1,4 @@
--- Stand-in seed for the SurgicalNotes surface under setup SHOU-1: setup, user, surfaces, fields, lookups, options, modules, templates, ICD-10.
+-- The seed data of the SurgicalNotes surface under setup SHOU-1: setup, user, surfaces, fields, lookups, options, modules, templates, ICD-10.
 -- Ids fixed by the code: tabs 839 841 876 887 918 1010 931; lookups 1370 1371 1457 1453; drawing field 943; modules 10 17 39; template type 5; note types 1 4 5.
 -- Ids that follow framework/business/pNums.cs: field types Button 104, DeliveryType 110, file_upload 14; module BodyMap/SurfaceDrawing 38; note type System 6.
 INSERT INTO pal_Setup (recId, code) VALUES

@@ -19,6 +19,8 @@ function ValidateSurfaceWizardTabs() {
                     return false;
                 }
             });
+            // The stopped click must not leave the page blocking its next (auto-)postback.
+            ((f && f.ValidatorCommonOnSubmit) || window.ValidatorCommonOnSubmit).call(f);
             return false;
         }
     }

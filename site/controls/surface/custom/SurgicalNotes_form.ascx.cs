@@ -28,13 +28,6 @@ public partial class controls_surface_custom_SurgicalNotes_form
         {
             if (!Page.IsValid || !PerformSave(finish, draft, isClosing)) return;
             pnlResult.Visible = go == null;
-            // Staying on the form, a reason box is open while it holds text, as when the note is loaded.
-            if (go == null)
-                foreach (DataRow row in MainFieldTable.Rows)
-                {
-                    TextBox reason = pnlSurfaceForm.FindControl("reason" + row["surfaceFieldName"]) as TextBox;
-                    if (reason != null) reason.Enabled = reason.Text != "";
-                }
             if (go == "?mode=form")
             {
                 oSurfaceControlParcel sp = Parcel(SurfaceApp, new oSurfaceItem { surfaceId = SurfaceApp.recId });
@@ -47,6 +40,18 @@ public partial class controls_surface_custom_SurgicalNotes_form
         {
             exception.HandleException("surface:", MethodBase.GetCurrentMethod().Name, ex, Session["user"], true);
             Response.Redirect("/error", false);
+        }
+    }
+
+    // On every render, a radio list's reason box is open while its "Other" answer is picked (the browser script opens and closes it in between).
+    protected override void OnPreRender(EventArgs e)
+    {
+        base.OnPreRender(e);
+        foreach (DataRow row in MainFieldTable.Rows)
+        {
+            RadioButtonList list = pnlSurfaceForm.FindControl(row["surfaceFieldName"].ToString()) as RadioButtonList;
+            TextBox reason = pnlSurfaceForm.FindControl("reason" + row["surfaceFieldName"]) as TextBox;
+            if (list != null && reason != null) reason.Enabled = list.SelectedItem != null && list.SelectedItem.Text == "Other";
         }
     }
 
@@ -153,7 +158,7 @@ public partial class controls_surface_custom_SurgicalNotes_form
             ListControl list = (ListControl)control;
             int reasonAt = value.IndexOf("~R~");
             TextBox reason = pnlSurfaceForm.FindControl("reason" + name) as TextBox;
-            if (reason != null) { reason.Text = reasonAt < 0 ? "" : value.Substring(reasonAt + 3); reason.Enabled = reason.Text != ""; }
+            if (reason != null) reason.Text = reasonAt < 0 ? "" : value.Substring(reasonAt + 3);
             if (reasonAt >= 0) value = value.Substring(0, reasonAt);
             list.ClearSelection();
             foreach (string v in value.Split(','))
