@@ -224,10 +224,10 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                             // of 40, an entry of 45 saves the limit as 41, and no
                                             // value is written back for entries at or below the
                                             // limit.
-                                            if (numberValue > Convert.ToInt32(surfaceField.controlledValue))
+                                            int controlledValue = 0;
+                                            int.TryParse(surfaceField.controlledValue, out controlledValue);
+                                            if (numberValue > controlledValue)
                                             {
-                                                int controlledValue = 0;
-                                                int.TryParse(surfaceField.controlledValue, out controlledValue);
                                                 controlledValue++;
                                                 surfaceField.controlledValue = controlledValue.ToString();
                                                 xData.UpdateTyped("recId", surfaceField.recId.ToString(), typeof(oSurfaceField), surfaceField, "pal_", false);
