@@ -226,7 +226,10 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                             int currentUser = 0;
                                             if (utils.verifySession("user"))
                                                 currentUser = ((oUser)Session["user"]).recId;
-                                            dt = xData.GetChildSurfaceQueryData(iSurfaceId, 0, 0, false);
+                                            if (childSurface.isPublished)
+                                                dt = xData.GetChildPublishedSurfaceData(iSurfaceId, 0, currentUser, 0, "", false, false);
+                                            else
+                                                dt = xData.GetChildSurfaceQueryData(iSurfaceId, 0, 0, false);
                                         }
                                     }
                                 }
