@@ -181,7 +181,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 {
                     // This reverses the mapped view, so a control state left over from an earlier
                     // field is reset.
-                    this.FindControl("imageMap" + controlName).Visible = false;
+                    this.FindControl("imageMap" + fieldName).Visible = false;
                     this.FindControl(controlName).Visible = true;
 
                     if (framework_business.handler.ReturnSetup(false).code == "SHOU-1" && SurfaceApp.name == "Examinations")
