@@ -584,7 +584,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
                                 parms.ChildParentSurfaceItemId = base.ParentSurfaceItemId;
                                 parms.IsChildSurface = true;
                                 parms.IsSubChildSurface = true;
-                                parms.IsClone = false;
+                                parms.IsClone = isClone;
                             }
                             else
                             {
@@ -594,7 +594,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
                                 parms.ChildParentSurfaceItemId = 0;
                                 parms.IsChildSurface = true;
                                 parms.IsSubChildSurface = false;
-                                parms.IsClone = false;
+                                parms.IsClone = isClone;
 
                             }
                             Session["SurfaceControlParcel"] = parms;
