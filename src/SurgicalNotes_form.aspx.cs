@@ -108,6 +108,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
                             foreach (string addText in sfdC.surfaceFieldValueChar.Split(new string[] { "~|~" }, StringSplitOptions.None))
                             {
                                 addressCounter++;
+                                if (addText.Length < 3)
+                                    continue;
 
                                 // Under setup code "STUD-1", line 2 is a drop-down whose ID ends
                                 // in "dd". The line-digit check is not applied there, and the
@@ -155,7 +157,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
                         case FieldType.Decimal:
                         case FieldType.Date:
                         case FieldType.Name:
-                            if (pnlSurfaceForm.FindControl(destName) != null && pnlSurfaceForm.FindControl(destName) != null)
+                            if (pnlSurfaceForm.FindControl(destName) != null && pnlSurfaceForm.FindControl(sourceName) != null)
                             {
                                 ((TextBox)pnlSurfaceForm.FindControl(destName)).Text = ((TextBox)pnlSurfaceForm.FindControl(sourceName)).Text;
                             }
