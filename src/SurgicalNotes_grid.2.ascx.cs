@@ -666,8 +666,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
                                         txtHTMLTextArea.Text = strLastVisit;
 
-                                        lblSurfaceFieldValue.Text = strLastVisit;
-                                        lblToSort.Text = strLastVisit;
+                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastVisit);
+                                        lblToSort.Text = HttpUtility.HtmlEncode(strLastVisit);
                                     }
                                     else
                                     {
@@ -685,8 +685,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										}
 										
 										
-                                        lblSurfaceFieldValue.Text = surfaceDataElement.surfaceFieldValueChar;
-                                        lblToSort.Text = surfaceDataElement.surfaceFieldValueChar;
+                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
+                                        lblToSort.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
                                     }
                                 }
 
