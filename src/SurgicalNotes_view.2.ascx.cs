@@ -459,18 +459,21 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
 				if (lookupTable.Columns["Bottom"] != null && lookupTable.Columns["Top"] != null && lookupTable.Columns["Lookup"] != null)
 				{
 					lookupTable.DefaultView.Sort = "Bottom";
+					lookupTable = lookupTable.DefaultView.ToTable();
 					int counter = 0;
 					foreach (DataRow row in lookupTable.Rows)
 					{
 						decimal bottom = 0;
 						if (!decimal.TryParse(row["Bottom"].ToString(), out bottom) && counter != 0)
 						{
+							counter++;
 							continue;
 						}
 
 						decimal top = 0;
 						if (!decimal.TryParse(row["Top"].ToString(), out top) && counter != (lookupTable.Rows.Count - 1))
 						{
+							counter++;
 							continue;
 						}
 
@@ -540,18 +543,21 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
 				if (lookupTable.Columns["Bottom"] != null && lookupTable.Columns["Top"] != null && lookupTable.Columns["Lookup"] != null)
 				{
 					lookupTable.DefaultView.Sort = "Bottom";
+					lookupTable = lookupTable.DefaultView.ToTable();
 					int counter = 0;
 					foreach (DataRow row in lookupTable.Rows)
 					{
 						decimal bottom = 0;
 						if (!decimal.TryParse(row["Bottom"].ToString(), out bottom) && counter != 0)
 						{
+							counter++;
 							continue;
 						}
 
 						decimal top = 0;
 						if (!decimal.TryParse(row["Top"].ToString(), out top) && counter != (lookupTable.Rows.Count - 1))
 						{
+							counter++;
 							continue;
 						}
 
