@@ -53,7 +53,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase {
                     lookupTable.DefaultView.Sort = "Bottom";
 
                     int rowCount = 0;
-                    foreach (DataRow row in lookupTable.Rows)
+                    foreach (DataRow row in lookupTable.DefaultView.ToTable().Rows)
                     {
                         decimal low = 0;
                         // An unparseable Bottom is allowed only on the first row, where low is not
@@ -61,12 +61,14 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase {
                         // not used. Any other row with a bad bound is skipped.
                         if (!decimal.TryParse(row["Bottom"].ToString(), out low) && rowCount != 0)
                         {
+                            rowCount++;
                             continue;
                         }
 
                         decimal high = 0;
                         if (!decimal.TryParse(row["Top"].ToString(), out high) && rowCount != (lookupTable.Rows.Count - 1))
                         {
+                            rowCount++;
                             continue;
                         }
 
@@ -149,17 +151,19 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase {
 
 
                     int rowCount = 0;
-                    foreach (DataRow row in lookupTable.Rows)
+                    foreach (DataRow row in lookupTable.DefaultView.ToTable().Rows)
                     {
                         decimal low = 0;
                         if (!decimal.TryParse(row["Bottom"].ToString(), out low) && rowCount != 0)
                         {
+                            rowCount++;
                             continue;
                         }
 
                         decimal high = 0;
                         if (!decimal.TryParse(row["Top"].ToString(), out high) && rowCount != (lookupTable.Rows.Count - 1))
                         {
+                            rowCount++;
                             continue;
                         }
 
