@@ -427,6 +427,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                                 }
                                             }
                                         }
+                                        //assign control value
+                                        tblistSelected.Text = checkValueInt;
                                         //Set CSS state
                                         divChkBoxList.Attributes.Remove("class");
 
@@ -773,7 +775,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                             }
 
                                         }
-                                        //assign conotrol value
+                                        //assign control value
                                         tblistSelected1.Text = checkValueInt;
                                         // Removing the class shows the dropdown wrapper, which
                                         // view mode hides with noShow.
