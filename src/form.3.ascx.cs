@@ -68,7 +68,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                     if (oItem.action == "Sum") aggrSumAction = oItem;
                 }
 
-                if (divAction.recId > 0 && surfLookUpAction.recId > 0 && aggrSumAction.recId > 0)
+                if (divAction.recId > 0 && surfLookUpAction.recId > 0 && surfLookUpFieldAction.recId > 0 && aggrSumAction.recId > 0)
                 {
                     break;
                 }
