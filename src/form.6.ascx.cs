@@ -575,6 +575,20 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 scriptManager.RegisterPostBackControl(surfaceFormButton);
             }
 
+            // This id differs from the one hooked above, so both report buttons get the
+            // same handler. This one is also wired on every request.
+            UpdatePanel up = (UpdatePanel)this.FindControl("upApplicantInfo_ApplicantInformation");
+
+            if (up != null)
+            {
+                Button surfaceFormButton2 = up.FindControl("ApplicantInfo_ApplicantInformation_SBFCanididateReport") as Button;
+                if (surfaceFormButton2 != null)
+                {
+                    surfaceFormButton2.Click += new EventHandler(surfaceButton_Click);
+                    scriptManager.RegisterPostBackControl(surfaceFormButton2);
+                }
+            }
+
             oUser currentUser = handler.ReturnUser();
             if (SurfaceApp != null)
             {
@@ -710,21 +724,6 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
 
                     oSurface item = this.SurfaceApp;
-
-                    ScriptManager scriptManager2 = ScriptManager.GetCurrent(Page);
-                    // This id differs from the one hooked above, so both report buttons get the
-                    // same handler. This one is wired only on the first load.
-                    UpdatePanel up = (UpdatePanel)this.FindControl("upApplicantInfo_ApplicantInformation");
-
-                    if (up != null)
-                    {
-                        Button surfaceFormButton2 = up.FindControl("ApplicantInfo_ApplicantInformation_SBFCanididateReport") as Button;
-                        if (surfaceFormButton2 != null)
-                        {
-                            surfaceFormButton2.Click += new EventHandler(surfaceButton_Click);
-                            scriptManager2.RegisterPostBackControl(surfaceFormButton2);
-                        }
-                    }
 
                     bool newItem = false;
 
