@@ -229,13 +229,13 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                         }
 
 
-                        _content = "<a class=\"list-group-item\" href=\"" + _url + "\" target=\"_blank\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + dr["display"].ToString() + " </a>";
+                        _content = "<a class=\"list-group-item\" href=\"" + _url + "\" target=\"_blank\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + Server.HtmlEncode(dr["display"].ToString()) + " </a>";
                     }
                     else
                     {
                         _fileLocation = Server.MapPath("~/upload/" + dr["folderName"].ToString() + "/image/" + dr["fileName"].ToString());
                         _url = dr["sourcePath"].ToString() + "/upload/" + dr["folderName"].ToString() + "/image/" + dr["fileName"].ToString();
-                        _content = "<a class=\"palette-preview list-group-item\" href=\"#\" data-toggle=\"modal\" data-title=\"" + dr["display"].ToString() + "\" data-caption=\"" + _info + "\" data-target=\"#image-preview\" data-image=\"" + _url + "\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + dr["display"].ToString() + "</a>";
+                        _content = "<a class=\"palette-preview list-group-item\" href=\"#\" data-toggle=\"modal\" data-title=\"" + Server.HtmlEncode(dr["display"].ToString()) + "\" data-caption=\"" + _info + "\" data-target=\"#image-preview\" data-image=\"" + _url + "\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + Server.HtmlEncode(dr["display"].ToString()) + "</a>";
                     }
 
                     _sb.AppendLine(_content);
@@ -266,9 +266,9 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 _fieldName = parentControl.ID.Replace("fNotes", "").Replace("vNotes", "");
 
             foreach (oNote _note in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote),
-                  "moduleId,entityId,typeId",
+                  "moduleId,entityId,typeId,fieldName",
                   ((int)pNums.Module.SurfaceForm).ToString() + "," +
-                      itemId.ToString() + "," + ((int)pNums.NoteType.general).ToString(), "", "pal_", false))
+                      itemId.ToString() + "," + ((int)pNums.NoteType.general).ToString() + "," + _fieldName, "", "pal_", false))
             {
                 _notes.Add(_note);
             }
@@ -349,13 +349,13 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                                     _fileLocation = _fileLocation.Replace("/file", "");
                                                     _url = _url.Replace("/file", "");
                                                 }
-                                                _content = "<a class=\"list-group-item\" href=\"" + _url + "\" target=\"_blank\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + _oAtt.display + "</a>";
+                                                _content = "<a class=\"list-group-item\" href=\"" + _url + "\" target=\"_blank\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + Server.HtmlEncode(_oAtt.display) + "</a>";
                                             }
                                             else
                                             {
                                                 _fileLocation = Server.MapPath("~/upload/" + _oAtt.folderName + "/image/" + _oAtt.fileName);
                                                 _url = _oAtt.sourcePath + "/upload/" + _oAtt.folderName + "/image/" + _oAtt.fileName;
-                                                _content = "<a class=\"palette-preview list-group-item\" href=\"#\" data-toggle=\"modal\" data-title=\"" + _oAtt.display + "\" data-caption=\"" + _info + "\" data-target=\"#image-preview\" data-image=\"" + _url + "\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + _oAtt.display + "</a>";
+                                                _content = "<a class=\"palette-preview list-group-item\" href=\"#\" data-toggle=\"modal\" data-title=\"" + Server.HtmlEncode(_oAtt.display) + "\" data-caption=\"" + _info + "\" data-target=\"#image-preview\" data-image=\"" + _url + "\"><img  height=\"20px\" width=\"20px\" src=\"" + GetFileTypeImage(_fileLocation) + "\" />" + Server.HtmlEncode(_oAtt.display) + "</a>";
                                             }
 
                                             _sb.AppendLine(_content);
