@@ -222,7 +222,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                         }
                                         else surfaceFieldData.surfaceFieldValueNum = controlledValue;
 
-                                        if (field.surfaceFieldName == "PatientInformation_PatientDetails_PatientNumber") patientPatientNumber = controlledValue.ToString();
+                                        if (field.surfaceFieldName == "PatientInformation_PatientDetails_PatientNumber") patientPatientNumber = surfaceFieldData.surfaceFieldValueNum.ToString();
                                     }
                                 }
                                 else if (field.surfaceFieldName == "ParentSurfaceItemId")
