@@ -299,6 +299,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             chkHiddenWizzard.Checked = _SurfaceField.isHiddenFromWizzard;
             chkReadOnlyField.Checked = _SurfaceField.isReadOnly;
             chkUnique.Checked = _SurfaceField.isUnique;
+            chkDefaultCurrent.Checked = _SurfaceField.defaultToCurrent;
             txtLength.Value = _SurfaceField.length.ToString();
             txtDisplay.Value = _SurfaceField.surfaceFieldDisplay;
             txtPlaceholder.Value = _SurfaceField.placeholder;
@@ -307,9 +308,9 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
             if (ddFieldTypes.Items.FindByValue(_SurfaceField.surfaceFieldTypeId.ToString()) != null)
                 ddFieldTypes.SelectedValue = _SurfaceField.surfaceFieldTypeId.ToString();
             this.BindParentFields();
-            // A sequence of 0 leaves the sequence dropdown as it is.
-            if (_SurfaceField.sequence > 0)
-                ddSequence.SelectedItem.Text = _SurfaceField.sequence.ToString();
+            // The sequence dropdown selects the item matching the stored sequence, when it is listed.
+            if (ddSequence.Items.FindByValue(_SurfaceField.sequence.ToString()) != null)
+                ddSequence.SelectedValue = _SurfaceField.sequence.ToString();
 
             if (ddLookupCategory.Items.FindByValue(_SurfaceField.lookupCategory.ToString())!=null)
                 ddLookupCategory.SelectedValue = _SurfaceField.lookupCategory.ToString();
