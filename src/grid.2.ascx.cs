@@ -149,9 +149,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             #endregion
 
             dtLookup.DefaultView.Sort = "Bottom";
-            int currentRow = 0;
-            foreach (DataRow currentLookupValue in dtLookup.Rows)
+            for (int currentRow = 0; currentRow < dtLookup.DefaultView.Count; currentRow++)
             {
+                DataRowView currentLookupValue = dtLookup.DefaultView[currentRow];
                 decimal bottom = decimal.Zero;
                 if (!decimal.TryParse(currentLookupValue["Bottom"].ToString(), out bottom) && currentRow != 0)
                     continue;
@@ -184,8 +184,6 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                         break;
                     }
                 }
-
-                currentRow++;
             }
         }
         catch (Exception ex)
@@ -233,9 +231,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             #endregion
 
             dtLookup.DefaultView.Sort = "Bottom";
-            int currentRow = 0;
-            foreach (DataRow currentLookupValue in dtLookup.Rows)
+            for (int currentRow = 0; currentRow < dtLookup.DefaultView.Count; currentRow++)
             {
+                DataRowView currentLookupValue = dtLookup.DefaultView[currentRow];
                 decimal bottom = decimal.Zero;
                 if (!decimal.TryParse(currentLookupValue["Bottom"].ToString(), out bottom) && currentRow != 0)
                     continue;
@@ -268,8 +266,6 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                         break;
                     }
                 }
-
-                currentRow++;
             }
         }
         catch (Exception ex)
