@@ -279,7 +279,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             {
                 builder.Append("<div style=\"margin-bottom:5px\" class=\"panel panel-success\" runat=\"server\" id=\"divfNote" + note.recId + "\" > ");
                 builder.AppendLine("<div style=\"padding:0px 0px 0px 5px\" class=\"panel-heading\">");
-                builder.AppendLine(note.title);
+                builder.AppendLine(HttpUtility.HtmlEncode(note.title));
                 builder.AppendLine("<a role=\"button\" data-toggle=\"collapse\" class=\"pull-right\" data-parent=\"#accordion\" ");
                 builder.AppendLine(" href=\"#tog" + note.recId + "\" aria-expanded=\"true\" aria-controls=\"tog" + note.recId + "\">");
                 builder.AppendLine("<span class=\"glyphicon glyphicon-resize-vertical\" aria-hidden=\"true\"></span>");
@@ -313,7 +313,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                         builder.AppendLine("<b>" + nType.customItem + ": " );
                     }
 
-                    builder.AppendLine(note.customValue + "</b></div>");
+                    builder.AppendLine(HttpUtility.HtmlEncode(note.customValue) + "</b></div>");
                 }
                 builder.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + note.caption + "</div>");
 
@@ -703,6 +703,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                 note.fieldName = hfFieldNameNote.Value;
                 note.typeId = 1;
                 note.userIdSaved = user.recId;
+                if (ddNoteCustom.SelectedItem != null)
+                    note.customValue = ddNoteCustom.SelectedItem.Text;
                 note.recId = xData.SaveTyped("recId", typeof(oNote), note, "pal_", false);
 
                
