@@ -224,11 +224,10 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                 {
                                     if (editMode)
                                     {
-                                        // lblEdit can be null here, because this branch only
-                                        // checks div and ddl. The label's read-only text picks the
-                                        // dropdown item by display text, so if the text matches no
-                                        // item, the existing selection is kept.
-                                        if (ddl.Items.FindByText(lblEdit.Text) != null)
+                                        // The label's read-only text picks the dropdown item by
+                                        // display text, so if there is no label or its text
+                                        // matches no item, the existing selection is kept.
+                                        if (lblEdit != null && ddl.Items.FindByText(lblEdit.Text) != null)
                                         {
                                             ddl.ClearSelection();
                                             // ClearSelection comes first because a DropDownList
@@ -259,7 +258,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                         // selects items whose text is "A" and "B". An empty label
                                         // selects nothing, and a duplicate value simply reselects
                                         // the same item.
-                                        string val = lblEdit.Text;
+                                        string val = lblEdit != null ? lblEdit.Text : "";
                                         lbx.ClearSelection();
                                         foreach (string value in val.Split(";"[0]))
                                         {
