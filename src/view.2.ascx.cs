@@ -745,10 +745,11 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
     dynamic moduleControl = this.FindControl(objName);
     if (moduleControl != null)
     {
-      // The table is emptied so that fltRow is its only row and [0] of the converted list is that
+      // The table is emptied so that a copy of fltRow is its only row and [0] of the converted list is that
       // record.
+      object[] fltValues = fltRow.ItemArray;
       fltDataTbl.Clear();
-      fltDataTbl.Rows.Add(fltRow);
+      fltDataTbl.Rows.Add(fltValues);
 
       moduleControl.ReloadControl((oSurfaceFieldData)utils.ConvertDataTableToList(fltDataTbl, typeof(oSurfaceFieldData))[0], AlternateView);
     }
