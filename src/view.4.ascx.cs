@@ -147,9 +147,13 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
                 tableFilter.CopyToDataTable(surfaceTableTemp, LoadOption.OverwriteChanges);
 
                 // The loop walks a list converted from surfaceTableTemp, so it yields one
-                // oSurfaceFieldData per stored row of this field. The break at the end of the body
+                // oSurfaceFieldData per stored row of this field, or a single new one when the
+                // field has no stored row. The break at the end of the body
                 // means only the first of those rows is used.
-                foreach (oSurfaceFieldData surfaceFieldData in utils.ConvertDataTableToList(surfaceTableTemp, typeof(oSurfaceFieldData)))
+                ArrayList fieldDataList = utils.ConvertDataTableToList(surfaceTableTemp, typeof(oSurfaceFieldData));
+                if (fieldDataList.Count == 0)
+                    fieldDataList.Add(new oSurfaceFieldData());
+                foreach (oSurfaceFieldData surfaceFieldData in fieldDataList)
                 {
                     #region Section_Variables_Fields
                     // The ids are overwritten with this field's and this item's ids, so the saved
@@ -543,9 +547,8 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
 
                     surfaceData.Add(surfaceFieldData);
                 // This break leaves the inner loop after the first stored record, so each field
-                // adds at most one entry to surfaceData. If a field has no stored record for this
-                // item, the loop body never runs and that field adds nothing, even if a value was
-                // typed into it.
+                // adds one entry to surfaceData. If a field has no stored record for this
+                // item, a new empty record is used, so a value typed into it is still kept.
                 break;
                 }
             }
