@@ -475,6 +475,8 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
                     c.fieldName = hfFieldNameNote.Value;
                     c.typeId = (int)CRMNote.Note;
                     c.userIdSaved = user.recId;
+                    if (ddNoteCustom.SelectedItem!=null)
+                        c.customValue = ddNoteCustom.SelectedItem.Text;
                     c.recId = xData.SaveTyped("recId", typeof(oNote), c, "pal_", false);
                 }
             }
