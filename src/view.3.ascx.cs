@@ -90,10 +90,11 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
                 dynamic t = FindControl(objectName);
                 if (t != null)
                 {
-                    // Clearing first leaves currRow as the only row, so item [0] of the converted
-                    // list is the value for this field.
+                    // Clearing first leaves a copy of currRow as the only row, so item [0] of the
+                    // converted list is the value for this field.
+                    object[] currValues = currRow.ItemArray;
                     dtPart.Clear();
-                    dtPart.Rows.Add(currRow);
+                    dtPart.Rows.Add(currValues);
                     oSurfaceFieldData sfData = (oSurfaceFieldData)utils.ConvertDataTableToList(dtPart, typeof(oSurfaceFieldData))[0];
                     ReloadControl(t, sfData, alternateView);
                 }
