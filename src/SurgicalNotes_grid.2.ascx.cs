@@ -110,7 +110,10 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 						                    
 				fieldValues.CopyToDataTable(dtTemp, LoadOption.OverwriteChanges);
 
-				foreach (oSurfaceFieldData surfaceDataElement in framework_library.utils.ConvertDataTableToList(dtTemp, typeof(oSurfaceFieldData)))
+				ArrayList fieldDataList = framework_library.utils.ConvertDataTableToList(dtTemp, typeof(oSurfaceFieldData));
+				if (fieldDataList.Count == 0)
+					fieldDataList.Add(new oSurfaceFieldData());
+				foreach (oSurfaceFieldData surfaceDataElement in fieldDataList)
                 {
 					surfaceDataElement.surfaceFieldID = field.recId;
 					surfaceDataElement.surfaceId = surfaceItem.surfaceId;

@@ -148,12 +148,15 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 var selRows = from enVal in surfaceItemDataTable.AsEnumerable()
                               where enVal.Field<int>("surfaceFieldID") == field.recId
                               select enVal;
-                // If no rows match, dt stays empty, the foreach below does not run, and this field
-                // adds nothing to surfaceData.
+                // If no rows match, dt stays empty and a single new record stands for this field,
+                // so a value typed into it is still added to surfaceData.
                 selRows.CopyToDataTable(dt, LoadOption.OverwriteChanges);
                 // Only the first stored row of each field is used, because of the break at the end
                 // of this loop.
-                foreach (oSurfaceFieldData surfaceField in utils.ConvertDataTableToList(dt, typeof(oSurfaceFieldData)))
+                ArrayList fieldDataList = utils.ConvertDataTableToList(dt, typeof(oSurfaceFieldData));
+                if (fieldDataList.Count == 0)
+                    fieldDataList.Add(new oSurfaceFieldData());
+                foreach (oSurfaceFieldData surfaceField in fieldDataList)
                 {
                     // The key fields are re-stamped from the field and item so that the saved
                     // record points at this row even if the stored columns differ.
@@ -870,7 +873,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                     //Add surfaceField to surfaceData
                     surfaceData.Add(surfaceField);
 
-                    // Stops after the first stored row, so each field adds at most one entry to
+                    // Stops after the first stored row, so each field adds one entry to
                     // surfaceData.
                     break;
                 }
