@@ -285,7 +285,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 {
                     _sb.Append("<div style=\"margin-bottom:5px\" class=\"panel panel-success\" runat=\"server\" id=\"divfNote" + n.recId.ToString() + "\" > ");
                     _sb.AppendLine("<div style=\"padding:0px 0px 0px 5px\" class=\"panel-heading\">");
-                    _sb.AppendLine(n.title);
+                    _sb.AppendLine(Server.HtmlEncode(n.title));
                     _sb.AppendLine("<a role=\"button\" data-toggle=\"collapse\" class=\"pull-right\" data-parent=\"#accordion\" ");
                     _sb.AppendLine(" href=\"#tog" + n.recId.ToString() + "\" aria-expanded=\"true\" aria-controls=\"tog" + n.recId.ToString() + "\">");
                     _sb.AppendLine("<span class=\"glyphicon glyphicon-resize-vertical\" aria-hidden=\"true\"></span>");
@@ -314,7 +314,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                         {
                                             _sb.AppendLine("<b>" + _type.customItem + ": ");
                                         }
-                                        _sb.AppendLine(n.customValue + "</b></div>");
+                                        _sb.AppendLine(Server.HtmlEncode(n.customValue) + "</b></div>");
                                     }
 
                                     _sb.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + n.caption + "</div>");
