@@ -701,6 +701,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                 note.fieldName = hfFieldNameNote.Value;
                 note.typeId = ((int)framework_business.pNums.NoteType.general);
                 note.userIdSaved = _user.recId;
+                if (ddNoteCustom.SelectedItem != null)
+                    note.customValue = FindNoteCustomValue(ddNoteCustom.SelectedItem.Text);
 
                 note.recId = xData.SaveTyped("recId", typeof(oNote), note, "pal_", false);
             }
