@@ -260,8 +260,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
 
             foreach (oNote note in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote),
-                                                        "moduleId,entityId,typeId",
-                                                        "10," + itemId.ToString() + "," + "1",
+                                                        "moduleId,entityId,typeId,fieldName",
+                                                        "10," + itemId.ToString() + ",1," + tfieldName,
                                                         "", "pal_", false))
             {
                 notes.Add(note);

@@ -130,7 +130,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
             {
                 tempId = parentControl.ID.Replace("fNotes", "").Replace("vNotes", "");
             }
-            foreach (oNote anote in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,entityId,typeId", ((int)SurfaceModule.Surface).ToString() + "," + itemId + "," + ((int)CRMNote.Note).ToString(), "", "pal_", false))
+            foreach (oNote anote in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote), "moduleId,entityId,typeId,fieldName", ((int)SurfaceModule.Surface).ToString() + "," + itemId + "," + ((int)CRMNote.Note).ToString() + "," + tempId, "", "pal_", false))
             {
                 aNotes.Add(anote);
             }
