@@ -127,9 +127,11 @@ public class AttachmentTests
         int item = Saved(b, procedure);
         b.Post(Row(b, procedure) + "_lnkEdit");
         b.Post(A);
-        Upload(b, "btnCloseFileModal", null, ("radUpload", "shoulder.png", Png));
+        Upload(b, "btnCloseFileModal", null, ("radUpload", "shoulder.png", Png), ("radUpload", "Pre & post.png", Png));
         Assert.Matches("class=\"palette-preview list-group-item\"[^>]*data-image=\"[^\"]*/upload/surface/" + item + "/image/\\d+_\\w+\\.png\"[^>]*><img[^>]*/>shoulder</a>",
             Between(b.Html, A + "fAttachments", "</div>"));
+        // A file's name is shown as text, in the link and its title.
+        Assert.Matches("data-title=\"Pre &amp; post\"[^>]*><img[^>]*/>Pre &amp; post</a>", Between(b.Html, A + "fAttachments", "</div>"));
 
         b.Post("lnkNote_367");
         b.Post("lnkAddNote");
