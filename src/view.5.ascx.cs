@@ -75,11 +75,11 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             // "pal_". Only the first returned record is used. With no match, the empty
             // oSurgicalNotes created above stays in place and every label below keeps its markup
             // default.
-            var ears = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurgicalNotes), "itemId", _surfaceItem.recId.ToString(), "", "publ_", false);
+            var publishedNotes = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurgicalNotes), "itemId", _surfaceItem.recId.ToString(), "", "publ_", false);
 
-            foreach (oSurgicalNotes ear in ears)
+            foreach (oSurgicalNotes publishedNote in publishedNotes)
             {
-                entity = ear;
+                entity = publishedNote;
                 break;
             }
             // Entity is assigned before the labels are filled, so other members see the same
@@ -90,10 +90,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             // label text is left unchanged.
             if (entity.ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.Text = lang.display;
+             lblvModifierandICD10Confirmation_ICD10Confirmation_PrimaryICD10.Text = lookup.display;
              break;
          }
      }
@@ -101,238 +101,238 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Biceps / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_Biceps_BicepsDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text += (lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text += (lblvArthroscopyIATab_Biceps_BicepsDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Rotator Cuff / Diagnostic
       foreach (string val in entity.ArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text += (lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text += (lblvArthroscopySA_RotatorCuff_RotatorCuffDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Bursa / Diagnostic
       foreach (string val in entity.ArthroscopySA_Bursa_BursaDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopySA_Bursa_BursaDiagnostic.Text += (lblvArthroscopySA_Bursa_BursaDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopySA_Bursa_BursaDiagnostic.Text += (lblvArthroscopySA_Bursa_BursaDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Acromion / Diagnostic
       foreach (string val in entity.ArthroscopySA_Acromion_AcromionDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopySA_Acromion_AcromionDiagnostic.Text += (lblvArthroscopySA_Acromion_AcromionDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopySA_Acromion_AcromionDiagnostic.Text += (lblvArthroscopySA_Acromion_AcromionDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //ACJ / Diagnostic
       foreach (string val in entity.ArthroscopySATab_ACJ_ACJDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopySATab_ACJ_ACJDiagnostic.Text += (lblvArthroscopySATab_ACJ_ACJDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopySATab_ACJ_ACJDiagnostic.Text += (lblvArthroscopySATab_ACJ_ACJDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //CA Ligament / Diagnostic
       foreach (string val in entity.ArthroscopySA_CALigament_CALigamentDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text += (lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text += (lblvArthroscopySA_CALigament_CALigamentDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //SBSC / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_SBSC_SBSCDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text += (lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text += (lblvArthroscopyIATab_SBSC_SBSCDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //RTC / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_RTC_RTCDiagnositc.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_RTC_RTCDiagnositc.Text += (lblvArthroscopyIATab_RTC_RTCDiagnositc.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_RTC_RTCDiagnositc.Text += (lblvArthroscopyIATab_RTC_RTCDiagnositc.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Humeral Head / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text += (lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text += (lblvArthroscopyIATab_HumeralHead_HumeralHeadDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Capsule / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_Capsule_CapsuleDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text += (lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text += (lblvArthroscopyIATab_Capsule_CapsuleDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Synovium / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_Synovium_SynoviumDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text += (lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text += (lblvArthroscopyIATab_Synovium_SynoviumDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Glenoid / Diagnostic
       foreach (string val in entity.ArthroscopyIATab_Glenoid_GlenoidDiagnostic.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text += (lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text += (lblvArthroscopyIATab_Glenoid_GlenoidDiagnostic.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Humeral Head Procedures Done / Humeral Head Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text += (lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text += (lblvArthroscopicProceduresDone_HumeralHeadProceduresDone_HumeralHeadProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Joint Debridement Procedures Done / Joint Debridement Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text += (lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text += (lblvArthroscopicProceduresDone_JointDebridementProceduresDone_JointDebridementProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Capsule Procedures Done / Capsule Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text += (lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text += (lblvArthroscopicProceduresDone_CapsuleProceduresDone_CapsuleProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Synovioum Procedures Done / Synovioum Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text += (lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text += (lblvArthroscopicProceduresDone_SynovioumProceduresDone_SynoviumProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Glenoid Procedures Done / Glenoid Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text += (lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text += (lblvArthroscopicProceduresDone_GlenoidProceduresDone_GlenoidProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Acromion Procedures Done / Acromion Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text += (lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text += (lblvArthroscopicProceduresDone_AcromionProceduresDone_AcromionProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Bursa Procedures Done / Bursa Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text += (lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text += (lblvArthroscopicProceduresDone_BursaProceduresDone_BursaProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Coracoid Procedures Done / Coracoid Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text += (lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text += (lblvArthroscopicProceduresDone_CoracoidProceduresDone_CoracoidProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //ACJ Procedures Done / ACJ Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text += (lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text += (lblvArthroscopicProceduresDone_ACJProceduresDone_ACJProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Biceps Procedures Done / Biceps Procedures Done
       foreach (string val in entity.ArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text += (lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text += (lblvArthroscopicProceduresDone_BicepsProceduresDone_BicepsProceduresDone.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             // Same single-select pattern. Only the first matching lookup's display text is used.
             if (entity.ArthroscopicProceduresDone_SBSCProcedureDone_SBSCProceduresDone.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_SBSCProcedureDone_SBSCProceduresDone.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_SBSCProcedureDone_SBSCProceduresDone.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvArthroscopicProceduresDone_SBSCProcedureDone_SBSCProceduresDone.Text = lang.display;
+             lblvArthroscopicProceduresDone_SBSCProcedureDone_SBSCProceduresDone.Text = lookup.display;
              break;
          }
      }
             if (entity.ArthroscopicProceduresDone_RTCProceduresDone_PASTAProceduresDone.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_RTCProceduresDone_PASTAProceduresDone.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_RTCProceduresDone_PASTAProceduresDone.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvArthroscopicProceduresDone_RTCProceduresDone_PASTAProceduresDone.Text = lang.display;
+             lblvArthroscopicProceduresDone_RTCProceduresDone_PASTAProceduresDone.Text = lookup.display;
              break;
          }
      }
@@ -340,10 +340,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //OpenSurgery / Open Surgery
       foreach (string val in entity.OpenSurgery_OpenSurgeryGroup_OpenSurgery.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text += (lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text += (lblvOpenSurgery_OpenSurgeryGroup_OpenSurgery.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             // Free-text values are HTML-encoded before they go into label Text, because Label
@@ -354,18 +354,18 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Assistant Fee 20% / 0009 |Assistant'%' Fee 20 / Specialist'%' Assistant %'Fee 20'%
       foreach (string val in entity.ModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0009AssistantFee20.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_Assistant.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ModifierConfirmation_Assistant.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ModifierConfirmation_Assistant.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvModifierandICD10Confirmation_ModifierConfirmation_Assistant.Text = lang.display;
+             lblvModifierandICD10Confirmation_ModifierConfirmation_Assistant.Text = lookup.display;
              break;
          }
      }
@@ -373,10 +373,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             if (entity.SurgicalNotesHeaderGroup_Surname != string.Empty) lblvSurgicalNotesHeaderGroup_SurnameValue.Text = HttpUtility.HtmlEncode(entity.SurgicalNotesHeaderGroup_Surname.ToString());
             if (entity.ArthroscopicProceduresDone_RTCProceduresDone_RTCRepair.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_RTCProceduresDone_RTCRepair.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopicProceduresDone_RTCProceduresDone_RTCRepair.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvArthroscopicProceduresDone_RTCProceduresDone_RTCRepair.Text = lang.display;
+             lblvArthroscopicProceduresDone_RTCProceduresDone_RTCRepair.Text = lookup.display;
              break;
          }
      }
@@ -384,10 +384,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //ICD10 Confirmation / Secondary ICD10
       foreach (string val in entity.ModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text += (lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text += (lblvModifierandICD10Confirmation_ICD10Confirmation_SecondaryICD10.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode != string.Empty) lblvModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ICD10Confirmation_ExternalCauseCode);
@@ -396,10 +396,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date.Year > 1901) lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date.Text = utils.formatDateToString(entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Date);
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_PlaceofService.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_PlaceofService.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_PlaceofService.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_PlaceofService.Text = lang.display;
+             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_PlaceofService.Text = lookup.display;
              break;
          }
      }
@@ -407,10 +407,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Tendon Quality / Tendon Quality
       foreach (string val in entity.ArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_TendonQuality.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.SurgicalNotesHeaderGroup_FirstNames != string.Empty) lblvSurgicalNotesHeaderGroup_FirstNamesValue.Text = HttpUtility.HtmlEncode(entity.SurgicalNotesHeaderGroup_FirstNames.ToString());
@@ -421,28 +421,28 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Muscle Quality / Muscle Quality
       foreach (string val in entity.ArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_MuscleQuality.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
 
             //Biceps / Topographical
       foreach (string val in entity.ArthroscopyIATab_Biceps_Topographical.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopyIATab_Biceps_Topographical.Text += (lblvArthroscopyIATab_Biceps_Topographical.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopyIATab_Biceps_Topographical.Text += (lblvArthroscopyIATab_Biceps_Topographical.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.Text = lang.display;
+             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Side.Text = lookup.display;
              break;
          }
      }
@@ -450,10 +450,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Local Anaesthetic / 0018 | LocalAnaesthetic5'%' / SpecialistAnaesthetist5'%' / Local * %Anaesthetic 50
       foreach (string val in entity.ModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0018BMI50.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure != string.Empty) lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure.Text = HttpUtility.HtmlEncode(entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Procedure);
@@ -461,28 +461,28 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Other RTC Procedures / Other RTC Procedures
       foreach (string val in entity.ArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text += (lblvArthroscopicProceduresDone_RTCProceduresDone_OtherRTCProcedures.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.Text = lang.display;
+             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Position.Text = lookup.display;
              break;
          }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_Heightcm != string.Empty) lblvModifierandICD10Confirmation_ModifierConfirmation_Heightcm.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ModifierConfirmation_Heightcm);
             if (entity.ArthroscopySATab_RotatorCuff_RotatorCuffCompletelyTornOptions.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopySATab_RotatorCuff_RotatorCuffCompletelyTornOptions.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ArthroscopySATab_RotatorCuff_RotatorCuffCompletelyTornOptions.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvArthroscopySATab_RotatorCuff_RotatorCuffCompletelyTornOptions.Text = lang.display;
+             lblvArthroscopySATab_RotatorCuff_RotatorCuffCompletelyTornOptions.Text = lookup.display;
              break;
          }
      }
@@ -490,10 +490,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.ToString() != string.Empty)
      {
          string[] anaes = entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Split(new[] { "~R~" }, StringSplitOptions.None);
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", anaes[0], "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", anaes[0], "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Text = lang.display + (anaes.Length > 1 && anaes[1] != "" ? ": " + HttpUtility.HtmlEncode(anaes[1]) : "");
+             lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_Anaesthetist.Text = lookup.display + (anaes.Length > 1 && anaes[1] != "" ? ": " + HttpUtility.HtmlEncode(anaes[1]) : "");
              break;
          }
      }
@@ -501,10 +501,10 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Emergency Procedure / 0011 | Emergency Procedure20 / SpecialistAnaesthetist5'%' / Emergenc * %Procedure 20
       foreach (string val in entity.ModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0011EmergencyProcedure.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes != string.Empty) lblvModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes.Text = HttpUtility.HtmlEncode(entity.ModifierandICD10Confirmation_ModifierConfirmation_TimeInMinutes);
@@ -513,20 +513,20 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
       foreach (string val in entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Split(new[] { "~|~" }, StringSplitOptions.None))
      {
         string[] med = val.Split(new[] { "~R~" }, StringSplitOptions.None);
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", med[0], "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", med[0], "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text += (lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text == "" ? "" : ", ") + lang.customCode + (med.Length > 1 && med[1] != "" ? ": " + HttpUtility.HtmlEncode(med[1]) : "");
+            lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text += (lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_MedicationAdministered.Text == "" ? "" : ", ") + lookup.customCode + (med.Length > 1 && med[1] != "" ? ": " + HttpUtility.HtmlEncode(med[1]) : "");
         }
      }
 
             //, Second Type Subsequent Surgery Fee / 0014 | Revision20'% | SpecialistAnaesthetist5'%' / Revision20'%' / Revison * %Secondary Surgery 20
       foreach (string val in entity.ModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0014Revision.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber != string.Empty) lblvGeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber.Text = HttpUtility.HtmlEncode(entity.GeneralSurgicalNotes_GeneralSurgicalNotesGroup_AuthorizationNumber);
@@ -537,18 +537,18 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             //Specialist's Assistant Fee 30% / 0008 | SpecialistAssistant30 / SpecialistAssistant30'%' / Specialist * %Assistant Fee 30'%'
       foreach (string val in entity.ModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Split(','))
      {
-        var langsB = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
-        foreach (oSurfaceLookup lang in langsB)
+        var valueLookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", val, "", "pal_", false);
+        foreach (oSurfaceLookup lookup in valueLookups)
         {
-            lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text == "" ? "" : ", ") + lang.customCode;        
+            lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text += (lblvModifierandICD10Confirmation_ModifierConfirmation_0008SpecialistAssistant.Text == "" ? "" : ", ") + lookup.customCode;        
         }
      }
             if (entity.ModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.ToString() != string.Empty)
      {
-         var langs = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.ToString(), "", "pal_", false);
-         foreach (oSurfaceLookup lang in langs)
+         var lookups = xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceLookup), "recId", entity.ModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.ToString(), "", "pal_", false);
+         foreach (oSurfaceLookup lookup in lookups)
          {
-             lblvModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.Text = lang.display;
+             lblvModifierandICD10Confirmation_ModifierConfirmation_SpecialistAssistant.Text = lookup.display;
              break;
          }
      }
