@@ -167,7 +167,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                     {
                                         txtTextArea.RemoveCssClass("noShow");
 										string strFieldValueToUse = string.Empty;
-										string strLastVisit = string.Empty;
+										string strLastValue = string.Empty;
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 
@@ -175,12 +175,12 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
 										if (myList.Count > 0)
 										{
-											strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 										}
 
-                                        txtTextArea.Text = strLastVisit;
-                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastVisit);
-                                        lblToSort.Text = HttpUtility.HtmlEncode(strLastVisit);
+                                        txtTextArea.Text = strLastValue;
+                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastValue);
+                                        lblToSort.Text = HttpUtility.HtmlEncode(strLastValue);
 
                                     }
                                     else
@@ -265,7 +265,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                 lblfield.Attributes.Add("class", "input-group noShow");
 
 												string strFieldValueToUse = string.Empty;
-												string strLastVisit = string.Empty;
+												string strLastValue = string.Empty;
 												
 												if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueDecimal"].ToString();
 												
@@ -273,10 +273,10 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 												List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
 												if (myList.Count > 0)
 												{
-													strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");;
+													strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");;
 												}
 	
-												string currencyText = strLastVisit;
+												string currencyText = strLastValue;
                                                 txtNumeric.Text = currencyText;
                                                 lblSurfaceFieldValue.Text = currencyText;
                                                 lblToSort.Text = currencyText;
@@ -290,19 +290,19 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                 lblfield.Attributes.Remove("class");
                                                 lblfield.Attributes.Add("class", "input-group");
 												
-												string contoTest = string.Empty;
+												string strLastValue = string.Empty;
 												List<string> myList = txtNumeric.Text.Split(',').Reverse().Distinct().ToList();
 												if (myList.Count > 0)
 												{
-													contoTest = myList[0].Replace(",,,,","").Replace(",,,,,","");
+													strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 												}
 												else
 												{
-													contoTest = string.Empty;
+													strLastValue = string.Empty;
 												}
 
                                                 decimal value;
-                                                decimal.TryParse(contoTest, out value);
+                                                decimal.TryParse(strLastValue, out value);
                                                 surfaceDataElement.surfaceFieldValueDecimal = value;
 
                                                 lblSurfaceFieldValue.Text = framework_library.utils.returnFormattedDecimal(Convert.ToString(surfaceDataElement.surfaceFieldValueDecimal), false);
@@ -350,7 +350,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                     if (editMode == true)
                                     {
                                         string strFieldValueToUse = string.Empty;
-										string strLastVisit = string.Empty;
+										string strLastValue = string.Empty;
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldLookupID"].ToString();
 										
@@ -358,30 +358,30 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
 										if (myList.Count > 0)
 										{
-											strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 										}
 
-                                        if (DDLddrop.Items.FindByValue(strLastVisit) != null)
+                                        if (DDLddrop.Items.FindByValue(strLastValue) != null)
                                         {
                                             DDLddrop.ClearSelection();
-                                            DDLddrop.Items.FindByValue(strLastVisit).Selected = true;
+                                            DDLddrop.Items.FindByValue(strLastValue).Selected = true;
 
                                             if (txtReason != null)
                                             {
                                                 if (surfaceDataElement.surfaceFieldValueChar != string.Empty)
                                                 {
                                                     string temp = surfaceDataElement.surfaceFieldValueChar;
-													string strLastVisit2 = string.Empty;
+													string strLastValue2 = string.Empty;
 													
 													//Since the data is stored with a , it will break our grid functionatlity.  
 													List<string> myList2 = temp.Split(',').Reverse().Distinct().ToList();
 													if (myList2.Count > 0)
 													{
-														strLastVisit2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
+														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
 													}
 													
                                                     txtReason.Enabled = true;
-                                                    txtReason.Text = strLastVisit2;
+                                                    txtReason.Text = strLastValue2;
                                                 }
                                                 else
                                                 {
@@ -403,20 +403,20 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
                                         if (tid <= 0 || tid == surfaceDataElement.surfaceFieldLookupID)
                                         {
-											string strLastVisit = string.Empty;
+											string strLastValue = string.Empty;
 											
 											//Since the data is stored with a , it will break our grid functionatlity.  
 											List<string> myList = txtLookupId.Text.Split(',').Reverse().Distinct().ToList();
 											if (myList.Count > 0)
 											{
-												strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+												strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 											}
 											else
 											{
-												strLastVisit = string.Empty;
+												strLastValue = string.Empty;
 											}
 											
-                                            int.TryParse(strLastVisit, out tid);
+                                            int.TryParse(strLastValue, out tid);
                                         }
 
                                         if (tid > 0)
@@ -654,7 +654,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                         txtHTMLTextArea.Enabled = !field.isReadOnly;
 
 										string strFieldValueToUse = string.Empty;
-										string strLastVisit = string.Empty;
+										string strLastValue = string.Empty;
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 										
@@ -662,15 +662,15 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
 										if (myList.Count > 0)
 										{
-											strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 										}
 										
                                        
 
-                                        txtHTMLTextArea.Text = strLastVisit;
+                                        txtHTMLTextArea.Text = strLastValue;
 
-                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastVisit);
-                                        lblToSort.Text = HttpUtility.HtmlEncode(strLastVisit);
+                                        lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastValue);
+                                        lblToSort.Text = HttpUtility.HtmlEncode(strLastValue);
                                     }
                                     else
                                     {
@@ -707,7 +707,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                     if (editMode == true)
                                     {
                                         string strFieldValueToUse = string.Empty;
-										string strLastVisit = string.Empty;
+										string strLastValue = string.Empty;
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldLookupID"].ToString();
 										
@@ -715,32 +715,32 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
 										if (myList.Count > 0)
 										{
-											strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 										}
 
-                                        if (DDL.Items.FindByValue(strLastVisit) != null)
+                                        if (DDL.Items.FindByValue(strLastValue) != null)
                                         {
 
 
                                             DDL.ClearSelection();
-                                            DDL.Items.FindByValue(strLastVisit).Selected = true;
+                                            DDL.Items.FindByValue(strLastValue).Selected = true;
 
                                             if (txt != null)
                                             {
                                                 if (surfaceDataElement.surfaceFieldValueChar != string.Empty)
                                                 {
                                                     string temp = surfaceDataElement.surfaceFieldValueChar;
-													string strLastVisit2 = string.Empty;
+													string strLastValue2 = string.Empty;
 													
 													//Since the data is stored with a , it will break our grid functionatlity.  
 													List<string> myList2 = temp.Split(',').Reverse().Distinct().ToList();
 													if (myList2.Count > 0)
 													{
-														strLastVisit2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
+														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
 													}
 													
                                                     txt.Enabled = true;
-                                                    txt.Text = strLastVisit2;
+                                                    txt.Text = strLastValue2;
                                                 }
                                                 else
                                                 {
@@ -750,7 +750,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                             }
                                         }
 
-                                        selected.Text = strLastVisit;
+                                        selected.Text = strLastValue;
 
                                         dvd.Attributes.Remove("class");
 
@@ -768,20 +768,20 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
                                         if (tid <= 0 || tid == surfaceDataElement.surfaceFieldLookupID)
                                         {
-											string strLastVisit = string.Empty;
+											string strLastValue = string.Empty;
 											
 											//Since the data is stored with a , it will break our grid functionatlity.  
 											List<string> myList = selected.Text.Split(',').Reverse().Distinct().ToList();
 											if (myList.Count > 0)
 											{
-												strLastVisit = myList[0].Replace(",,,,","").Replace(",,,,,","");
+												strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
 											}
 											else
 											{
-												strLastVisit = string.Empty;
+												strLastValue = string.Empty;
 											}
 
-                                            int.TryParse(strLastVisit, out tid);
+                                            int.TryParse(strLastValue, out tid);
                                         }
 
                                         if (tid > 0)
