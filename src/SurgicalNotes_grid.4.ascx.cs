@@ -375,12 +375,12 @@ public partial class controls_surface_custom_SurgicalNotes_grid : framework_busi
 			// Example: "ddlCompare_2" gives level 2, and a non-digit there throws.
 			int compareLevel = Convert.ToInt32(ddlCompare.ID.Substring(ddlCompare.ID.IndexOf('_') + 1, 1));
 			string id = ddlCompare.SelectedValue;
-			string lergr = "";
+			string idSuffix = "";
 			// The difference in length is 2 for each "__" pair, so more than 2 means at least two
 			// pairs, and the text after the last pair is taken.
 			if (ddlCompare.ID.Length - ddlCompare.ID.Replace("__", "").Length > 2)
 			{
-				lergr = ddlCompare.ID.Substring(ddlCompare.ID.LastIndexOf("__") + 2);
+				idSuffix = ddlCompare.ID.Substring(ddlCompare.ID.LastIndexOf("__") + 2);
 			}
 
 			foreach (oSurfaceItem c in xData.GetTypedByCriteriaSpecific("recId", typeof(oSurfaceItem), "recId", id,"","pal_",false))
