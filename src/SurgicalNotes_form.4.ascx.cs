@@ -479,8 +479,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
                                     oNote note = new oNote();
 
-                                    note.moduleId = 10; //surface items
-                                    note.typeId = 5; //update
+                                    note.moduleId = (int)framework_business.pNums.Module.Surface; //surface items
+                                    note.typeId = (int)framework_business.pNums.NoteType.SurfaceItemEdit; //update
                                     note.entityId = SurfaceAppItemId; //unique item id
                                     note.title = "Surface Item Details Edited";//extended surface title
                                     note.caption = "The surface item details were edited.";//extended surface title
@@ -637,7 +637,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
                             oNote note = new oNote();
 
-                            note.moduleId = 10; //surface items
+                            note.moduleId = (int)framework_business.pNums.Module.Surface; //surface items
                             note.typeId = 4;
                             note.entityId = SurfaceAppItemId; //surface item
                             note.title = "Surface Item Created";//extended surface title
@@ -822,8 +822,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
 
                     oNote note = new oNote();
 
-                    note.moduleId = 10; //surface items
-                    note.typeId = 5; //update
+                    note.moduleId = (int)framework_business.pNums.Module.Surface; //surface items
+                    note.typeId = (int)framework_business.pNums.NoteType.SurfaceItemEdit; //update
                     note.entityId = item.recId; //unique item id
                     note.title = "Surface Item Details Edited";//extended surface title
                     note.caption = "The surface item details were edited.";//extended surface title

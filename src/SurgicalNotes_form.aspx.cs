@@ -634,7 +634,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : framework_busi
 
 
                     oNote nt = new oNote();
-                    nt.moduleId = 10;
+                    nt.moduleId = (int)framework_business.pNums.Module.Surface;
                     nt.typeId = 4;
                     nt.entityId = SurfaceAppItemId;
                     nt.title = "Surface Item Created";

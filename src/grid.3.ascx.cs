@@ -169,7 +169,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
             ArrayList attachments = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment),
                                                                         "moduleId,entityId,fieldName",
-                                                                        "10," + itemId.ToString() + "," + fieldName, "dateSaved DESC", "pal_", false);
+                                                                        ((int)pNums.Module.Surface).ToString() + "," + itemId.ToString() + "," + fieldName, "dateSaved DESC", "pal_", false);
 
             if (attachments.Count > 0)
             {
@@ -261,7 +261,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
             foreach (oNote note in xData.GetTypedByCriteriaSpecific("recId", typeof(oNote),
                                                         "moduleId,entityId,typeId,fieldName",
-                                                        "10," + itemId.ToString() + ",1," + tfieldName,
+                                                        ((int)pNums.Module.Surface).ToString() + "," + itemId.ToString() + "," + ((int)pNums.NoteType.general).ToString() + "," + tfieldName,
                                                         "", "pal_", false))
             {
                 notes.Add(note);
@@ -320,7 +320,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                     
                 ArrayList attachments = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment),
                                                                             "moduleId,entityId",
-                                                                            "17," + note.recId.ToString(), "", "pal_", false);
+                                                                            ((int)pNums.Module.SurfaceNoteAttachment).ToString() + "," + note.recId.ToString(), "", "pal_", false);
 
                 if (attachments.Count > 0)
                 {
@@ -476,9 +476,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             int itemId = this.SurfaceAppItemId;
             attachment.entityId = itemId;
             attachment.fieldName = hfFieldNameFile.Value;
-            attachment.moduleId = 10;
+            attachment.moduleId = (int)pNums.Module.Surface;
             attachment.isActive = true;
-            attachment.typeId = e.File.ContentType.StartsWith("image") ? 1 : 2;
+            attachment.typeId = e.File.ContentType.StartsWith("image") ? (int)pNums.AttachmentType.image : (int)pNums.AttachmentType.file;
 
             string tpath = "surface/";
             tpath += itemId.ToString();
@@ -579,9 +579,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                 note.entityId = itemId;
                 note.fieldName = hfFieldNameNote.Value;
                 note.isActive = true;
-                note.moduleId = 10;
+                note.moduleId = (int)pNums.Module.Surface;
                 note.title = user.name + " (" + utils.fixDate(DateTime.Now) + ")";
-                note.typeId = 1;
+                note.typeId = (int)pNums.NoteType.general;
                 note.userIdSaved = user.recId;
                 if (ddNoteCustom.SelectedItem != null)
                     note.customValue = ddNoteCustom.SelectedItem.Text;
@@ -596,9 +596,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
             attachment.entityId = note.recId;
             attachment.fieldName = hfFieldNameNote.Value;
-            attachment.moduleId = 17;
+            attachment.moduleId = (int)pNums.Module.SurfaceNoteAttachment;
             attachment.isActive = true;
-            attachment.typeId = e.File.ContentType.StartsWith("image") ? 1 : 2;
+            attachment.typeId = e.File.ContentType.StartsWith("image") ? (int)pNums.AttachmentType.image : (int)pNums.AttachmentType.file;
 
             string tpath = "surface/";
             tpath += this.SurfaceAppItemId.ToString();
@@ -698,10 +698,10 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                 note.dateSaved = DateTime.Now;
                 note.entityId = itemId;
                 note.isActive = true;
-                note.moduleId = 10;
+                note.moduleId = (int)pNums.Module.Surface;
                 note.title = user.name + " (" + utils.fixDate(DateTime.Now) + ")";
                 note.fieldName = hfFieldNameNote.Value;
-                note.typeId = 1;
+                note.typeId = (int)pNums.NoteType.general;
                 note.userIdSaved = user.recId;
                 if (ddNoteCustom.SelectedItem != null)
                     note.customValue = ddNoteCustom.SelectedItem.Text;
