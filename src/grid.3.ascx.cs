@@ -527,13 +527,13 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             if (attachment.recId > 0)
             {
                 xData.UpdateTyped("recId", attachment.recId.ToString(), typeof(oAttachment),
-                                    (object)attachment, "pal_", false);
+                                    attachment, "pal_", false);
 
                 utils.disposeSession("Attachment");
             }
             else
             {
-                attachment.recId = xData.SaveTyped("recId", typeof(oAttachment), (object)attachment, "pal_", false);
+                attachment.recId = xData.SaveTyped("recId", typeof(oAttachment), attachment, "pal_", false);
             }
 
 
@@ -647,13 +647,13 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
             if (attachment.recId > 0)
             {
                 xData.UpdateTyped("recId", attachment.recId.ToString(), typeof(oAttachment),
-                                    (object)attachment, "pal_", false);
+                                    attachment, "pal_", false);
 
                 utils.disposeSession("Attachment");
             }
             else
             {
-                attachment.recId = xData.SaveTyped("recId", typeof(oAttachment), (object)attachment, "pal_", false);
+                attachment.recId = xData.SaveTyped("recId", typeof(oAttachment), attachment, "pal_", false);
             }
 
 
