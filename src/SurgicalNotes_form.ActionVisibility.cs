@@ -247,13 +247,13 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                             // The "_Yes" control may be a server CheckBox or an
                                             // HtmlInputCheckBox. A row missing "_Yes" counts as
                                             // unticked.
-                                            if (rpiChild.FindControl(sfLvl4ItemName + "_Yes") != null && rpiChild.FindControl(sfLvl4ItemName + "_Yes").GetType().Name == "CheckBox")
+                                            if (rpiChild.FindControl(sfLvl4ItemName + "_Yes")?.GetType().Name == "CheckBox")
                                             {
                                                 chkYes = (CheckBox)rpiChild.FindControl(sfLvl4ItemName + "_Yes");
                                                 if (chkYes != null)
                                                     isChecked = chkYes.Checked;
                                             }
-                                            else if (rpiChild.FindControl(sfLvl4ItemName + "_Yes") != null && rpiChild.FindControl(sfLvl4ItemName + "_Yes").GetType().Name == "HtmlInputCheckBox")
+                                            else if (rpiChild.FindControl(sfLvl4ItemName + "_Yes")?.GetType().Name == "HtmlInputCheckBox")
                                             {
                                                 htmlChkYes = (HtmlInputCheckBox)rpiChild.FindControl(sfLvl4ItemName + "_Yes");
                                                 if (htmlChkYes != null)
