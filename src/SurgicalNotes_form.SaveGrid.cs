@@ -449,8 +449,8 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                 {
                                     editableText.AddCssClass("noShow");
                                     oData.surfaceFieldValueChar = editableText.Text;
-                                    lblItem.Text = oData.surfaceFieldValueChar;
-                                    lblSort.Text = oData.surfaceFieldValueChar;
+                                    lblItem.Text = HttpUtility.HtmlEncode(oData.surfaceFieldValueChar);
+                                    lblSort.Text = HttpUtility.HtmlEncode(oData.surfaceFieldValueChar);
                                 }
 
                                 break;
