@@ -586,7 +586,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
             var grids = from DataRow grd in relFields where grd.Field<int>("surfaceFieldTypeId").Equals(11) select grd;
             // Type 11 rows are child grids. relationalSurface names the child oSurface, and
             // relationalValues, when it parses, narrows the load to one child item id; otherwise 0
-            // is passed. Grids lacking a "divv" + name container are skipped entirely.
+            // is passed. Grids lacking a "divv" + prefix + name container are skipped entirely.
             foreach (DataRow row in grids.ToList())
             {
                 bool isGridCtrl = false;
@@ -605,7 +605,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : ISurfaceBase
                 bool isCompareGrid = false;
                 bool.TryParse(row["isComparable"].ToString(), out isCompareGrid);
 
-                HtmlGenericControl button = (HtmlGenericControl)pnlSurfaceView.FindControl("divv" + surfFldName);
+                HtmlGenericControl button = (HtmlGenericControl)pnlSurfaceView.FindControl("divv" + surfId + surfFldName);
                 Panel tbCtrl = null;
                 if (pnlSurfaceView.FindControl("pnlSurfaceGrid_v0_" + surfFldName) != null)
                     tbCtrl = (Panel)pnlSurfaceView.FindControl("pnlSurfaceGrid_v0_" + surfFldName);
