@@ -171,8 +171,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 
-                                        //Since the data is stored with a , it will break our grid functionatlity.  
-										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
+                                        //Free text keeps its commas: the whole text is the value.
+										List<string> myList = new List<string> { strFieldValueToUse };
 										if (myList.Count > 0)
 										{
 											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
@@ -186,9 +186,9 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                     else
                                     {
                                         txtTextArea.AddCssClass("noShow");
-                                        //Since the data is stored with a , it will break our grid functionatlity.  
+                                        //Free text keeps its commas: the whole text is the value.
 										
-										List<string> myList = txtTextArea.Text.Split(',').Reverse().Distinct().ToList();
+										List<string> myList = new List<string> { txtTextArea.Text };
 										if (myList.Count > 0)
 										{
 											surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
@@ -373,8 +373,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                     string temp = surfaceDataElement.surfaceFieldValueChar;
 													string strLastValue2 = string.Empty;
 													
-													//Since the data is stored with a , it will break our grid functionatlity.  
-													List<string> myList2 = temp.Split(',').Reverse().Distinct().ToList();
+													//Free text keeps its commas: the whole text is the value.
+													List<string> myList2 = new List<string> { temp };
 													if (myList2.Count > 0)
 													{
 														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
@@ -430,8 +430,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                             {
                                                
 												
-												//Since the data is stored with a , it will break our grid functionatlity.  
-												List<string> myList = txtReason.Text.Split(',').Reverse().Distinct().ToList();
+												//Free text keeps its commas: the whole text is the value.
+												List<string> myList = new List<string> { txtReason.Text };
 												if (myList.Count > 0)
 												{
 													surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
@@ -658,8 +658,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 										
-										//Since the data is stored with a , it will break our grid functionatlity.  
-										List<string> myList = strFieldValueToUse.Split(',').Reverse().Distinct().ToList();
+										//Free text keeps its commas: the whole text is the value.
+										List<string> myList = new List<string> { strFieldValueToUse };
 										if (myList.Count > 0)
 										{
 											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
@@ -676,8 +676,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                     {
                                         txtHTMLTextArea.AddCssClass("noShow");
 
-                                        //Since the data is stored with a , it will break our grid functionatlity.  
-										List<string> myList = txtHTMLTextArea.Text.Split(',').Reverse().Distinct().ToList();
+                                        //Free text keeps its commas: the whole text is the value.
+										List<string> myList = new List<string> { txtHTMLTextArea.Text };
 										if (myList.Count > 0)
 										{
 											surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
@@ -732,8 +732,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                     string temp = surfaceDataElement.surfaceFieldValueChar;
 													string strLastValue2 = string.Empty;
 													
-													//Since the data is stored with a , it will break our grid functionatlity.  
-													List<string> myList2 = temp.Split(',').Reverse().Distinct().ToList();
+													//Free text keeps its commas: the whole text is the value.
+													List<string> myList2 = new List<string> { temp };
 													if (myList2.Count > 0)
 													{
 														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
@@ -792,8 +792,8 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                             if (txt!=null && txt.Text != string.Empty)
                                             {
                                                 
-												//Since the data is stored with a , it will break our grid functionatlity.  
-												List<string> myList = txt.Text.Split(',').Reverse().Distinct().ToList();
+												//Free text keeps its commas: the whole text is the value.
+												List<string> myList = new List<string> { txt.Text };
 												if (myList.Count > 0)
 												{
 													surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
