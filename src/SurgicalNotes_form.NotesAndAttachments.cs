@@ -317,7 +317,7 @@ public partial class controls_surface_custom_SurgicalNotes_form : ISurfaceBase
                                         _sb.AppendLine(Server.HtmlEncode(n.customValue) + "</b></div>");
                                     }
 
-                                    _sb.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + n.caption + "</div>");
+                                    _sb.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + new Ganss.Xss.HtmlSanitizer().Sanitize(n.caption) + "</div>");
                                     //before rendering out the notes div, look for attachments that belong to these notes.
                                     ArrayList _noteAttachmentAr = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment),
                                         "moduleId,entityId", ((int)pNums.Module.SurfaceNoteAttachment).ToString() + "," + n.recId.ToString(), "", "pal_", false);

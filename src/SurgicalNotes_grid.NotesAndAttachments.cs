@@ -315,7 +315,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 
                     builder.AppendLine(HttpUtility.HtmlEncode(note.customValue) + "</b></div>");
                 }
-                builder.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + note.caption + "</div>");
+                builder.AppendLine("<div style=\"padding:0px 0px 0px 10px\">" + new Ganss.Xss.HtmlSanitizer().Sanitize(note.caption) + "</div>");
 
                                                     
                 ArrayList attachments = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment),

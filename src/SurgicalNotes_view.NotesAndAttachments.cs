@@ -174,7 +174,7 @@ public partial class controls_surface_custom_SurgicalNotes_view : framework_busi
                     }
                     sb.AppendLine(HttpUtility.HtmlEncode(f.customValue)+"</b></div>");
                 }
-                    sb.AppendLine("<div style=\"padding:0px 0px 0px 10px\">"+f.caption+"</div>");
+                    sb.AppendLine("<div style=\"padding:0px 0px 0px 10px\">"+new Ganss.Xss.HtmlSanitizer().Sanitize(f.caption)+"</div>");
                     ArrayList arrNAttachments = xData.GetTypedByCriteriaSpecific("recId", typeof(oAttachment), "moduleId,entityId", ((int)SurfaceModule.Notes).ToString() + "," + f.recId.ToString(), "", "pal_", false);
 
                     if (arrNAttachments.Count > 0)

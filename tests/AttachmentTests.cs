@@ -153,9 +153,11 @@ public class AttachmentTests
         b.Post(Row(b, procedure) + "_lnkView");
         Assert.Contains("first " + procedure, Between(b.Html, "togArthroscopicProcedures_NotesProceduresDone\"", "Add note"));
         b.Post(N);
-        Upload(b, "btnSaveNote", new Dictionary<string, string> { ["radNewNote"] = "view note " + tag });
+        // The editor's HTML is shown with its formatting, less script.
+        Upload(b, "btnSaveNote", new Dictionary<string, string> { ["radNewNote"] = "<b>view note " + tag + "</b><img src=x onerror=alert(1)>" });
         string notes = Between(b.Html, "togArthroscopicProcedures_NotesProceduresDone\"", "Add note");
-        Assert.True(notes.IndexOf("view note " + tag) > 0 && notes.IndexOf("view note " + tag) < notes.IndexOf("first " + procedure), notes);
+        Assert.True(notes.IndexOf("<b>view note " + tag + "</b>") > 0 && notes.IndexOf("view note " + tag) < notes.IndexOf("first " + procedure), notes);
+        Assert.DoesNotContain("onerror", notes);
 
         b.Post(A);
         Upload(b, "btnCloseFileModal", null, ("radUpload", "report.txt", Txt));

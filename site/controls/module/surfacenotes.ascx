@@ -8,7 +8,7 @@
             <ItemTemplate>
                 <div class="panel panel-default surface-note">
                     <div class="panel-heading"><%# HttpUtility.HtmlEncode((string)Eval("title")) %></div>
-                    <div class="panel-body"><%# Eval("caption") %><%# NoteFiles(Eval("recId")) %></div>
+                    <div class="panel-body"><%# new Ganss.Xss.HtmlSanitizer().Sanitize((string)Eval("caption")) %><%# NoteFiles(Eval("recId")) %></div>
                 </div>
             </ItemTemplate>
         </asp:Repeater>
