@@ -172,11 +172,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 
                                         //Free text keeps its commas: the whole text is the value.
-										List<string> myList = new List<string> { strFieldValueToUse };
-										if (myList.Count > 0)
-										{
-											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
-										}
+										strLastValue = strFieldValueToUse.Replace(",,,,","").Replace(",,,,,","");
 
                                         txtTextArea.Text = strLastValue;
                                         lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(strLastValue);
@@ -188,15 +184,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                         txtTextArea.AddCssClass("noShow");
                                         //Free text keeps its commas: the whole text is the value.
 										
-										List<string> myList = new List<string> { txtTextArea.Text };
-										if (myList.Count > 0)
-										{
-											surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
-										}
-										else
-										{
-											surfaceDataElement.surfaceFieldValueChar = string.Empty;
-										}
+										surfaceDataElement.surfaceFieldValueChar = txtTextArea.Text.Replace(",,,,","").Replace(",,,,,","");
 
                                         lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
                                         lblToSort.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
@@ -374,11 +362,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 													string strLastValue2 = string.Empty;
 													
 													//Free text keeps its commas: the whole text is the value.
-													List<string> myList2 = new List<string> { temp };
-													if (myList2.Count > 0)
-													{
-														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
-													}
+													strLastValue2 = temp.Replace(",,,,","").Replace(",,,,,","");
 													
                                                     txtReason.Enabled = true;
                                                     txtReason.Text = strLastValue2;
@@ -431,15 +415,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                                
 												
 												//Free text keeps its commas: the whole text is the value.
-												List<string> myList = new List<string> { txtReason.Text };
-												if (myList.Count > 0)
-												{
-													surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
-												}
-												else
-												{
-													surfaceDataElement.surfaceFieldValueChar = string.Empty;
-												}
+												surfaceDataElement.surfaceFieldValueChar = txtReason.Text.Replace(",,,,","").Replace(",,,,,","");
 												
 												lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(txtReason.Text);
                                                 lblToSort.Text = HttpUtility.HtmlEncode(txtReason.Text);
@@ -659,11 +635,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 										if (dtTemp.Rows.Count > 0) strFieldValueToUse = dtTemp.Rows[0]["surfaceFieldValueChar"].ToString();
 										
 										//Free text keeps its commas: the whole text is the value.
-										List<string> myList = new List<string> { strFieldValueToUse };
-										if (myList.Count > 0)
-										{
-											strLastValue = myList[0].Replace(",,,,","").Replace(",,,,,","");
-										}
+										strLastValue = strFieldValueToUse.Replace(",,,,","").Replace(",,,,,","");
 										
                                        
 
@@ -677,15 +649,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                         txtHTMLTextArea.AddCssClass("noShow");
 
                                         //Free text keeps its commas: the whole text is the value.
-										List<string> myList = new List<string> { txtHTMLTextArea.Text };
-										if (myList.Count > 0)
-										{
-											surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
-										}
-										else
-										{
-											surfaceDataElement.surfaceFieldValueChar = string.Empty;
-										}
+										surfaceDataElement.surfaceFieldValueChar = txtHTMLTextArea.Text.Replace(",,,,","").Replace(",,,,,","");
 										
 										
                                         lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
@@ -733,11 +697,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
 													string strLastValue2 = string.Empty;
 													
 													//Free text keeps its commas: the whole text is the value.
-													List<string> myList2 = new List<string> { temp };
-													if (myList2.Count > 0)
-													{
-														strLastValue2 = myList2[0].Replace(",,,,","").Replace(",,,,,","");
-													}
+													strLastValue2 = temp.Replace(",,,,","").Replace(",,,,,","");
 													
                                                     txt.Enabled = true;
                                                     txt.Text = strLastValue2;
@@ -793,15 +753,7 @@ public partial class controls_surface_custom_SurgicalNotes_grid : ISurfaceBase
                                             {
                                                 
 												//Free text keeps its commas: the whole text is the value.
-												List<string> myList = new List<string> { txt.Text };
-												if (myList.Count > 0)
-												{
-													surfaceDataElement.surfaceFieldValueChar = myList[0].Replace(",,,,","").Replace(",,,,,","");
-												}
-												else
-												{
-													surfaceDataElement.surfaceFieldValueChar = string.Empty;
-												}
+												surfaceDataElement.surfaceFieldValueChar = txt.Text.Replace(",,,,","").Replace(",,,,,","");
 												
 												lblSurfaceFieldValue.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
                                                 lblToSort.Text = HttpUtility.HtmlEncode(surfaceDataElement.surfaceFieldValueChar);
